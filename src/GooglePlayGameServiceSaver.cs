@@ -1,0 +1,138 @@
+using UnityEngine;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
+using System;
+
+public class GooglePlayGameServiceSaver : IPlaySaver
+{
+    public GooglePlayGameServiceSaver()
+    {
+        InitGooglePlayGameService();
+    }
+    public static GameDataResponseStatus ConvertTo(GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus sgrs) {
+        switch (sgrs) {
+        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.Success:
+            return GameDataResponseStatus.SuccessLoadSave;
+        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.TimeoutError:
+            return GameDataResponseStatus.TimeoutError;
+        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.InternalError:
+            return GameDataResponseStatus.InternalError;
+        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.AuthenticationError:
+            return GameDataResponseStatus.AuthenticationError;
+        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.BadInputError:
+            return GameDataResponseStatus.BadInputError;
+        default:
+            return GameDataResponseStatus.Unknown;
+        }
+    }
+    public static GameDataResponseStatus ConvertTo(GooglePlayGames.BasicApi.SavedGame.SelectUIStatus suis) {
+        switch (suis) {
+        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.SavedGameSelected:
+            return GameDataResponseStatus.SavedGameSelected;
+        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.UserClosedUI:
+            return GameDataResponseStatus.UserClosedUI;
+        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.InternalError:
+            return GameDataResponseStatus.InternalError;
+        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.TimeoutError:
+            return GameDataResponseStatus.TimeoutError;
+        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.AuthenticationError:
+            return GameDataResponseStatus.AuthenticationError;
+        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.BadInputError:
+            return GameDataResponseStatus.BadInputError;
+        default:
+            return GameDataResponseStatus.Unknown;
+        }
+    }
+
+    void InitGooglePlayGameService()
+    {
+        #if UNITY_ANDROID
+        PlayGamesClientConfiguration configuration = new PlayGamesClientConfiguration.Builder().EnableSavedGames().Build();
+        PlayGamesPlatform.InitializeInstance(configuration);
+        PlayGamesPlatform.Activate();
+        #endif
+    }
+    public void ShowGameData(System.Action<GameDataResponseBody> callback)
+    {
+        #if UNITY_ANDROID
+        uint maxNumToDisplay = 5;
+        bool newButtonEnabled = false;
+        bool savedGamesEnabled = true;
+
+        PlayGamesPlatform.Instance.SavedGame.ShowSelectSavedGameUI("Select saved game",
+            maxNumToDisplay,
+            newButtonEnabled,
+            savedGamesEnabled,
+            (status, game) => {
+                GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), null);
+                if (callback != null)
+                    callback(gdrb);
+            });
+        #endif
+    }
+    void OpenSavedGame(string thatName, System.Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+    {
+        #if UNITY_ANDROID
+        ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
+        savedGameClient.OpenWithAutomaticConflictResolution(thatName, DataSource.ReadNetworkOnly, ConflictResolutionStrategy.UseUnmerged, callback);
+        #endif
+    }
+    public void LoadGameData(string thatName, System.Action<GameDataResponseBody> callback)
+    {
+        #if UNITY_ANDROID
+        OpenSavedGame(thatName, (status, game) => {
+            if (status != SavedGameRequestStatus.Success) {
+                // handle error
+                GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), null);
+                if (callback != null)
+                    callback(gdrb);
+            }
+            else {
+                // handle reading or writing of saved game.
+                ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
+                savedGameClient.ReadBinaryData(game, HandlerSavedGameDataRead(callback));
+            }
+        });
+        #endif
+    }
+    Action<SavedGameRequestStatus, byte[]> HandlerSavedGameDataRead(System.Action<GameDataResponseBody> callback) {
+        return (status, data) => {
+            GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), data);
+            if (callback != null)
+                callback(gdrb);
+        };
+    }
+
+    public void SaveGameData(string thatName, byte[] savedData, long playedTime, System.Action<GameDataResponseBody> callback)
+    {
+        #if UNITY_ANDROID
+        OpenSavedGame(thatName, (status, game) => {
+            if (status != SavedGameRequestStatus.Success) {
+                // handle error
+                GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), null);
+                if (callback != null)
+                    callback(gdrb);
+            }
+            else {
+                // handle reading or writing of saved game.
+                SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
+                TimeSpan ts = TimeSpan.FromSeconds(Convert.ToDouble(playedTime));
+                builder = builder.WithUpdatedPlayedTime(ts).WithUpdatedDescription(thatName + " : " + DateTime.Now);
+                SavedGameMetadataUpdate updateForSavedGameAfterUpdate = builder.Build();
+
+                // write
+                ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
+                savedGameClient.CommitUpdate(game, updateForSavedGameAfterUpdate, savedData, HandlerSavedGameWritten(callback));
+            }
+        });
+        #endif
+    }
+    Action<SavedGameRequestStatus, ISavedGameMetadata> HandlerSavedGameWritten(System.Action<GameDataResponseBody> callback) {
+        return (status, data) => {
+            GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), null);
+            if (callback != null)
+                callback(gdrb);
+        };
+    }
+}

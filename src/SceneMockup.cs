@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; attaching it adds no logic to the object.
+/// </summary>
+public class SceneMockup : MonoBehaviour
+{
+
+}

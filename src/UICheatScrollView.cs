@@ -1,0 +1,9 @@
+using UnityEngine;
+using VelraVio;
+
+/// <summary>
+/// Scroll view for the command list.
+/// </summary>
+public class UICheatScrollView : MonoBehaviour  
+{
+}
