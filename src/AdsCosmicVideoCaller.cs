@@ -1,5 +1,4 @@
 using UnityEngine;
-using CSVPython;
 
 /// <summary>
 /// Ad video zone kinds; None is 0 so a default value means no zone.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BaNetwork;
 
 public class BarrierAttack : MonoBehaviour
 {

@@ -1,13 +1,11 @@
 using UnityEngine;
 
 
-using MiniJSON;
 
 using System.Runtime.Serialization.Formatters.Binary;
 
 using System.IO;
 
-using LitJson;
 
 public class IOSPiMgr : Singleton<IOSPiMgr>
 {

@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 
 using UnityEngine;
 
-using MiniJSON;
 
 /// <summary>
 /// Calls native code directly with no task queue and no result callbacks.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Profiling;
 using DG.Tweening;
-using BaNetwork;
 
 #region VKEvent & VKBuffer & VKCommand
 [Serializable]

@@ -1,5 +1,4 @@
 using System;
-using RALMEDEX;
 using TW = DG.Tweening;
 using UnityEngine;
 

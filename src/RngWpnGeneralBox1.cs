@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using RALMEDEX;
 
 public class RngWpnGeneralBox1 : RngWpn
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using RALMEDEX;
 
 public class RngWpnGeneralTube : RngWpn
 {

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.App.Common;
-using Assets.App.Game;
-using Assets.App.Game.Common;
-using Assets.App.Manufacture.Common;
 
 public class SaveGameMgr
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RALMEDEX;
 
 public class ShellSound : MonoBehaviour
 {

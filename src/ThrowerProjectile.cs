@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using RALMEDEX;
 
 public class ThrowerProjectile : MonoBehaviour, IProjectile
 {

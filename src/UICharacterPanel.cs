@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using VelraVio;
-using GameDataEditor;
 
 /// <summary>
 /// Hero screen: shows level, experience progress, combat stats and the weapons in each equipment

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using VelraVio;
-using GameDataEditor;
 using DG.Tweening;
 
 /// <summary>

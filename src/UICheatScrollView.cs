@@ -1,5 +1,4 @@
 using UnityEngine;
-using VelraVio;
 
 /// <summary>
 /// Scroll view for the command list.

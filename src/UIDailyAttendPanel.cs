@@ -1,5 +1,4 @@
 using UnityEngine;
-using VelraVio;
 
 /// <summary>
 /// Daily screen holding attendance, the mission list and the bonus reward.

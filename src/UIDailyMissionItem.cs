@@ -1,6 +1,4 @@
 using UnityEngine;
-using VelraVio;
-using GameDataEditor;
 using DG.Tweening;
 using DG.Tweening.Core;
 

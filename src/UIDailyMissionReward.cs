@@ -1,6 +1,4 @@
 using UnityEngine;
-using VelraVio;
-using GameDataEditor;
 
 /// <summary>
 /// Bonus reward paid once the daily completion mission is complete.

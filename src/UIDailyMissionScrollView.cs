@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using VelraVio;
-using GameDataEditor;
 using DG.Tweening;
 
 /// <summary>

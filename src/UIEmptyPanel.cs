@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Donews;
-using Gardaza;
 
 /// <summary>
 /// Home panel of the main menu. Each time it is enabled it rebuilds its popup queue, the daily

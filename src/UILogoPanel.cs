@@ -1,5 +1,4 @@
 using UnityEngine;
-using Gardaza;
 using DG.Tweening;
 
 public class UILogoPanel : MonoBehaviour

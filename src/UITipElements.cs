@@ -1,4 +1,3 @@
-using es3Book;
 using DG.Tweening;
 using UnityEngine;
 
