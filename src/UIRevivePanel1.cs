@@ -40,7 +40,7 @@ public class UIRevivePanel1 : MonoBehaviour
         {
             // After a purchase, the revival cost is still deducted; the revive happens only if
             // that deduction succeeds.
-            if (GameMgr.Instance.savedData.SubHardCurrency(hpc.beh.CountRevivalHardCurrency()))
+            if (GameMgr.Instance.sgMgr.SubHardCurrency(hpc.beh.CountRevivalHardCurrency()))
             {
                 gameObject.SetActive(false);
                 hpc.beh.Revive();
@@ -52,7 +52,7 @@ public class UIRevivePanel1 : MonoBehaviour
 
 	public void OnClickRevive()
 	{
-        if (GameMgr.Instance.savedData.SubHardCurrency(hpc.beh.CountRevivalHardCurrency()))
+        if (GameMgr.Instance.sgMgr.SubHardCurrency(hpc.beh.CountRevivalHardCurrency()))
         {
             gameObject.SetActive(false);
             hpc.beh.Revive();
@@ -72,7 +72,7 @@ public class UIRevivePanel1 : MonoBehaviour
     public void OnClickRetire()
     {
         gameObject.SetActive(false);
-        GameMgr.Instance.gaMgr.LogEvent("StageStats", "StageCloseToFail", GameMgr.Instance.savedData.currentStageID.ToString(), 0);
+        GameMgr.Instance.gaMgr.LogEvent("StageStats", "StageCloseToFail", GameMgr.Instance.sgMgr.currentStageID.ToString(), 0);
         GameMgr.Instance.resultMgr.GoToResult(true, false);
     }
 }

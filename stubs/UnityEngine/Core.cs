@@ -35,8 +35,15 @@ namespace UnityEngine
         public int refreshRate;
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
     public static class Screen
     {
+        public static int sleepTimeout = SleepTimeout.SystemSetting;
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; private set; } = true;

@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public static class Player
+    public static partial class Player
     {
         public static float frameTime = 0.02f;
         public static bool quit;

@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// A stage mission the player has completed.
+/// </summary>
+[Serializable]
+public class CompleteMission
+{
+	public int missionID;
+}

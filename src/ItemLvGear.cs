@@ -1,0 +1,7 @@
+/// <summary>
+/// A level of the gear boost: its rate.
+/// </summary>
+public class ItemLvGear : ItemLv
+{
+	public float rate;
+}

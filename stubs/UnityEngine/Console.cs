@@ -1,0 +1,50 @@
+// Stand-in for the Unity player's input and screen: typed commands from a reader drive the player (wait,
+// back, quit, and the NGUI commands click, press, release, show), and the hardware keys (Input).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum KeyCode { None, Escape }
+
+    public static class Input
+    {
+        static readonly Dictionary<KeyCode, int> downFrames = new Dictionary<KeyCode, int>();
+
+        // The key goes down in the next frame and up in the one after.
+        public static void Press(KeyCode key) { downFrames[key] = Time.frameCount + 1; }
+
+        public static bool GetKeyDown(KeyCode key) { int f; return downFrames.TryGetValue(key, out f) && f == Time.frameCount; }
+    }
+
+    public static partial class Player
+    {
+        // Reads commands until quit or the end of the input; each command but wait runs one frame after it.
+        public static void Run(TextReader input)
+        {
+            Frame();
+            string line;
+            while (!quit && (line = input.ReadLine()) != null)
+            {
+                var parts = line.Trim().Split(new[] { ' ' }, 2);
+                var arg = parts.Length > 1 ? parts[1].Trim() : "";
+                switch (parts[0])
+                {
+                    case "": continue;
+                    case "wait": Step(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); continue;
+                    case "back": Input.Press(KeyCode.Escape); break;
+                    case "quit": Application.Quit(); continue;
+                    default:
+                        if (!Command(parts[0], arg)) Console.WriteLine("Unknown command: " + line);
+                        break;
+                }
+                Frame();
+            }
+            if (!quit) Application.Quit();
+        }
+
+        static bool Command(string name, string arg) { return false; }
+    }
+}
