@@ -33,6 +33,16 @@ public class GameMgr : Singleton<GameMgr>
 		slMgr.Init();
 	}
 
+	/// <summary>
+	/// A manager on its own GameObject under this one, named after its class.
+	/// </summary>
+	private T AddManager<T>() where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.transform.SetParent(transform);
+		return go.AddComponent<T>();
+	}
+
 	public static void OnClickQuit()
 	{
 		Application.Quit();
