@@ -11,6 +11,8 @@ public class GameMgr : Singleton<GameMgr>
 	public DataMgr dataMgr { get; private set; }
 	public SaveGameMgr sgMgr { get; private set; }
 	public SaveLightMgr slMgr { get; private set; }
+	public MissionMgr missionMgr { get; private set; }
+	public PromotionMgr promotionMgr { get; private set; }
 
 	/// <summary>
 	/// The data first, since the save's load reads it, then the save, written back at once so that a first
@@ -31,6 +33,11 @@ public class GameMgr : Singleton<GameMgr>
 		sgMgr.SaveToLocal();
 		slMgr = new SaveLightMgr();
 		slMgr.Init();
+
+		missionMgr = AddManager<MissionMgr>();
+		missionMgr.Ready();
+		promotionMgr = AddManager<PromotionMgr>();
+		promotionMgr.Ready();
 	}
 
 	/// <summary>

@@ -9,5 +9,6 @@ public class MissionDailyData
 	public GameEnums missionType;
 	public GameEnums recvType;
 	public int grade;
+	public string contentKey;
 	public List<MissionProperty> properties = new List<MissionProperty>();
 }

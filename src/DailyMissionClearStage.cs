@@ -1,0 +1,10 @@
+/// <summary>
+/// Clear stages today.
+/// </summary>
+public class DailyMissionClearStage : DailyMission
+{
+	public void OnWrite(int stageID, float clearTime)
+	{
+		Count(1);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A mission message (Missions.cs).
+/// </summary>
+public interface IMsg
+{
+}
