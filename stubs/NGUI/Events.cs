@@ -1,0 +1,73 @@
+// Stand-in for NGUI's event parts: EventDelegate (a callback, or a method named on a component with the
+// parameters the inspector gives it), UIButton (onClick, enabled state, pressed sprite, colour), UIToggle (value,
+// onChange run when it changes), UIEventTrigger (onPress/onRelease lists) and NGUITools.soundVolume.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    readonly Callback callback;
+    public MonoBehaviour target;
+    public string methodName;
+    public object[] parameters;
+
+    public EventDelegate(Callback call) { callback = call; }
+
+    public EventDelegate(MonoBehaviour target, string methodName, params object[] parameters)
+    {
+        this.target = target;
+        this.methodName = methodName;
+        this.parameters = parameters;
+    }
+
+    public void Execute()
+    {
+        if (callback != null) callback();
+        else if (target != null)
+            target.GetType().GetMethod(methodName).Invoke(target, parameters.Length == 0 ? null : parameters);
+    }
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null) return;
+        foreach (var d in list.ToArray()) d.Execute();
+    }
+}
+
+public class UIButton : MonoBehaviour
+{
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+    public bool isEnabled = true;
+    public string pressedSprite;
+    public Color defaultColor = new Color(1f, 1f, 1f, 1f);
+}
+
+public class UIToggle : MonoBehaviour
+{
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    [SerializeField] bool mValue;
+
+    public bool value
+    {
+        get { return mValue; }
+        set
+        {
+            if (mValue == value) return;
+            mValue = value;
+            EventDelegate.Execute(onChange);
+        }
+    }
+}
+
+public class UIEventTrigger : MonoBehaviour
+{
+    public List<EventDelegate> onPress = new List<EventDelegate>();
+    public List<EventDelegate> onRelease = new List<EventDelegate>();
+}
+
+public static class NGUITools
+{
+    public static float soundVolume = 1f;
+}
