@@ -1,6 +1,6 @@
 // Stand-in for NGUI's event parts: EventDelegate (a callback, or a method named on a component with the
-// parameters the inspector gives it), UIButton (onClick, enabled state, pressed sprite, colour), UIToggle (value,
-// onChange run when it changes), UIEventTrigger (onPress/onRelease lists) and NGUITools.soundVolume.
+// parameters the inspector gives it), UIButton (onClick run on a click, enabled state, pressed sprite, colour), UIToggle (value, flipped by a
+// click, onChange run when it changes), UIEventTrigger (onPress/onRelease run on a press and a release) and NGUITools.soundVolume.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -42,6 +42,9 @@ public class UIButton : MonoBehaviour
     public bool isEnabled = true;
     public string pressedSprite;
     public Color defaultColor = new Color(1f, 1f, 1f, 1f);
+
+    // A click (or SendMessage("OnClick")) runs onClick while the button is enabled.
+    void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
 }
 
 public class UIToggle : MonoBehaviour
@@ -59,12 +62,16 @@ public class UIToggle : MonoBehaviour
             EventDelegate.Execute(onChange);
         }
     }
+
+    void OnClick() { value = !value; }
 }
 
 public class UIEventTrigger : MonoBehaviour
 {
     public List<EventDelegate> onPress = new List<EventDelegate>();
     public List<EventDelegate> onRelease = new List<EventDelegate>();
+
+    void OnPress(bool pressed) { EventDelegate.Execute(pressed ? onPress : onRelease); }
 }
 
 public static class NGUITools

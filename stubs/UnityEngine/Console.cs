@@ -45,6 +45,33 @@ namespace UnityEngine
             if (!quit) Application.Quit();
         }
 
-        static bool Command(string name, string arg) { return false; }
+        // NGUI's part: a click or press goes to the active object of that name or path, as a touch would.
+        static bool Command(string name, string arg)
+        {
+            if (name == "show") { Show(); return true; }
+            if (name != "click" && name != "press" && name != "release") return false;
+            var go = GameObject.Find(arg);
+            if (go == null) { Console.WriteLine("No active object " + arg); return true; }
+            if (name == "click") go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+            else go.SendMessage("OnPress", name == "press", SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
+
+        // Each active panel with its visible labels' texts and its buttons' names.
+        static void Show()
+        {
+            foreach (var root in GameObject.Roots())
+                foreach (var panel in root.GetComponentsInChildren<UIPanel>())
+                {
+                    var labels = panel.GetComponentsInChildren<UILabel>()
+                        .Where(l => l.enabled && l.alpha > 0 && l.text != "" && l.GetComponentInParent<UIPanel>() == panel)
+                        .Select(l => l.text.Replace("\n", " "));
+                    var buttons = panel.GetComponentsInChildren<MonoBehaviour>()
+                        .Where(b => (b is UIButton || b is UIEventTrigger) && b.GetComponentInParent<UIPanel>() == panel)
+                        .Select(b => b.name).Distinct();
+                    Console.WriteLine("[" + panel.name + "] " + string.Join(" | ", labels));
+                    if (buttons.Any()) Console.WriteLine("  buttons: " + string.Join(", ", buttons));
+                }
+        }
     }
 }
