@@ -6,11 +6,20 @@ public static class Scenes
 {
     public const string Boot = "Scene_Boot";
 
+    // The clips of the game's sound pack: the music and the effects that the game's objects play.
+    static readonly string[] sounds = { "BGM_UI_1", "BGM_Stage_1", "BGM_Stage_2" };
+
     public static void Register()
     {
-        SceneManager.Register(Boot, () =>
+        SceneManager.Register(Boot, () => SceneBuilder.Make<GameMgr>("GameMgr", null, game =>
         {
-            new GameObject("GameMgr").AddComponent<GameMgr>();
-        });
+            game.soundMgr = SceneBuilder.Make<SoundMgr>("SoundMgr", game.transform);
+            foreach (var sound in sounds)
+            {
+                var source = new GameObject(sound).AddComponent<AudioSource>();
+                source.clip = new AudioClip(sound);
+                source.transform.SetParent(game.soundMgr.transform);
+            }
+        }));
     }
 }

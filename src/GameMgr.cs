@@ -8,6 +8,11 @@ using UnityEngine;
 /// </summary>
 public class GameMgr : Singleton<GameMgr>
 {
+	/// <summary>The game's sounds, each an AudioSource with its clip under this object.</summary>
+	public SoundMgr soundMgr;
+	/// <summary>The loading screen that SceneLoader shows.</summary>
+	public UIBootCanvas bootCanvas;
+
 	public DataMgr dataMgr { get; private set; }
 	public SaveGameMgr sgMgr { get; private set; }
 	public SaveLightMgr slMgr { get; private set; }
@@ -33,11 +38,20 @@ public class GameMgr : Singleton<GameMgr>
 		sgMgr.SaveToLocal();
 		slMgr = new SaveLightMgr();
 		slMgr.Init();
+		soundMgr.Ready(sgMgr);
 
 		missionMgr = AddManager<MissionMgr>();
 		missionMgr.Ready();
 		promotionMgr = AddManager<PromotionMgr>();
 		promotionMgr.Ready();
+	}
+
+	/// <summary>
+	/// Once everything is readied, the menu scene starts with the logo.
+	/// </summary>
+	void Start()
+	{
+		SceneLoader.AsyncLoadScene(SceneLoader.Loader().SetSceneName("Scene_Ep3_Fix").SetSceneMode(SceneLoadMode.eSceneLogo).SetBGM("BGM_UI_1"));
 	}
 
 	/// <summary>
