@@ -11,10 +11,12 @@ public class GameMgr : Singleton<GameMgr>
 	public DataMgr dataMgr { get; private set; }
 	public SaveGameMgr sgMgr { get; private set; }
 	public SaveLightMgr slMgr { get; private set; }
+	public GaMgr gaMgr { get; private set; }
 
 	/// <summary>
 	/// The data first, since the save's load reads it, then the save, written back at once so that a first
-	/// start keeps its new user and session ids, then the light save.
+	/// start keeps its new user and session ids, then the light save; then the managers under it, each
+	/// readied once the save it reads is loaded.
 	/// </summary>
 	protected override void Awake()
 	{
@@ -31,6 +33,9 @@ public class GameMgr : Singleton<GameMgr>
 		sgMgr.SaveToLocal();
 		slMgr = new SaveLightMgr();
 		slMgr.Init();
+
+		gaMgr = AddManager<GaMgr>();
+		gaMgr.Ready();
 	}
 
 	/// <summary>

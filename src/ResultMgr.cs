@@ -294,7 +294,7 @@ public class ResultMgr : MonoBehaviour
         // 게임플레이 했을 때.
         if (HasFlag(ResultFlags.eResultFlagHas))
         {
-            GameAnalyticsMgr gaMgr = Singleton<GameMgr>.Instance.gaMgr;
+            GaMgr gaMgr = Singleton<GameMgr>.Instance.gaMgr;
             // 성공,
             if (HasFlag(ResultFlags.eResultFlagSuccess))
             {
