@@ -12,6 +12,7 @@ public class GameMgr : Singleton<GameMgr>
 	public SaveGameMgr sgMgr { get; private set; }
 	public SaveLightMgr slMgr { get; private set; }
 	public GaMgr gaMgr { get; private set; }
+	public AdMgr adMgr { get; private set; }
 
 	/// <summary>
 	/// The data first, since the save's load reads it, then the save, written back at once so that a first
@@ -36,6 +37,7 @@ public class GameMgr : Singleton<GameMgr>
 
 		gaMgr = AddManager<GaMgr>();
 		gaMgr.Ready();
+		adMgr = AddManager<AdMgr>();
 	}
 
 	/// <summary>
