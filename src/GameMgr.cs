@@ -13,6 +13,7 @@ public class GameMgr : Singleton<GameMgr>
 	public SaveLightMgr slMgr { get; private set; }
 	public GaMgr gaMgr { get; private set; }
 	public AdMgr adMgr { get; private set; }
+	public NotificationMgr notiMgr { get; private set; }
 
 	/// <summary>
 	/// The data first, since the save's load reads it, then the save, written back at once so that a first
@@ -38,6 +39,8 @@ public class GameMgr : Singleton<GameMgr>
 		gaMgr = AddManager<GaMgr>();
 		gaMgr.Ready();
 		adMgr = AddManager<AdMgr>();
+		notiMgr = AddManager<NotificationMgr>();
+		notiMgr.Ready();
 	}
 
 	/// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's math: Vector3, Quaternion, Color, Mathf.
+// Stand-in for the Unity engine's math: Vector3, Quaternion, Color, Color32, Mathf.
 using System;
 
 namespace UnityEngine
@@ -151,6 +151,12 @@ namespace UnityEngine
 
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
+    }
+
+    [Serializable]
+    public struct Color32
+    {
+        public byte r, g, b, a;
     }
 
     public static class Mathf
