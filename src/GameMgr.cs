@@ -14,6 +14,7 @@ public class GameMgr : Singleton<GameMgr>
 	public GaMgr gaMgr { get; private set; }
 	public AdMgr adMgr { get; private set; }
 	public NotificationMgr notiMgr { get; private set; }
+	public RALROVOPluginMgr ralrovoPluginMgr { get; private set; }
 
 	/// <summary>
 	/// The data first, since the save's load reads it, then the save, written back at once so that a first
@@ -41,6 +42,7 @@ public class GameMgr : Singleton<GameMgr>
 		adMgr = AddManager<AdMgr>();
 		notiMgr = AddManager<NotificationMgr>();
 		notiMgr.Ready();
+		ralrovoPluginMgr = AddManager<RALROVOPluginMgr>();
 	}
 
 	/// <summary>
