@@ -18,10 +18,15 @@ public class GameMgr : Singleton<GameMgr>
 	public SaveLightMgr slMgr { get; private set; }
 	public MissionMgr missionMgr { get; private set; }
 	public PromotionMgr promotionMgr { get; private set; }
+	public GaMgr gaMgr { get; private set; }
+	public AdMgr adMgr { get; private set; }
+	public NotificationMgr notiMgr { get; private set; }
+	public RALROVOPluginMgr ralrovoPluginMgr { get; private set; }
 
 	/// <summary>
 	/// The data first, since the save's load reads it, then the save, written back at once so that a first
-	/// start keeps its new user and session ids, then the light save.
+	/// start keeps its new user and session ids, then the light save; then the managers under it, each
+	/// readied once the save it reads is loaded.
 	/// </summary>
 	protected override void Awake()
 	{
@@ -44,6 +49,12 @@ public class GameMgr : Singleton<GameMgr>
 		missionMgr.Ready();
 		promotionMgr = AddManager<PromotionMgr>();
 		promotionMgr.Ready();
+		gaMgr = AddManager<GaMgr>();
+		gaMgr.Ready();
+		adMgr = AddManager<AdMgr>();
+		notiMgr = AddManager<NotificationMgr>();
+		notiMgr.Ready();
+		ralrovoPluginMgr = AddManager<RALROVOPluginMgr>();
 	}
 
 	/// <summary>
