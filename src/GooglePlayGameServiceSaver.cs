@@ -10,40 +10,6 @@ public class GooglePlayGameServiceSaver : IPlaySaver
     {
         InitGooglePlayGameService();
     }
-    public static GameDataResponseStatus ConvertTo(GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus sgrs) {
-        switch (sgrs) {
-        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.Success:
-            return GameDataResponseStatus.SuccessLoadSave;
-        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.TimeoutError:
-            return GameDataResponseStatus.TimeoutError;
-        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.InternalError:
-            return GameDataResponseStatus.InternalError;
-        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.AuthenticationError:
-            return GameDataResponseStatus.AuthenticationError;
-        case GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.BadInputError:
-            return GameDataResponseStatus.BadInputError;
-        default:
-            return GameDataResponseStatus.Unknown;
-        }
-    }
-    public static GameDataResponseStatus ConvertTo(GooglePlayGames.BasicApi.SavedGame.SelectUIStatus suis) {
-        switch (suis) {
-        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.SavedGameSelected:
-            return GameDataResponseStatus.SavedGameSelected;
-        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.UserClosedUI:
-            return GameDataResponseStatus.UserClosedUI;
-        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.InternalError:
-            return GameDataResponseStatus.InternalError;
-        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.TimeoutError:
-            return GameDataResponseStatus.TimeoutError;
-        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.AuthenticationError:
-            return GameDataResponseStatus.AuthenticationError;
-        case GooglePlayGames.BasicApi.SavedGame.SelectUIStatus.BadInputError:
-            return GameDataResponseStatus.BadInputError;
-        default:
-            return GameDataResponseStatus.Unknown;
-        }
-    }
 
     void InitGooglePlayGameService()
     {
@@ -65,7 +31,7 @@ public class GooglePlayGameServiceSaver : IPlaySaver
             newButtonEnabled,
             savedGamesEnabled,
             (status, game) => {
-                GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), null);
+                GameDataResponseBody gdrb = GameDataResponseBody.Body(GPGSStatusConverter.ConvertTo(status), null);
                 if (callback != null)
                     callback(gdrb);
             });
@@ -84,7 +50,7 @@ public class GooglePlayGameServiceSaver : IPlaySaver
         OpenSavedGame(thatName, (status, game) => {
             if (status != SavedGameRequestStatus.Success) {
                 // handle error
-                GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), null);
+                GameDataResponseBody gdrb = GameDataResponseBody.Body(GPGSStatusConverter.ConvertTo(status), null);
                 if (callback != null)
                     callback(gdrb);
             }
@@ -98,7 +64,7 @@ public class GooglePlayGameServiceSaver : IPlaySaver
     }
     Action<SavedGameRequestStatus, byte[]> HandlerSavedGameDataRead(System.Action<GameDataResponseBody> callback) {
         return (status, data) => {
-            GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), data);
+            GameDataResponseBody gdrb = GameDataResponseBody.Body(GPGSStatusConverter.ConvertTo(status), data);
             if (callback != null)
                 callback(gdrb);
         };
@@ -110,7 +76,7 @@ public class GooglePlayGameServiceSaver : IPlaySaver
         OpenSavedGame(thatName, (status, game) => {
             if (status != SavedGameRequestStatus.Success) {
                 // handle error
-                GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), null);
+                GameDataResponseBody gdrb = GameDataResponseBody.Body(GPGSStatusConverter.ConvertTo(status), null);
                 if (callback != null)
                     callback(gdrb);
             }
@@ -130,7 +96,7 @@ public class GooglePlayGameServiceSaver : IPlaySaver
     }
     Action<SavedGameRequestStatus, ISavedGameMetadata> HandlerSavedGameWritten(System.Action<GameDataResponseBody> callback) {
         return (status, data) => {
-            GameDataResponseBody gdrb = GameDataResponseBody.Body(ConvertTo(status), null);
+            GameDataResponseBody gdrb = GameDataResponseBody.Body(GPGSStatusConverter.ConvertTo(status), null);
             if (callback != null)
                 callback(gdrb);
         };
