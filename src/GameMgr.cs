@@ -22,6 +22,9 @@ public class GameMgr : Singleton<GameMgr>
 	public AdMgr adMgr { get; private set; }
 	public NotificationMgr notiMgr { get; private set; }
 	public RALROVOPluginMgr ralrovoPluginMgr { get; private set; }
+	public NetMgr netMgr { get; private set; }
+	public GameSigner gameSigner { get; private set; }
+	public AchieveKeeper achieveKeeper { get; private set; }
 
 	/// <summary>
 	/// The data first, since the save's load reads it, then the save, written back at once so that a first
@@ -55,6 +58,10 @@ public class GameMgr : Singleton<GameMgr>
 		notiMgr = AddManager<NotificationMgr>();
 		notiMgr.Ready();
 		ralrovoPluginMgr = AddManager<RALROVOPluginMgr>();
+		netMgr = AddManager<NetMgr>();
+		gameSigner = AddManager<GameSigner>();
+		gameSigner.Ready();
+		achieveKeeper = new AchieveKeeper();
 	}
 
 	/// <summary>

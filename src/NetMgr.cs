@@ -9,6 +9,11 @@ public class NetMgr : MonoBehaviour
 {
     public const string httpClientName = "HttpClient";
 
+    /// <summary>
+    /// The address that the internet check pings; the host sets this machine's.
+    /// </summary>
+    public string pingAddress = "8.8.8.8";
+
     Dictionary<string, HttpClient> _httpClients = new Dictionary<string, HttpClient>();
 
     public HttpClient NewHttpClient(string clientID)
@@ -69,7 +74,7 @@ public class NetMgr : MonoBehaviour
     {
         float beginTime = Time.unscaledTime;
 
-        Ping ping = new Ping("8.8.8.8");
+        Ping ping = new Ping(pingAddress);
         // Uses unscaled time so a paused or slowed timeScale does not stretch the 5 second limit.
         while (false == ping.isDone && Time.unscaledTime - beginTime < 5f)
         {
