@@ -1,7 +1,9 @@
-// The start: the Unity player's part. It points the save at --data, registers the scenes, loads the boot
-// scene and runs frames, reading typed commands from standard input.
+// The start: the Unity player's part. It points the save at --data and Google Play Games' saved games at
+// --cloud, registers the scenes, loads the boot scene and runs frames, reading typed commands from standard
+// input.
 using System;
 using System.IO;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -10,6 +12,7 @@ public static class Program
     public static void Main(string[] args)
     {
         Application.persistentDataPath = Path.GetFullPath(Option(args, "--data", "data"));
+        PlayGamesPlatform.cloudFolder = Path.GetFullPath(Option(args, "--cloud", "cloud"));
         Scenes.Register();
         SceneManager.LoadScene(Scenes.Boot);
         Player.Run(Console.In);

@@ -5,6 +5,9 @@ using UnityEngine.SceneManagement;
 public static class Scenes
 {
     public const string Boot = "Scene_Boot";
+    // This machine, for the internet check's ping (the game names 8.8.8.8); NetMgr is made in GameMgr's
+    // Awake, so its inspector value is set once the boot scene has woken.
+    public const string PingAddress = "127.0.0.1";
 
     // The clips of the game's sound pack: the music and the effects that the game's objects play.
     static readonly string[] sounds = { "BGM_UI_1", "BGM_Stage_1", "BGM_Stage_2" };
@@ -20,6 +23,6 @@ public static class Scenes
                 source.clip = new AudioClip(sound);
                 source.transform.SetParent(game.soundMgr.transform);
             }
-        }));
+        }).netMgr.pingAddress = PingAddress);
     }
 }
