@@ -130,7 +130,7 @@ public class GConsumer
                     // Capacity is expanded before charging, so the charge can fill the new
                     // capacity.
                     Singleton<GameMgr>.Instance.sgMgr.ExpandStamina(cPackItem.qty.GetValue());
-                    Singleton<GameMgr>.Instance.sgMgr.ChargeStamina(cPackItem.qty.GetValue());
+                    Singleton<GameMgr>.Instance.sgMgr.ChargeStamina(cPackItem.qty.GetValue(), -1);
                 }
                 else if( cPackItemData.HasPropertyByRange(GameEnums.eBuffRewardBegin, GameEnums.eBuffRewardEnd) )
                 {

@@ -22,6 +22,7 @@ public class GameMgr : Singleton<GameMgr>
 	public AdMgr adMgr { get; private set; }
 	public NotificationMgr notiMgr { get; private set; }
 	public RALROVOPluginMgr ralrovoPluginMgr { get; private set; }
+	public Biller biller { get; private set; }
 	public NetMgr netMgr { get; private set; }
 	public GameSigner gameSigner { get; private set; }
 	public AchieveKeeper achieveKeeper { get; private set; }
@@ -62,6 +63,8 @@ public class GameMgr : Singleton<GameMgr>
 		gameSigner = AddManager<GameSigner>();
 		gameSigner.Ready();
 		achieveKeeper = new AchieveKeeper();
+		biller = new Biller();
+		biller.Ready();
 	}
 
 	/// <summary>
