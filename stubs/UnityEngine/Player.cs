@@ -1,7 +1,7 @@
 // Stand-in for the Unity player loop: frames on a fixed frame time (Step), the life cycle called by name in
-// Unity's order (Awake and OnEnable on add or activation, Start before the first Update, FixedUpdate, Update,
-// coroutines, LateUpdate, end of frame, OnDisable, OnDestroy), Destroy at the end of the frame, the scene
-// load, and Time on the player's own clock.
+// Unity's order (Awake and OnEnable on add or activation, Start before the first Update, FixedUpdate and the
+// physics step, Update, coroutines, the Animators, LateUpdate, end of frame, OnDisable, OnDestroy), Destroy
+// at the end of the frame, the scene load, and Time on the player's own clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,6 +38,7 @@ namespace UnityEngine
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 ForEachStarted("FixedUpdate");
+                Physics.Step(Time.fixedDeltaTime);
             }
             foreach (var b in behaviours.ToArray())
                 if (!b.started && b.isActiveAndEnabled)
@@ -47,6 +48,7 @@ namespace UnityEngine
                 }
             ForEachStarted("Update");
             RunCoroutines(false);
+            Animator.UpdateAll(Time.deltaTime);
             ForEachStarted("LateUpdate");
             RunCoroutines(true);
             var now = destroys.FindAll(d => d.Value <= Time.time);
@@ -75,6 +77,7 @@ namespace UnityEngine
             bool active = go.activeInHierarchy;
             foreach (var c in go.components.ToArray())
             {
+                if (c is Animator an && !(active && an.enabledSelf)) an.Rebind();
                 var b = c as MonoBehaviour;
                 if (b == null || b.destroyed) continue;
                 if (active && !b.awoken)
@@ -161,6 +164,8 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             destroys.Clear();
+            Animator.all.Clear();
+            Physics.Reset();
             Time.Reset();
             fixedTimeLeft = 0;
             quit = false;
