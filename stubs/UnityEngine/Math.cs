@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's math: Vector3, Quaternion, Color, Color32, Mathf.
+// Stand-in for the Unity engine's math: Vector3, Quaternion, Color, Color32, Mathf, Random.
 using System;
 
 namespace UnityEngine
@@ -74,6 +74,7 @@ namespace UnityEngine
                 float ez = (float)Math.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z)) * Mathf.Rad2Deg;
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
+            set { this = Euler(value); }
         }
 
         static float Wrap(float a) { return a < 0 ? a + 360f : a; }
@@ -176,5 +177,21 @@ namespace UnityEngine
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+    }
+
+    public static class Random
+    {
+        static readonly System.Random rng = new System.Random();
+
+        // A rotation drawn evenly over all rotations (Shoemake's method).
+        public static Quaternion rotationUniform
+        {
+            get
+            {
+                double u1 = rng.NextDouble(), a = 2 * Math.PI * rng.NextDouble(), b = 2 * Math.PI * rng.NextDouble();
+                double s1 = Math.Sqrt(1 - u1), s2 = Math.Sqrt(u1);
+                return new Quaternion((float)(s1 * Math.Sin(a)), (float)(s1 * Math.Cos(a)), (float)(s2 * Math.Sin(b)), (float)(s2 * Math.Cos(b)));
+            }
+        }
     }
 }
