@@ -33,6 +33,7 @@ public class DataMgr
 	private List<MissionData> _missions;
 	private List<DailyAttendance> _attendance;
 	private List<PopupTableData> _popups;
+	private List<SkillData> _skills;
 	private Dictionary<string, string> _lang = new Dictionary<string, string>();
 
 	/// <summary>
@@ -65,6 +66,7 @@ public class DataMgr
 		_attendance = Rows<DailyAttendance>("Xml/missions");
 		achievemTable = Rows<AchieverItem>("Xml/missions");
 		_popups = Rows<PopupTableData>("Xml/popups");
+		_skills = Rows<SkillData>("Xml/skills");
 		resultTipPack = new List<string>();
 		foreach (XmlNode node in Nodes("Xml/popups", "TIP")) resultTipPack.Add(node.Attributes["key"].Value);
 		langCode = _langCodes[0];
@@ -320,6 +322,11 @@ public class DataMgr
 	public DailyAttendance GetDailyAttendanceByIndex(int index)
 	{
 		return (0 <= index && index < _attendance.Count) ? _attendance[index] : null;
+	}
+
+	public SkillData GetSkillData(string skillName)
+	{
+		return _skills.Find(s => s.skillName == skillName);
 	}
 
 	public PopupTableData GetPopupTableData(string popupKey)

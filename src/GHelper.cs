@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
+using UnityEngine;
 
 /// <summary>
 /// The game's shared helpers.
@@ -115,5 +116,250 @@ public static class GHelper
 	public static string XmlInnerTextOrEmpty(this XmlElement element)
 	{
 		return (null == element) ? string.Empty : element.InnerText;
+	}
+
+	/// <summary>
+	/// -1 for a negative value, else 1.
+	/// </summary>
+	public static int CheckSing(float value)
+	{
+		return (0f > value) ? -1 : 1;
+	}
+
+	/// <summary>
+	/// Puts an effect from the pool under parent and plays its particle systems.
+	/// </summary>
+	public static void PlayByParticleSystem(GameObject fx, Transform parent)
+	{
+		fx.transform.SetParent(parent);
+		foreach (ParticleSystem ps in fx.GetComponentsInChildren<ParticleSystem>(true))
+		{
+			ps.Play();
+		}
+	}
+
+	/// <summary>
+	/// Tosses a dropped thing up and aside.
+	/// </summary>
+	public static void ActionDropPropItem(Rigidbody rigid, float power)
+	{
+		rigid.isKinematic = false;
+		rigid.AddForce(new Vector3(MT19937.Range(-0.5f, 0.5f), 1f, 0f) * power, ForceMode.Impulse);
+	}
+
+	//--------------------------------------------------------------------//
+	// Damage: a hit lands on a live zombie's "MonsterDamage" collider or on the hero's "PlayerDamage"
+	// collider, each a child of the body's root.
+	//--------------------------------------------------------------------//
+
+	private static ZombiePropertyCache LiveZombie(Collider c)
+	{
+		if (false == c.CompareTag("MonsterDamage"))
+		{
+			return null;
+		}
+		ZombiePropertyCache zpc = c.transform.parent.GetComponent<ZombiePropertyCache>();
+		return (null == zpc || zpc.health.IsDead()) ? null : zpc;
+	}
+
+	private static HeroPropertyCache LiveHero(Collider c)
+	{
+		if (false == c.CompareTag("PlayerDamage"))
+		{
+			return null;
+		}
+		HeroPropertyCache hpc = c.transform.parent.GetComponent<HeroPropertyCache>();
+		return (null == hpc || hpc.health.IsDead()) ? null : hpc;
+	}
+
+	private static BeHitParams Hit(GameEnums owner1, GameEnums owner2, int dmgAmt, float force, Vector3 impactPos, Vector3 impactDir)
+	{
+		return new BeHitParams { dmgOwner1 = owner1, dmgOwner2 = owner2, dmgAmt = dmgAmt, force = force, impactPos = impactPos, impactDir = impactDir };
+	}
+
+	private static void HitZombie(ZombiePropertyCache zpc, BeHitParams p, float knockBack, bool isMelee)
+	{
+		zpc.health.OnBeHit(p);
+		zpc.motor.KnockBack(knockBack, p.impactDir.x, isMelee);
+	}
+
+	/// <summary>
+	/// The gear boost takes its share off every hit on the hero.
+	/// </summary>
+	private static void HitHero(HeroPropertyCache hpc, BeHitParams p, float knockBack)
+	{
+		BuffGear gear = hpc.heroBuff.GetBuff<BuffGear>(HeroBuffTypes.eGear);
+		if (null != gear)
+		{
+			p.dmgAmt = Mathf.RoundToInt(p.dmgAmt * (1f - gear.rate));
+		}
+		hpc.health.OnBeHit(p);
+		hpc.motor.KnockBack(knockBack, p.impactDir.x, 0.2f);
+	}
+
+	/// <summary>
+	/// The hero's attack, raised by the damage-up buff while it lasts.
+	/// </summary>
+	private static int HeroAtk(int atk)
+	{
+		HeroPropertyCache hpc = Singleton<GameMgr>.Instance.heroPropertyCache;
+		BuffPowerSkull powerSkull = (null == hpc) ? null : hpc.heroBuff.GetBuff<BuffPowerSkull>(HeroBuffTypes.ePowerSkull);
+		return (null == powerSkull) ? atk : Mathf.RoundToInt(atk * (1f + powerSkull.atkRate));
+	}
+
+	/// <summary>
+	/// A bullet: its gun level's attack, doubled on a critical (the gun's rate plus the hero level's, in
+	/// percent); a target it has pierced is not hit again.
+	/// </summary>
+	public static void CollidePlayerBullet(Bullet bullet, Collider c)
+	{
+		ZombiePropertyCache zpc = LiveZombie(c);
+		int targetID = (null == zpc) ? 0 : zpc.gameObject.GetInstanceID();
+		if (null == zpc || bullet.IsPenetrationTarget(targetID))
+		{
+			return;
+		}
+		bool isCritical = MT19937.Range(0, 100) < bullet.wrd.crtRate + bullet.heroLv.critical;
+		BeHitParams p = Hit(GameEnums.eDamageOwnerBullet, bullet.wrd.GetPropertyByRange(GameEnums.eGunBegin, GameEnums.eGunEnd),
+			HeroAtk(bullet.wlv.atk) * (isCritical ? 2 : 1), bullet.wrd.knockBack, bullet.transform.position, bullet.transform.forward);
+		p.isCritical = isCritical;
+		p.isPenertration = bullet.TryPenetrate(targetID);
+		HitZombie(zpc, p, bullet.wrd.knockBack, false);
+	}
+
+	/// <summary>
+	/// A kick: a kickable projectile flies back; a zombie takes the kick's level attack plus the hero
+	/// level's melee attack.
+	/// </summary>
+	public static void CollidePlayerMelee(AttackMeleeBox box, Collider c)
+	{
+		MeleeWeapon melee = box.melee;
+		Vector3 dir = melee.transform.forward;
+		ThrowerProjectile tp = c.GetComponentInParent<ThrowerProjectile>();
+		if (null != tp && tp.TryBeHit(new Vector3(dir.x * 10f, 3f, 0f)))
+		{
+			melee.OnResult(GameEnums.eThrowerProjectile, tp.gameObject);
+			return;
+		}
+		BoomerHead head = c.GetComponentInParent<BoomerHead>();
+		if (null != head && ProjectileStep.eProjectileKickable == head.ownerProjectileStep)
+		{
+			head.TryThrowByMelee(new Vector3(dir.x * 8f, 3f, 0f));
+			melee.OnResult(GameEnums.eBoomerHead, head.gameObject);
+			return;
+		}
+		ZombiePropertyCache zpc = LiveZombie(c);
+		if (null == zpc)
+		{
+			return;
+		}
+		int atk = ((null == melee.weaponLv) ? melee.property.atk : melee.weaponLv.atk) + Singleton<GameMgr>.Instance.heroPropertyCache.lv.meleeAtk;
+		HitZombie(zpc, Hit(GameEnums.eDamageOwnerKick, melee.property.GetPropertyByRange(GameEnums.eMeleeBegin, GameEnums.eMeleeEnd),
+			HeroAtk(atk), melee.property.knockBack, box.transform.position, dir), melee.property.knockBack, true);
+		Singleton<GameMgr>.Instance.missionMgr.WriteAboutKickZombie(zpc.pty.zombieType);
+		melee.OnResult(zpc.pty.zombieType, zpc.gameObject);
+	}
+
+	/// <summary>
+	/// A grenade's blast: its attack to every zombie in it, pushed away from it; each kill counts toward
+	/// its slow motion.
+	/// </summary>
+	public static void CollideGrenadeExplosion(Grenade grenade, Collider c)
+	{
+		ZombiePropertyCache zpc = LiveZombie(c);
+		if (null == zpc)
+		{
+			return;
+		}
+		Vector3 dir = (zpc.transform.position - grenade.transform.position).normalized;
+		HitZombie(zpc, Hit(GameEnums.eDamageOwnerGrenade, GameEnums.eThrowBaseGrenade, HeroAtk(grenade.atk), grenade.force, grenade.transform.position, dir), grenade.knockback, false);
+		if (zpc.health.IsDead())
+		{
+			grenade.TrySlowMotion(1);
+		}
+	}
+
+	/// <summary>
+	/// A kicked boomer head's splash: a share of the boomer's health to every zombie in it.
+	/// </summary>
+	public static void ColliderBoomerHead(BoomerHead head, Collider c)
+	{
+		ZombiePropertyCache zpc = LiveZombie(c);
+		if (null == zpc)
+		{
+			return;
+		}
+		Vector3 dir = (zpc.transform.position - head.transform.position).normalized;
+		HitZombie(zpc, Hit(GameEnums.eDamageOwnerBoomerHead, GameEnums.eBoomerHead, Mathf.CeilToInt(head.boomerHealthAmt * head.splashDamageRate), head.ragdollForce, head.transform.position, dir), head.knockBack, false);
+	}
+
+	/// <summary>
+	/// A boomer's explosion: its attack to the hero, a share of it to other zombies.
+	/// </summary>
+	public static void CollideBoomerExplosion(SkillBoomerExplosion explosion, Collider c)
+	{
+		ZombiePropertyCache owner = explosion.GetComponentInParent<ZombiePropertyCache>();
+		Vector3 pos = explosion.transform.position;
+		HeroPropertyCache hpc = LiveHero(c);
+		if (null != hpc)
+		{
+			HitHero(hpc, Hit(GameEnums.eDamageOwnerBoomerExplosion, owner.pty.zombieType, owner.pty.atk, explosion.ragdollForce, pos, (hpc.transform.position - pos).normalized), 1f);
+			return;
+		}
+		ZombiePropertyCache zpc = LiveZombie(c);
+		if (null != zpc && zpc != owner)
+		{
+			HitZombie(zpc, Hit(GameEnums.eDamageOwnerBoomerExplosion, owner.pty.zombieType, Mathf.CeilToInt(owner.pty.atk * explosion.zombieDamageFactor), explosion.ragdollForce, pos, (zpc.transform.position - pos).normalized), 1f, false);
+		}
+	}
+
+	/// <summary>
+	/// A thrower's projectile hurts the hero on its way; kicked back, it hurts a zombie. True when it hit.
+	/// </summary>
+	public static bool ColliderThrowerProjectile(ThrowerProjectile tp, Collider c)
+	{
+		Vector3 pos = tp.transform.position;
+		if (ProjectileStep.eProjectileHit == tp.ownerProjectileStep)
+		{
+			HeroPropertyCache hpc = LiveHero(c);
+			if (null == hpc)
+			{
+				return false;
+			}
+			HitHero(hpc, Hit(GameEnums.eDamageOwnerZombie, GameEnums.eThrowerProjectile, tp.characterDamage, -1f, pos, (hpc.transform.position - pos).normalized), 0.5f);
+			return true;
+		}
+		if (ProjectileStep.eProjectileKicked == tp.ownerProjectileStep)
+		{
+			ZombiePropertyCache zpc = LiveZombie(c);
+			if (null == zpc)
+			{
+				return false;
+			}
+			HitZombie(zpc, Hit(GameEnums.eDamageOwnerKick, GameEnums.eThrowerProjectile, tp.monsterDamage, 10f, pos, (zpc.transform.position - pos).normalized), 1f, false);
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// A spike barrier hurts the hero or a zombie that runs into it. True when it hit.
+	/// </summary>
+	public static bool CollideSpike(BarrierAttack spike, Collider c)
+	{
+		Vector3 pos = spike.transform.position;
+		HeroPropertyCache hpc = LiveHero(c);
+		if (null != hpc)
+		{
+			HitHero(hpc, Hit(GameEnums.eDamageOwnerSpike, GameEnums.eBarrierSpike, spike.atkForPlayer, spike.atkPower, pos, (hpc.transform.position - pos).normalized), spike.knockBack);
+			return true;
+		}
+		ZombiePropertyCache zpc = LiveZombie(c);
+		if (null != zpc)
+		{
+			HitZombie(zpc, Hit(GameEnums.eDamageOwnerSpike, GameEnums.eBarrierSpike, spike.atkForMonster, spike.atkPower, pos, (zpc.transform.position - pos).normalized), spike.knockBack, false);
+			return true;
+		}
+		return false;
 	}
 }

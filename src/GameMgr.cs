@@ -23,6 +23,17 @@ public class GameMgr : Singleton<GameMgr>
 	public NotificationMgr notiMgr { get; private set; }
 	public RALROVOPluginMgr ralrovoPluginMgr { get; private set; }
 	public Biller biller { get; private set; }
+	public ResultMgr resultMgr { get; private set; }
+	public PrefabLoader prefabLoader { get; private set; }
+	/// <summary>The stage being played and its hero, set by the stage scene.</summary>
+	public StageMgr stageMgr { get; set; }
+	public HeroPropertyCache heroPropertyCache { get; set; }
+	/// <summary>How the stage now loading was started.</summary>
+	public bool isRetry { get; private set; }
+	public bool isAutoPlay { get; private set; }
+	public CameraAction cameraMgr { get { return stageMgr.cameraMgr; } }
+	public ParentMgr parentMgr { get { return stageMgr.parentMgr; } }
+	public ReuseMgr reuseMgr { get { return stageMgr.reuseMgr; } }
 	public NetMgr netMgr { get; private set; }
 	public GameSigner gameSigner { get; private set; }
 	public AchieveKeeper achieveKeeper { get; private set; }
@@ -65,6 +76,8 @@ public class GameMgr : Singleton<GameMgr>
 		achieveKeeper = new AchieveKeeper();
 		biller = new Biller();
 		biller.Ready();
+		resultMgr = AddManager<ResultMgr>();
+		prefabLoader = new PrefabLoader();
 	}
 
 	/// <summary>
@@ -73,6 +86,29 @@ public class GameMgr : Singleton<GameMgr>
 	void Start()
 	{
 		SceneLoader.AsyncLoadScene(SceneLoader.Loader().SetSceneName("Scene_Ep3_Fix").SetSceneMode(SceneLoadMode.eSceneLogo).SetBGM("BGM_UI_1"));
+	}
+
+	/// <summary>
+	/// Spends the stage's stamina (none while the unlimited-stamina item runs) and loads the stage scene;
+	/// false when the stamina is short.
+	/// </summary>
+	public bool TryPlayStage(string sceneName, int stamina, bool thatIsRetry, bool thatIsAutoPlay)
+	{
+		bool hasInfinity;
+		if (false == sgMgr.HasStamina(stamina, out hasInfinity))
+		{
+			return false;
+		}
+		if (false == hasInfinity && false == sgMgr.TryConsumeStamina(stamina, GHelper.GetUnixTimestampWithUtc()))
+		{
+			return false;
+		}
+		isRetry = thatIsRetry;
+		isAutoPlay = thatIsAutoPlay;
+		StageProperty stage = dataMgr.GetStagePropertyByID(sgMgr.currentStageID);
+		SceneLoader.AsyncLoadScene(SceneLoader.Loader().SetSceneName(sceneName).SetSceneMode(SceneLoadMode.eScenePlay)
+			.SetBGM(GHelper.TryStringFormat("BGM_Stage_{0}", (null == stage) ? 1 : stage.epID)));
+		return true;
 	}
 
 	/// <summary>

@@ -58,8 +58,8 @@ public class KeyCommander : MonoBehaviour
     // 壱: Member
     private float _expirationTime = 0.2f;
     List<VKEvent> _vkEvents = new List<VKEvent>();                      // VKCode를 Polling할 때 받아와 Buffer할 때까지 기다려주는 Wait Queue
-    VKInfo[] _curVKInfo = new VKInfo[(int)VKCode.eVKEnd];               // 현재 VK 정보
-    VKInfo[] _prevVKInfo = new VKInfo[(int)VKCode.eVKEnd];              // 실행되지 않았던 이전 VK 정보
+    VKInfo[] _curVKInfo = new VKInfo[(int)VKCode.eVKCount];               // 현재 VK 정보
+    VKInfo[] _prevVKInfo = new VKInfo[(int)VKCode.eVKCount];              // 실행되지 않았던 이전 VK 정보
 
     /// <summary>
     /// Ring buffer of 20 key downs; the write index always points at the slot of the newest down
@@ -126,7 +126,7 @@ public class KeyCommander : MonoBehaviour
         vkCmdKick.allowTime = 0f;
         // Status flags are combined with bitwise OR, so several hero states can be listed in one
         // mask.
-        vkCmdKick.dellowHeroState = HeroStatus.eHeroStatusBeHitted | HeroStatus.eHeroStatusDead;
+        vkCmdKick.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdKick.vks.Add(VKCode.eVKKick);
         _regCommands.Add(vkCmdKick.regCommand, vkCmdKick);
 
@@ -134,7 +134,7 @@ public class KeyCommander : MonoBehaviour
         VKCommand vkCmdShot = new VKCommand();
         vkCmdShot.regCommand = HeroSkill.eHeroSkillShot;
         vkCmdShot.allowTime = 0f;
-        vkCmdShot.dellowHeroState = HeroStatus.eHeroStatusBeHitted | HeroStatus.eHeroStatusDead;
+        vkCmdShot.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdShot.vks.Add(VKCode.eVKShot);
         _regCommands.Add(vkCmdShot.regCommand, vkCmdShot);
 
@@ -142,7 +142,7 @@ public class KeyCommander : MonoBehaviour
         VKCommand vkCmdReload = new VKCommand();
         vkCmdReload.regCommand = HeroSkill.eHeroSkillRealod;
         vkCmdReload.allowTime = 0f;
-        vkCmdReload.dellowHeroState = HeroStatus.eHeroStatusBeHitted | HeroStatus.eHeroStatusDead;
+        vkCmdReload.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdReload.vks.Add(VKCode.eVKReload);
         _regCommands.Add(vkCmdReload.regCommand, vkCmdReload);
 
@@ -157,7 +157,7 @@ public class KeyCommander : MonoBehaviour
         VKCommand vkCmdGrenade = new VKCommand();
         vkCmdGrenade.regCommand = HeroSkill.eHeroSkillGrenade;
         vkCmdGrenade.allowTime = 0f;
-        vkCmdGrenade.dellowHeroState = HeroStatus.eHeroStatusBeHitted | HeroStatus.eHeroStatusDead;
+        vkCmdGrenade.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdGrenade.vks.Add(VKCode.eVKGrenade);
         _regCommands.Add(vkCmdGrenade.regCommand, vkCmdGrenade);
 
@@ -211,7 +211,7 @@ public class KeyCommander : MonoBehaviour
     {
         // Codes on or outside the None..End bounds are rejected, which keeps every later array
         // index inside _curVKInfo.
-        if (VKCode.eVKNone >= vk || VKCode.eVKEnd <= vk) { return; }
+        if (VKCode.eVKNone >= vk || VKCode.eVKCount <= vk) { return; }
 
         VKEvent vkEvent = new VKEvent();
         vkEvent.vk = vk;

@@ -219,8 +219,8 @@ public class ResultMgr : MonoBehaviour
     public void CountKilledZombie(GameEnums zombieType)
     {
         // 일반 좀비 번위가 아니다.
-        if (!(zombieType > GameEnums.eMonsterNormalBegin &&
-            zombieType < GameEnums.eMonsterNormalEnd))
+        if (!(zombieType > GameEnums.eZombieBegin &&
+            zombieType < GameEnums.eZombieEnd))
         {
             return;
         }
@@ -235,8 +235,8 @@ public class ResultMgr : MonoBehaviour
     }
     public void CountContorl(GameEnums controlType)
     {
-        if (!(controlType > GameEnums.eSkillAutoAmount &&
-            controlType < GameEnums.eSkillAutoFireAttack))
+        if (!(controlType > GameEnums.eControlBegin &&
+            controlType < GameEnums.eControlEnd))
         {
             return;
         }

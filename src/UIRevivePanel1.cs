@@ -23,7 +23,7 @@ public class UIRevivePanel1 : MonoBehaviour
     public void OnEnable()
     {
         // The minus sign shows the cost as a negative amount.
-        labelHardCurrency.text = GHelper.TryStringFormat("{0}", - hpc.beh.CountRevivalHardCurrency());
+        labelHardCurrency.text = GHelper.TryStringFormat("{0}", - GameMgr.Instance.resultMgr.GetRevivalPrice());
         GameMgr.Instance.adMgr.ShowBottomBanner();
         // Subscribed only while enabled; OnDisable removes it so a hidden panel never reacts to a
         // purchase.
@@ -40,10 +40,9 @@ public class UIRevivePanel1 : MonoBehaviour
         {
             // After a purchase, the revival cost is still deducted; the revive happens only if
             // that deduction succeeds.
-            if (GameMgr.Instance.sgMgr.SubHardCurrency(hpc.beh.CountRevivalHardCurrency()))
+            if (GameMgr.Instance.resultMgr.TryReviveHero())
             {
                 gameObject.SetActive(false);
-                hpc.beh.Revive();
             }  
         }
         // The wall is lifted on every result, success or not.
@@ -52,10 +51,9 @@ public class UIRevivePanel1 : MonoBehaviour
 
 	public void OnClickRevive()
 	{
-        if (GameMgr.Instance.sgMgr.SubHardCurrency(hpc.beh.CountRevivalHardCurrency()))
+        if (GameMgr.Instance.resultMgr.TryReviveHero())
         {
             gameObject.SetActive(false);
-            hpc.beh.Revive();
         }
         else {
 

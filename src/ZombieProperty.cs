@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// A zombie kind's numbers, set on its prefab: its kind, walking speed, how much of a melee or ranged push
+/// it takes, and the damage of its attack.
+/// </summary>
+[Serializable]
+public class ZombieProperty
+{
+	public GameEnums zombieType;
+	public float velocity = 1f;
+	public float kbMeleeRte = 1f;
+	public float kbRangeRte = 1f;
+	public int atk = 10;
+}
