@@ -10,10 +10,12 @@ public static class Scenes
     public const string PingAddress = "127.0.0.1";
 
     // The clips of the game's sound pack: the music and the effects that the game's objects play.
-    static readonly string[] sounds = { "BGM_UI_1", "BGM_Stage_1", "BGM_Stage_2" };
+    static readonly string[] sounds = { "BGM_UI_1", "BGM_Stage_1", "BGM_Stage_2", "SFX_Fire", "SFX_Shell", "SFX_Explosion" };
 
     public static void Register()
     {
+        Prefabs.Register();
+        Stages.Register();
         SceneManager.Register(Boot, () => SceneBuilder.Make<GameMgr>("GameMgr", null, game =>
         {
             game.soundMgr = SceneBuilder.Make<SoundMgr>("SoundMgr", game.transform);

@@ -343,6 +343,22 @@ public static class GHelper
 	}
 
 	/// <summary>
+	/// A zombie's attack: the zombie kind's attack to the hero, pushed away from it. True when it hit.
+	/// </summary>
+	public static bool CollideZombieAttack(SkillCommand attack, Collider c)
+	{
+		HeroPropertyCache hpc = LiveHero(c);
+		if (null == hpc)
+		{
+			return false;
+		}
+		ZombiePropertyCache owner = attack.GetComponentInParent<ZombiePropertyCache>();
+		Vector3 dir = owner.transform.forward;
+		HitHero(hpc, Hit(GameEnums.eDamageOwnerZombie, owner.pty.zombieType, owner.pty.atk, 1f, attack.transform.position, dir), 0.5f);
+		return true;
+	}
+
+	/// <summary>
 	/// A spike barrier hurts the hero or a zombie that runs into it. True when it hit.
 	/// </summary>
 	public static bool CollideSpike(BarrierAttack spike, Collider c)

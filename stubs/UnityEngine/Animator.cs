@@ -89,6 +89,16 @@ namespace UnityEngine
         }
 
         // The behaviour given is the template that each Animator copies.
+        internal readonly List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
+
+        // An animation event: at normalizedTime of the state the method of that name is called on the
+        // Animator's object, as a clip's event is.
+        public AnimatorState AddEvent(float normalizedTime, string functionName)
+        {
+            events.Add(new KeyValuePair<float, string>(normalizedTime, functionName));
+            return this;
+        }
+
         public T AddStateMachineBehaviour<T>() where T : StateMachineBehaviour
         {
             var b = (T)Activator.CreateInstance(typeof(T), true);
@@ -268,6 +278,8 @@ namespace UnityEngine
             float before = Info(state).normalizedTime;
             time += deltaTime;
             float now = Info(state).normalizedTime;
+            foreach (var e in state.events)
+                if (before < e.Key && now >= e.Key) SendMessage(e.Value, null, SendMessageOptions.DontRequireReceiver);
             foreach (var t in controller.anyState)
                 if ((t.canTransitionToSelf || t.destinationState != state) && Holds(t, before, now)) { Take(t); return; }
             foreach (var t in state.transitions)

@@ -110,7 +110,7 @@ namespace UnityEngine
         public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         // The host's prefabs: kept under an inactive root, as assets are outside the scene.
-        public static GameObject Asset(string path, GameObject prefab = null)
+        internal static Transform AssetRoot()
         {
             if (assets == null || assets.destroyed)
             {
@@ -118,8 +118,13 @@ namespace UnityEngine
                 assets.SetActive(false);
                 Object.DontDestroyOnLoad(assets);
             }
+            return assets.transform;
+        }
+
+        public static GameObject Asset(string path, GameObject prefab = null)
+        {
             if (prefab == null) prefab = new GameObject(Path.GetFileName(path));
-            prefab.transform.SetParent(assets.transform, false);
+            prefab.transform.SetParent(AssetRoot(), false);
             registered[path] = prefab;
             return prefab;
         }

@@ -32,14 +32,17 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDeltaTime = frameTime;
             Time.unscaledTime += frameTime;
-            Time.deltaTime = frameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
-            for (fixedTimeLeft += Time.deltaTime; fixedTimeLeft >= Time.fixedDeltaTime; fixedTimeLeft -= Time.fixedDeltaTime)
+            float deltaTime = frameTime * Time.timeScale;
+            Time.time += deltaTime;
+            // Inside FixedUpdate, as in Unity, deltaTime is the fixed step.
+            Time.deltaTime = Time.fixedDeltaTime;
+            for (fixedTimeLeft += deltaTime; fixedTimeLeft >= Time.fixedDeltaTime; fixedTimeLeft -= Time.fixedDeltaTime)
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 ForEachStarted("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
             }
+            Time.deltaTime = deltaTime;
             foreach (var b in behaviours.ToArray())
                 if (!b.started && b.isActiveAndEnabled)
                 {

@@ -1,8 +1,8 @@
 // Stand-in for what the Unity editor's scenes hold: a GameObject with a component whose serialized fields
 // (public, or [SerializeField]) of a GameObject or Component type are filled as a scene would wire them,
 // each with a child object named after the field carrying that component (filled in turn), or, for the
-// game's own parts (one of each per scene), with the one already in the scene. The life cycle starts once the whole tree is wired, as
-// when a scene loads.
+// game's own parts (one of each per scene or prefab), with the one already there. The life cycle starts
+// once the whole tree is wired, as when a scene loads; a prefab is built the same way among the assets.
 using System;
 using System.Collections.Generic;
 
@@ -10,20 +10,32 @@ namespace UnityEngine
 {
     public static class SceneBuilder
     {
+        static Transform top;
+
         // setup runs first, for what the host sets itself: prefabs, arrays, values.
         public static T Make<T>(string name, Transform parent = null, Action<T> setup = null) where T : Component
         {
             T made;
+            var outer = top;
             Player.building++;
             try
             {
-                made = (T)Make(typeof(T), name, parent, c => { if (setup != null) setup((T)c); });
+                made = (T)Make(typeof(T), name, parent, c => { if (top == null) top = c.transform; if (setup != null) setup((T)c); });
             }
             finally
             {
                 Player.building--;
+                top = outer;
             }
             Player.Activate(made.gameObject);
+            return made;
+        }
+
+        // A prefab registered under its Resources path.
+        public static T Prefab<T>(string path, Action<T> setup = null) where T : Component
+        {
+            var made = Make<T>(System.IO.Path.GetFileName(path), Resources.AssetRoot(), setup);
+            Resources.Asset(path, made.gameObject);
             return made;
         }
 
@@ -33,7 +45,7 @@ namespace UnityEngine
             if (parent != null) go.transform.SetParent(parent, false);
             var c = type == typeof(Transform) ? go.transform : go.AddComponent(type);
             setup(c);
-            Fill(c);
+            foreach (var part in go.GetComponents<Component>()) Fill(part);
             return c;
         }
 
@@ -50,7 +62,7 @@ namespace UnityEngine
                     f.SetValue(c, go);
                     continue;
                 }
-                f.SetValue(c, (OnePerScene(t) ? InScene(t) : null) ?? Make(t, f.Name, c.transform, x => { }));
+                f.SetValue(c, (OnePerScene(t) ? Existing(t) : null) ?? Make(t, f.Name, c.transform, x => { }));
             }
         }
 
@@ -63,14 +75,13 @@ namespace UnityEngine
             return t.Namespace == null && !typeof(UIWidget).IsAssignableFrom(t) && !widgets.Contains(t);
         }
 
-        static Component InScene(Type type)
+        // The one in the tree being built, else, in a scene, the one in the scene.
+        static Component Existing(Type type)
         {
+            var found = top.gameObject.GetComponentInChildren(type, true);
+            if (found != null || top.root.name == "Assets") return found;
             foreach (var root in GameObject.Roots())
-                if (root.name != "Assets")
-                {
-                    var found = root.GetComponentInChildren(type, true);
-                    if (found != null) return found;
-                }
+                if (root.name != "Assets" && (found = root.GetComponentInChildren(type, true)) != null) return found;
             return null;
         }
     }
