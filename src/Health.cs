@@ -40,10 +40,11 @@ public class Health : MonoBehaviour
 		beHitParams = thatBeHitParams;
 		int damage = Mathf.Clamp(thatBeHitParams.dmgAmt, 0, healthAmt);
 		healthAmt -= damage;
+		// Dead already while the change is told, so the killing hit's listeners know it killed.
+		isDead = 0 >= healthAmt;
 		onChanged(this, -damage);
-		if (0 >= healthAmt)
+		if (isDead)
 		{
-			isDead = true;
 			onDie();
 		}
 	}
