@@ -32,6 +32,12 @@ public static class Prefabs
             g.explosion = new AudioClip("SFX_Explosion");
         });
         Hero(grenade.gameObject);
+        SceneBuilder.Prefab<PropItem>("Props/PropItem", p =>
+        {
+            p.gameObject.AddComponent<Rigidbody>();
+            p.gameObject.AddComponent<SphereCollider>().radius = 0.2f;
+            Trigger(p.gameObject.AddComponent<SphereCollider>(), 0.6f);
+        });
 
         var projectile = SceneBuilder.Prefab<ThrowerProjectile>("Zombies/ThrowerProjectile", t =>
         {
@@ -130,6 +136,10 @@ public static class Prefabs
             z.ragdollHelper.bones = new Rigidbody[0];
             z.boneHeadTr = Child(model.transform, "Head").transform;
             z.boneHeadTr.localPosition = new Vector3(0f, 1.7f, 0f);
+            z.boneSpineTr = Child(model.transform, "Spine").transform;
+            z.boneSpineTr.localPosition = new Vector3(0f, 1.2f, 0f);
+            z.boneRightHandTr = Child(model.transform, "RightHand").transform;
+            z.boneRightHandTr.localPosition = new Vector3(0.3f, 1.5f, 0.3f);
             z.skillCommander = Child(z, "SkillCommander").AddComponent<SkillCommander>();
             skills(z);
             foreach (var part in new[] { "MonsterDamage", "MonsterExistence" })

@@ -30,6 +30,8 @@ public static class Stages
         SceneBuilder.Make<StageMgr>("StageMgr", null, s =>
         {
             s.prefabHero = Resources.Load<GameObject>("Hero");
+            s.prefabPropItem = Resources.Load<GameObject>("Props/PropItem");
+            s.escapeArea = Place("Exit", new Vector3(40f, 0f, 0f)).AddComponent<PropEscapeArea>();
             s.leftWall = Wall(-1f);
             s.rightWall = Wall(41f);
             s.transformHero = Place("HeroPoint", new Vector3(2f, 0f, 0f)).transform;

@@ -13,6 +13,8 @@ public class StageMgr : MonoBehaviour
 	public event Action<PropEscapeArea> onOpenedEscapeArea = (area) => { };
 
 	public GameObject prefabHero;
+	public GameObject prefabPropItem;
+	public PropEscapeArea escapeArea;
 	public Transform leftWall;
 	public Transform rightWall;
 	public Transform transformHero;
@@ -34,6 +36,9 @@ public class StageMgr : MonoBehaviour
 
 	public StageProperty pty { get; private set; }
 	public HeroPropertyCache hpc { get; private set; }
+	public float playTime { get; private set; }
+	public bool isEnded { get; private set; }
+	private int _spawned;
 	public List<ZombiePropertyCache> activeZombies = new List<ZombiePropertyCache>();
 	public List<PropItem> activePropItmes = new List<PropItem>();
 
@@ -69,8 +74,144 @@ public class StageMgr : MonoBehaviour
 		cameraFocus.followTarget = hpc.transform;
 		cameraRig.SetCameraForcusAndTransform(cameraFocus, cameraMgr.transform);
 
+		hpc.health.onChanged += (health, amt) => { gameMgr.missionMgr.WriteAboutHeroDamage(health.healthAmt, health.maxHealthAmt); };
+		escapeArea.gameObject.SetActive(false);
+
 		gameMgr.resultMgr.BeginToCollectRecord(pty, gameMgr.sgMgr.CountCompletionMission(), gameMgr.missionMgr.IsAttendanceCompletion());
+		// The reward buffs bought and still running add to the stage's reward.
+		foreach (InvItem invItem in gameMgr.sgMgr.invs)
+		{
+			ItemData itemData = gameMgr.dataMgr.GetItemDataByID<ItemData>(invItem.id);
+			if (itemData.HasPropertyByRange(GameEnums.eBuffRewardBegin, GameEnums.eBuffRewardEnd) && GHelper.GetUnixTimestampWithUtc() < invItem.euts)
+			{
+				gameMgr.resultMgr.AddBuffRewardItem(itemData);
+			}
+		}
 		gameMgr.missionMgr.BeginStageMissions(pty.missionIDs);
+	}
+
+	/// <summary>
+	/// The stage's zombies come from the pool at their time; the stage ends as its clear type says: a
+	/// break when the hero reaches the right wall, a survival when the hero reaches the exit that opens
+	/// after its time, a defence when every zombie is dead.
+	/// </summary>
+	void Update()
+	{
+		if (null == hpc || isEnded)
+		{
+			return;
+		}
+		playTime += Time.deltaTime;
+		for (; _spawned < pty.spawns.Count && pty.spawns[_spawned].delay <= playTime; ++_spawned)
+		{
+			Spawn(pty.spawns[_spawned]);
+		}
+		float heroX = hpc.transform.position.x;
+		switch (pty.clearType)
+		{
+		case GameEnums.eClearSurvive:
+			if (false == escapeArea.gameObject.activeSelf && pty.clearValue <= playTime)
+			{
+				escapeArea.gameObject.SetActive(true);
+				OnOpenedEscapeArea(escapeArea);
+			}
+			if (escapeArea.gameObject.activeSelf && escapeArea.transform.position.x - 1f <= heroX)
+			{
+				Clear();
+			}
+			break;
+		case GameEnums.eClearDefence:
+			if (pty.spawns.Count <= _spawned && 0 >= activeZombies.Count)
+			{
+				Clear();
+			}
+			break;
+		default:
+			if (rightWall.position.x - 1f <= heroX)
+			{
+				Clear();
+			}
+			break;
+		}
+	}
+
+	public ZombiePropertyCache Spawn(ZombieSpawn spawn)
+	{
+		var gameMgr = Singleton<GameMgr>.Instance;
+		string kind = spawn.zombieType.ToString().Substring("eZombie".Length);
+		GameObject go = reuseMgr.Use(gameMgr.prefabLoader.GetPrefab("Zombies/" + kind), new Vector3(spawn.x, 0f, 0f), Quaternion.Euler(0f, -90f, 0f));
+		go.transform.SetParent(parentMgr.zombieParent);
+		go.GetComponent<ZombieBehaviour>().Ready(0, pty.stageID);
+		ZombiePropertyCache zpc = go.GetComponent<ZombiePropertyCache>();
+		activeZombies.Add(zpc);
+		zpc.onDie -= OnZombieDie;
+		zpc.onDie += OnZombieDie;
+		return zpc;
+	}
+
+	/// <summary>
+	/// A kill is counted in the record and the missions, and the zombie drops its money and, by chance,
+	/// a drop item.
+	/// </summary>
+	private void OnZombieDie(ZombiePropertyCache zpc)
+	{
+		var gameMgr = Singleton<GameMgr>.Instance;
+		activeZombies.Remove(zpc);
+		BeHitParams p = zpc.health.beHitParams;
+		gameMgr.resultMgr.CountKilledZombie(zpc.pty.zombieType);
+		gameMgr.missionMgr.WriteAboutKillZombie(zpc.pty.zombieType, p.dmgOwner1, p.dmgOwner2);
+		Drop(zpc.transform.position, 1, zpc.pty.dropMoney);
+		if (MT19937.Range(0f, 1f) < zpc.pty.dropItemRate)
+		{
+			List<int> dropItems = new List<int>();
+			gameMgr.dataMgr.ForEachItemPack((item) => { if (item.HasPropertyByRange(GameEnums.eDropBegin, GameEnums.eDropEnd)) dropItems.Add(item.id); });
+			Drop(zpc.transform.position, dropItems[MT19937.Range(0, dropItems.Count)], 1);
+		}
+	}
+
+	private void Drop(Vector3 position, int itemID, int qty)
+	{
+		PropItem item = reuseMgr.Use(prefabPropItem, position + Vector3.up, Quaternion.identity).GetComponent<PropItem>();
+		item.transform.SetParent(parentMgr.etcParent);
+		item.Ready(itemID, qty);
+		activePropItmes.Add(item);
+	}
+
+	/// <summary>
+	/// Money goes to the record; a drop item works on the hero at once.
+	/// </summary>
+	public void PickUp(PropItem item, HeroPropertyCache hero)
+	{
+		var gameMgr = Singleton<GameMgr>.Instance;
+		activePropItmes.Remove(item);
+		reuseMgr.Disuse(item.gameObject);
+		ItemData itemData = gameMgr.dataMgr.GetItemDataByID<ItemData>(item.itemID);
+		GameEnums abilType = itemData.GetPropertyByRange(GameEnums.eAbilUseItemBegin, GameEnums.eAbilUseItemEnd);
+		ItemLv itemLv = gameMgr.dataMgr.GetItemLvData<ItemLv>(abilType, gameMgr.sgMgr.GetLvAtAbilUseItem(abilType));
+		if (itemData.HasProperty(GameEnums.eSoftCurrency))
+		{
+			gameMgr.resultMgr.EarnSoftCurrency(item.qty);
+		}
+		else if (itemLv is ItemLvHealth)
+		{
+			hero.health.Heal(((ItemLvHealth)itemLv).samll);
+		}
+		else if (itemLv is ItemLvMagazineRate)
+		{
+			hero.holster.LoadByRate(((ItemLvMagazineRate)itemLv).magRate, false);
+		}
+		else
+		{
+			hero.heroBuff.ApplyBuff(BuffFactory.CreateByGameEnums(itemData.GetPropertyByRange(GameEnums.eDropBegin, GameEnums.eDropEnd)));
+		}
+	}
+
+	private void Clear()
+	{
+		isEnded = true;
+		var gameMgr = Singleton<GameMgr>.Instance;
+		gameMgr.missionMgr.WriteAboutStageClear(pty.stageID, playTime);
+		gameMgr.resultMgr.GoToResult(true, true);
 	}
 
 	private static void Wire(UIEventTrigger trigger, EventDelegate.Callback onPress, EventDelegate.Callback onRelease)

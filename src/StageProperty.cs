@@ -14,6 +14,8 @@ public class StageProperty
 	public int stamina;
 	public int staminaRetry;
 	public GameEnums clearType;
+	/// <summary>What the clear type counts: for surviving, the seconds to hold out.</summary>
+	public int clearValue;
 	public string titleKey;
 	public string storyKey;
 	public int recommendLv;
@@ -22,4 +24,5 @@ public class StageProperty
 	public SecurityInt clearEXP = new SecurityInt();
 	public SecurityInt clearMoney = new SecurityInt();
 	public StageTypeProperty linkStageTyPty;
+	public List<ZombieSpawn> spawns = new List<ZombieSpawn>();
 }

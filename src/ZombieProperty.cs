@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// A zombie kind's numbers, set on its prefab: its kind, walking speed, how much of a melee or ranged push
-/// it takes, and the damage of its attack.
+/// it takes, the damage of its attack, the soft currency it drops and the chance that it drops an item.
 /// </summary>
 [Serializable]
 public class ZombieProperty
@@ -12,4 +12,6 @@ public class ZombieProperty
 	public float kbMeleeRte = 1f;
 	public float kbRangeRte = 1f;
 	public int atk = 10;
+	public int dropMoney = 10;
+	public float dropItemRate = 0.2f;
 }

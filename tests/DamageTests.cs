@@ -5,14 +5,19 @@ using Xunit;
 public class DamageTests
 {
     // A zombie from the pool, placed as the stage places them.
-    public static ZombiePropertyCache Spawn(GameMgr game, string kind, float x, int stageID = 1001)
+    public static ZombiePropertyCache Spawn(GameMgr game, string kind, float x)
     {
-        var go = game.reuseMgr.Use(Resources.Load<GameObject>("Zombies/" + kind), new Vector3(x, 0f, 0f), Quaternion.Euler(0f, -90f, 0f));
-        go.transform.SetParent(game.parentMgr.zombieParent);
-        go.GetComponent<ZombieBehaviour>().Ready(0, stageID);
-        var zpc = go.GetComponent<ZombiePropertyCache>();
-        game.stageMgr.activeZombies.Add(zpc);
-        return zpc;
+        return game.stageMgr.Spawn(new ZombieSpawn { zombieType = GameEnumUtil.StringToEnum("eZombie" + kind), x = x });
+    }
+
+    // The first stage with none of its own zombies, for the ones a test places.
+    static GameMgr Play(System.Action<GameMgr> before = null)
+    {
+        return StageTests.PlayStage(before: g =>
+        {
+            g.dataMgr.GetStagePropertyByID(1001).spawns.Clear();
+            if (before != null) before(g);
+        });
     }
 
     static ZombiePropertyCache Still(GameMgr game, float x)
@@ -31,7 +36,7 @@ public class DamageTests
     [Fact]
     public void ABulletTakesItsGunLevelsAttackDoubledOnACritical()
     {
-        var game = StageTests.PlayStage();
+        var game = Play();
         var gun = game.heroPropertyCache.holster.curRngWpn;
         var zombie = Still(game, 6f);
         gun.weaponData.crtRate = -100;
@@ -49,7 +54,7 @@ public class DamageTests
     [Fact]
     public void APiercingBulletHitsEachZombieInItsPathAndAKillPastTheOverkillShareShowsAsOne()
     {
-        var game = StageTests.PlayStage();
+        var game = Play();
         var gun = game.heroPropertyCache.holster.curRngWpn;
         gun.weaponData.crtRate = -100;
         gun.weaponData.penRate = 100;
@@ -77,7 +82,7 @@ public class DamageTests
     [Fact]
     public void AKickTakesTheKicksLevelAttackPlusTheHeroLevelsMeleeAttackAndPushesTheZombieBack()
     {
-        var game = StageTests.PlayStage();
+        var game = Play();
         var zombie = Still(game, 3f);
         StageTests.Press("btnKick");
         Player.Step(0.5f);
@@ -89,7 +94,7 @@ public class DamageTests
     [Fact]
     public void HealthDiesOnceAtZeroAndHealsUpToItsMaximum()
     {
-        var game = StageTests.PlayStage();
+        var game = Play();
         var zombie = Still(game, 9f);
         int died = 0;
         zombie.health.onDie += () => ++died;
@@ -109,7 +114,7 @@ public class DamageTests
     [Fact]
     public void BoostsRaiseTheHerosHealthAndCutTheDamageItTakesAndTheDamageUpDropRaisesItsShots()
     {
-        var game = StageTests.PlayStage(before: g =>
+        var game = Play(g =>
         {
             g.sgMgr.AddItem(401, 1, 1, 0);
             g.sgMgr.AddItem(403, 1, 1, 0);
