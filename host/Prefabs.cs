@@ -210,6 +210,28 @@ public static class Prefabs
         return c;
     }
 
+    // The auto-play's controller: its move state and the attack state, by the triggers the states set; for
+    // defence, also the dodging of thrown projectiles, which goes back to moving after a while.
+    static RuntimeAnimatorController AIController<TMove>(bool throwing) where TMove : StateMachineBehaviour
+    {
+        var c = new RuntimeAnimatorController("HeroAI");
+        var move = c.AddState("Move", 1f);
+        move.AddStateMachineBehaviour<TMove>();
+        var attack = c.AddState("Attack", 1f);
+        attack.AddStateMachineBehaviour<HeroAIBreakAttackState>();
+        move.AddTransition(attack).AddCondition(AnimatorConditionMode.If, 0, "TriggerAttackState");
+        attack.AddTransition(move).AddCondition(AnimatorConditionMode.If, 0, "TriggerMoveState");
+        if (throwing)
+        {
+            var dodge = c.AddState("ThrowingProcess", 2f, false);
+            dodge.AddStateMachineBehaviour<HeroAIThrowingProcessState>();
+            move.AddTransition(dodge).AddCondition(AnimatorConditionMode.If, 0, "TriggerThrowingProcessState");
+            dodge.AddTransition(attack).AddCondition(AnimatorConditionMode.If, 0, "TriggerAttackState");
+            dodge.AddTransition(move, true);
+        }
+        return c;
+    }
+
     static void Hero(GameObject grenade)
     {
         var hero = SceneBuilder.Prefab<HeroPropertyCache>("Hero", h =>
@@ -257,6 +279,9 @@ public static class Prefabs
             h.colliderLanding = Child(h, "ColliderLanding").AddComponent<BoxCollider>();
             h.colliderLanding.isTrigger = true;
             h.autoPlay = Child(h, "AutoPlay").AddComponent<HeroAutoPlay>();
+            h.autoPlay.breakAnimCntr = AIController<HeroAIBreakMoveState>(false);
+            h.autoPlay.survivalAnimCntr = AIController<HeroAISurvivalMoveState>(false);
+            h.autoPlay.defenceAnimCntr = AIController<HeroAIDefenceMoveState>(true);
         });
         // The AI's Animator is added at play time; the inspector leaves it empty.
         hero.autoPlay.machine = null;

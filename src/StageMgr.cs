@@ -88,6 +88,10 @@ public class StageMgr : MonoBehaviour
 			}
 		}
 		gameMgr.missionMgr.BeginStageMissions(pty.missionIDs);
+		if (gameMgr.isAutoPlay)
+		{
+			hpc.autoPlay.StartAutoPlay();
+		}
 	}
 
 	/// <summary>
@@ -209,6 +213,7 @@ public class StageMgr : MonoBehaviour
 	private void Clear()
 	{
 		isEnded = true;
+		hpc.autoPlay.StopAutoPlay();
 		var gameMgr = Singleton<GameMgr>.Instance;
 		gameMgr.missionMgr.WriteAboutStageClear(pty.stageID, playTime);
 		gameMgr.resultMgr.GoToResult(true, true);

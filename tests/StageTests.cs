@@ -47,7 +47,9 @@ public class StageTests
         Press("btnFire");
         Player.Step(0.5f);
         Assert.Equal(11, pistol.magRemainAmmo);
-        Assert.Single(Object.FindObjectOfType<ParentMgr>().bulletParent.GetComponentsInChildren<Bullet>());
+        var first = game.stageMgr.activeZombies[0];
+        Assert.Equal(GameEnums.eDamageOwnerBullet, first.health.beHitParams.dmgOwner1);
+        Assert.True(first.health.healthAmt < first.health.maxHealthAmt);
 
         Press("btnReload");
         Player.Step(0.5f);
