@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
@@ -111,6 +112,74 @@ public static class GHelper
 		GameEnums abilType = itemData.GetPropertyByRange(GameEnums.eAbilUseItemBegin, GameEnums.eAbilUseItemEnd);
 		ItemLv itemLv = gameMgr.dataMgr.GetItemLvData<ItemLv>(abilType, gameMgr.sgMgr.GetLvAtAbilUseItem(abilType));
 		return (null == itemLv) ? 0 : itemLv.upgradePrice.GetValue();
+	}
+
+	/// <summary>
+	/// Plays the object's tweeners from their start.
+	/// </summary>
+	public static void BeginUITweener(GameObject go)
+	{
+		foreach (UITweener tweener in go.GetComponents<UITweener>())
+		{
+			tweener.ResetToBeginning();
+			tweener.PlayForward();
+		}
+	}
+
+	/// <summary>
+	/// Seconds as hours:minutes:seconds; empty once the time has run out.
+	/// </summary>
+	public static string LeftTimeString(long seconds)
+	{
+		return (0 >= seconds) ? string.Empty : string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds / 60 % 60, seconds % 60);
+	}
+
+	/// <summary>
+	/// Relabels the screen in the current language: each label named after a language key shows its text.
+	/// </summary>
+	public static IEnumerator ChangeLanguage(Transform root)
+	{
+		DataMgr dataMgr = Singleton<GameMgr>.Instance.dataMgr;
+		foreach (UILabel label in root.GetComponentsInChildren<UILabel>(true))
+		{
+			string text = dataMgr.GetLangWithOutLog(label.name);
+			if (text != label.name)
+			{
+				label.text = text;
+			}
+		}
+		yield break;
+	}
+
+	/// <summary>
+	/// The bullets one pull of the trigger fires: the pellets of a shot, times the shots of a burst.
+	/// </summary>
+	public static int CountATKPerFire(WeaponRangeData weaponData)
+	{
+		return weaponData.bullet * Math.Max(1, weaponData.burst);
+	}
+
+	/// <summary>
+	/// The largest (or smallest) value of a field over every gun of the item table.
+	/// </summary>
+	public static T GetMinMaxOfRangeWeapon<T>(string fieldName, bool isMax) where T : IComparable<T>
+	{
+		var field = typeof(WeaponRangeData).GetField(fieldName);
+		bool found = false;
+		T result = default(T);
+		Singleton<GameMgr>.Instance.dataMgr.ForEachItemPack((item) =>
+		{
+			if (item is WeaponRangeData)
+			{
+				T value = (T)field.GetValue(item);
+				if (false == found || (isMax ? 0 < value.CompareTo(result) : 0 > value.CompareTo(result)))
+				{
+					result = value;
+				}
+				found = true;
+			}
+		});
+		return result;
 	}
 
 	public static string XmlInnerTextOrEmpty(this XmlElement element)

@@ -24,7 +24,7 @@ public class UIRootMain4 : MonoBehaviour
     public UIEmptyPanel emptyPanel;
     public UIPowerUpPanel1 powerupPanel;
     public UIShopPanel shopPanel;
-    public UICreditPanel creditPanel;
+    public UICreditPopupPanel creditPanel;
 
     public UITopMenu uiTopMenu;
     public UIBottomMenu uiBottomMenu;

@@ -1,0 +1,9 @@
+/// <summary>
+/// A popup's state: closed, open, or closing.
+/// </summary>
+public enum CommonPopupState
+{
+	eNone,
+	eOpenning,
+	eQuiting
+}
