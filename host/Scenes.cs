@@ -16,6 +16,7 @@ public static class Scenes
     {
         Prefabs.Register();
         Stages.Register();
+        Menu.Register();
         SceneManager.Register(Boot, () => SceneBuilder.Make<GameMgr>("GameMgr", null, game =>
         {
             game.soundMgr = SceneBuilder.Make<SoundMgr>("SoundMgr", game.transform);

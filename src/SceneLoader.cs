@@ -60,6 +60,11 @@ public class SceneLoader
 		{
 			gameMgr.soundMgr.PlayBGM(bgmName);
 		}
+		UIRootMain4 root = Object.FindObjectOfType<UIRootMain4>();
+		if (null != root)
+		{
+			root.StartCoroutine(root.Ready(sceneMode));
+		}
 	}
 
 	/// <summary>

@@ -97,7 +97,7 @@ public class UITitlePanel : MonoBehaviour
             this.spriteAge.gameObject.SetActive (true);
             // Both consent flags must be saved to skip the popups. If either one is missing, the
             // consent task runs.
-            if (!Singleton<GameMgr>.Instance.sgMgr.HasSavedStatus (SavedFlags.eSavedFlagAgreedPerson | SavedFlags.eSavedFlagAgreedUse)) {
+            if (!Singleton<GameMgr>.Instance.sgMgr.HasSavedStatus (SavedFlags.eSavedFlagAgreedPerson) || !Singleton<GameMgr>.Instance.sgMgr.HasSavedStatus (SavedFlags.eSavedFlagAgreedUse)) {
                 StartCoroutine (this.AgreedTask ());
             } else {
                 this.SignInToService ();

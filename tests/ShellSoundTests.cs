@@ -8,6 +8,7 @@ public class ShellSoundTests
     public void AFallingShellPlaysItsSoundOnceWhereItLandsOnTheTerrain()
     {
         var game = Boot.Start();
+        Player.Step(1f);
         var clip = new AudioClip("Shell_Drop");
         var source = new GameObject(clip.name).AddComponent<AudioSource>();
         source.clip = clip;

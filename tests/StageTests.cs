@@ -4,10 +4,11 @@ using Xunit;
 
 public class StageTests
 {
-    // A stage loaded as the ready screen loads it, stamina full.
+    // A stage loaded as the ready screen loads it from the menu, stamina full.
     public static GameMgr PlayStage(int stageID = 1001, bool autoPlay = false, System.Action<GameMgr> before = null)
     {
         var game = Boot.Start();
+        Player.Step(1f);
         game.sgMgr.ChargeStamina(100, 0);
         if (before != null) before(game);
         game.sgMgr.SetCurrentStageID(stageID);

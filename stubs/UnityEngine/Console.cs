@@ -42,7 +42,8 @@ namespace UnityEngine
                 }
                 Frame();
             }
-            if (!quit) Application.Quit();
+            if (quit) Console.WriteLine("The application quit.");
+            else Application.Quit();
         }
 
         // NGUI's part: a click or press goes to the active object of that name or path, as a touch would.

@@ -1,0 +1,99 @@
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    static void Click(string name)
+    {
+        var go = GameObject.Find(name);
+        Assert.NotNull(go);
+        go.SendMessage("OnClick");
+        Player.Frame();
+    }
+
+    // The title as a first start in Korea reaches it: the logo, then the first consent popup.
+    static UIRootMain4 ToTheConsents(string data = null, string cloud = null)
+    {
+        Boot.Start(data, cloud);
+        Player.Step(5f);
+        var root = Object.FindObjectOfType<UIRootMain4>();
+        Assert.True(root.titlePanel.gameObject.activeInHierarchy);
+        Assert.True(root.titlePanel.spriteAge.gameObject.activeSelf);
+        Assert.True(root.agreedPopup.gameObject.activeInHierarchy);
+        return root;
+    }
+
+    [Fact]
+    public void ThePlayerReachesTheHomeThroughTheConsentsSignInAndTouchToStart()
+    {
+        var root = ToTheConsents();
+        var save = GameMgr.Instance.sgMgr;
+        save.AddSoftCurrency(1200);
+        save.AddHardCurrency(35);
+        Assert.True(save.TryConsumeStamina(5, GHelper.GetUnixTimestampWithUtc()));
+
+        Assert.Equal("Terms of use", root.agreedPopup.labelTitle.text);
+        Click("btnAgree");
+        Assert.Equal("Personal data", root.agreedPopup.labelTitle.text);
+        Click("btnAgree");
+        Assert.True(save.HasSavedStatus(SavedFlags.eSavedFlagAgreedPerson));
+        Player.Step(2f);
+        Assert.True(GameMgr.Instance.gameSigner.authenticated);
+        Assert.False(root.emptyPanel.gameObject.activeInHierarchy);
+
+        Click("btnTouchToStart");
+        Player.Step(3f);
+        Assert.True(root.emptyPanel.gameObject.activeInHierarchy);
+        Assert.False(root.titlePanel.gameObject.activeInHierarchy);
+        Assert.Equal(save.stamina + "/" + root.uiTopMenu.cachedMaxStamina, root.uiTopMenu.labelStamina.text);
+        Assert.True(save.stamina < root.uiTopMenu.cachedMaxStamina);
+        Assert.Equal("1200", root.uiTopMenu.labelSoftCurrency.text);
+        Assert.Equal("35", root.uiTopMenu.labelHardCurrency.text);
+
+        // Back on the home asks to quit, and its OK quits.
+        Click("btnPopupOK");
+        Input.Press(KeyCode.Escape);
+        Player.Step(0.1f);
+        Assert.True(root.quitPopup.gameObject.activeInHierarchy);
+        Click("btnQuitOK");
+        Assert.True(Player.quit);
+    }
+
+    [Fact]
+    public void ARefusedConsentQuitsAndTheNextStartAsksOnlyForTheMissingOne()
+    {
+        string data = Boot.NewFolder();
+        ToTheConsents(data);
+        Click("btnAgree");
+        Click("btnDisagree");
+        Assert.True(Player.quit);
+        Assert.False(GameMgr.Instance.gameSigner.authenticated);
+
+        var root = ToTheConsents(data);
+        Assert.Equal("Personal data", root.agreedPopup.labelTitle.text);
+    }
+
+    [Fact]
+    public void ACloudSaveFromAnotherDeviceIsOfferedAtTheTitleAndTakingItReloadsTheTitle()
+    {
+        string cloud = Boot.NewFolder();
+        ToTheConsents(null, cloud);
+        GameMgr.Instance.sgMgr.AddSoftCurrency(777);
+        Click("btnAgree");
+        Click("btnAgree");
+        Player.Step(2f);
+
+        var root = ToTheConsents(null, cloud);
+        Click("btnAgree");
+        Click("btnAgree");
+        Player.Step(2f);
+        Assert.True(root.commonPopup.gameObject.activeInHierarchy);
+        Assert.Equal("Cloud save", root.commonPopup.labelTitle.text);
+        Click("btnPopupOK");
+        Player.Step(3f);
+        Assert.Equal(777, GameMgr.Instance.sgMgr.softCurrency);
+        root = Object.FindObjectOfType<UIRootMain4>();
+        Assert.True(root.titlePanel.gameObject.activeInHierarchy);
+        Assert.False(root.agreedPopup.gameObject.activeInHierarchy);
+    }
+}
