@@ -2,6 +2,7 @@
 // holding the screens and popups, the top and bottom menus, and the tab buttons that show their screen and
 // hide the others.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -77,7 +78,7 @@ public static class Menu
                 Button(e, "btnRateIt", e.OnClickRateIt);
             });
             root.powerupPanel = Screen<UIPowerUpPanel1>("PowerUpPanel", camera);
-            root.shopPanel = Screen<UIShopPanel>("ShopPanel", camera);
+            root.shopPanel = Screen<UIShopPanel>("ShopPanel", camera, Shop);
             root.weaponPanel = Screen<UIWeaponPanel>("WeaponPanel", camera);
             root.creditPanel = Screen<UICreditPopupPanel>("CreditPanel", camera, c =>
             {
@@ -95,29 +96,74 @@ public static class Menu
             root.notificationPanel = Screen<UINotificationPanel>("NotificationPanel", camera);
 
             // The tab buttons: each shows its screen and hides the other screens.
-            var screens = new Dictionary<GameObject, Component>
-            {
-                { root.goBtnEmpty = Tab(root, "goBtnEmpty"), root.emptyPanel },
-                { root.goBtnPowerUp = Tab(root, "goBtnPowerUp"), root.powerupPanel },
-                { root.goBtnShop = Tab(root, "goBtnShop"), root.shopPanel },
-                { root.goBtnWeapon = Tab(root, "goBtnWeapon"), root.weaponPanel },
-            };
-            foreach (var tab in screens)
-            {
-                var screen = tab.Value;
-                tab.Key.GetComponent<UIButton>().onClick.Add(new EventDelegate(() =>
-                {
-                    foreach (var other in screens.Values) other.gameObject.SetActive(false);
-                    screen.gameObject.SetActive(true);
-                }));
-            }
-            root.goBtnCredit = Tab(root, "goBtnCredit");
-            root.goBtnCredit.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => root.creditPanel.Open()));
+            var screens = new List<Component>();
+            root.goBtnEmpty = Tab(root, "goBtnEmpty", root.emptyPanel, screens);
+            root.goBtnPowerUp = Tab(root, "goBtnPowerUp", root.powerupPanel, screens);
+            root.goBtnShop = Tab(root, "goBtnShop", root.shopPanel, screens);
+            root.goBtnWeapon = Tab(root, "goBtnWeapon", root.weaponPanel, screens);
+            root.goBtnCredit = Button(root.uiBottomMenu, "goBtnCredit", () => root.creditPanel.Open()).gameObject;
         });
     }
 
-    static GameObject Tab(UIRootMain4 root, string name)
+    // The shop: a button per category, the item scroll view with its item prefab, the buy button.
+    static void Shop(UIShopPanel shop)
     {
-        return Button(root.uiBottomMenu, name, null).gameObject;
+        var types = new[] { GameEnums.eShopRecommend, GameEnums.eShopSoftCurrency, GameEnums.eShopHardCurrency, GameEnums.eShopStamina, GameEnums.eShopBuff };
+        shop.arShopCategory = new UIShopCategory[types.Length];
+        for (int i = 0; i < types.Length; i++)
+        {
+            string type = types[i].ToString();
+            var button = Button(shop, "btn" + type.Substring(1), null);
+            button.onClick.Add(new EventDelegate(shop, "OnClickShop", type));
+            shop.arShopCategory[i] = new UIShopCategory { btn = button, shopTypeName = type };
+        }
+        shop.goBuyBtn = Button(shop, "btnBuy", shop.OnClickBuy).gameObject;
+        shop.shopScrollView = SceneBuilder.Make<UIShopScrollView>("ShopScrollView", shop.transform, view =>
+        {
+            view.gameObject.AddComponent<UIScrollView>();
+            view.prefabShopItem = SceneBuilder.Prefab<UIShopItem>("Menu/ShopItem", item =>
+            {
+                item.gameObject.AddComponent<UIButton>();
+                item.labelFree = Label(item.goFreeBanner = Child(item, "goFreeBanner"), "labelFree");
+                item.labelBonusRate = Label(item.goBonusRate = Child(item, "goBonusRate"), "labelBonusRate");
+                item.arGoIcon = new[] { "SpriteIcon", "pack_starter", "pack_supply", "pack_hunter" }
+                    .Select(icon => SceneBuilder.Make<UISprite>(icon, item.transform).gameObject).ToArray();
+            }).gameObject;
+        });
+    }
+
+    static GameObject Child(Component parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    static UILabel Label(GameObject parent, string name)
+    {
+        return SceneBuilder.Make<UILabel>(name, parent.transform);
+    }
+
+    static GameObject Tab(UIRootMain4 root, string name, Component screen, List<Component> screens)
+    {
+        var tab = Button(root.uiBottomMenu, name, null).gameObject.AddComponent<TabButton>();
+        tab.screen = screen;
+        tab.screens = screens;
+        screens.Add(screen);
+        return tab.gameObject;
+    }
+}
+
+// A bottom-menu tab as the scene's tab buttons are: a click, the player's or one sent by the code, shows its
+// screen and hides the other screens.
+public class TabButton : MonoBehaviour
+{
+    public Component screen;
+    public List<Component> screens;
+
+    void OnClick()
+    {
+        foreach (var other in screens) if (other != screen) other.gameObject.SetActive(false);
+        screen.gameObject.SetActive(true);
     }
 }

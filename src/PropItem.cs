@@ -19,7 +19,7 @@ public class PropItem : MonoBehaviour
 		DG.Tweening.DOVirtual.DelayedCall(0.5f, () => { isPickable = true; });
 	}
 
-	void OnTriggerEnter(Collider c)
+	void OnTriggerStay(Collider c)
 	{
 		if (isPickable && c.CompareTag("PlayerDamage"))
 		{

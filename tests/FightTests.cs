@@ -50,6 +50,25 @@ public class FightTests
     }
 
     [Fact]
+    public void MoneyThatLandsOnTheHeroBeforeItCanBePickedIsPickedOnceItCan()
+    {
+        var game = Play();
+        var hero = game.heroPropertyCache;
+        var walker = DamageTests.Spawn(game, "Walker", 5f);
+        walker.ai.enabled = false;
+        Player.Frame();
+        walker.health.OnBeHit(new BeHitParams { dmgAmt = 10000 });
+        var money = game.stageMgr.activePropItmes.Single(p => p.itemID == 1);
+        money.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        money.transform.position = hero.transform.position + Vector3.up * 0.3f;
+        Player.Step(0.3f);
+        Assert.Contains(money, game.stageMgr.activePropItmes);
+        Player.Step(0.5f);
+        Assert.DoesNotContain(money, game.stageMgr.activePropItmes);
+        Assert.Equal(walker.pty.dropMoney, game.resultMgr.earnedSoftCurrency.GetValue());
+    }
+
+    [Fact]
     public void AThrowersProjectileDodgedLandsKickableAndAKickSendsItBackIntoTheThrower()
     {
         var game = Play(1002);

@@ -3,12 +3,26 @@ using Xunit;
 
 public class MenuTests
 {
-    static void Click(string name)
+    public static void Click(string name)
     {
         var go = GameObject.Find(name);
         Assert.NotNull(go);
         go.SendMessage("OnClick");
         Player.Frame();
+    }
+
+    // The home screen after a first start's consents, sign-in and touch to start; before sets up the save.
+    public static UIRootMain4 Home(System.Action<SaveGameMgr> before = null)
+    {
+        var root = ToTheConsents();
+        if (before != null) before(GameMgr.Instance.sgMgr);
+        Click("btnAgree");
+        Click("btnAgree");
+        Player.Step(2f);
+        Click("btnTouchToStart");
+        Player.Step(3f);
+        Click("btnPopupClose");
+        return root;
     }
 
     // The title as a first start in Korea reaches it: the logo, then the first consent popup.

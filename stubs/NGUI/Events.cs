@@ -43,8 +43,17 @@ public class UIButton : MonoBehaviour
     public string pressedSprite;
     public Color defaultColor = new Color(1f, 1f, 1f, 1f);
 
+    // The button whose onClick is running; a click sent to a button from inside that run does nothing.
+    public static UIButton current;
+
     // A click (or SendMessage("OnClick")) runs onClick while the button is enabled.
-    void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
+    void OnClick()
+    {
+        if (current != null || !isEnabled) return;
+        current = this;
+        try { EventDelegate.Execute(onClick); }
+        finally { current = null; }
+    }
 }
 
 public class UIToggle : MonoBehaviour

@@ -11,7 +11,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly Dictionary<KeyCode, int> downFrames = new Dictionary<KeyCode, int>();
+        internal static readonly Dictionary<KeyCode, int> downFrames = new Dictionary<KeyCode, int>();
 
         // The key goes down in the next frame and up in the one after.
         public static void Press(KeyCode key) { downFrames[key] = Time.frameCount + 1; }
@@ -51,7 +51,12 @@ namespace UnityEngine
         {
             if (name == "show") { Show(); return true; }
             if (name != "click" && name != "press" && name != "release") return false;
-            var go = GameObject.Find(arg);
+            // "NAME N": the Nth active object of that name, as show counts them.
+            int space = arg.LastIndexOf(' '), nth;
+            var go = (0 < space && int.TryParse(arg.Substring(space + 1), out nth))
+                ? GameObject.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>())
+                    .Where(t => t.name == arg.Substring(0, space)).Select(t => t.gameObject).ElementAtOrDefault(nth - 1)
+                : GameObject.Find(arg);
             if (go == null) { Console.WriteLine("No active object " + arg); return true; }
             if (name == "click") go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
             else go.SendMessage("OnPress", name == "press", SendMessageOptions.DontRequireReceiver);
@@ -69,7 +74,7 @@ namespace UnityEngine
                         .Select(l => l.text.Replace("\n", " "));
                     var buttons = panel.GetComponentsInChildren<MonoBehaviour>()
                         .Where(b => (b is UIButton || b is UIEventTrigger) && b.GetComponentInParent<UIPanel>() == panel)
-                        .Select(b => b.name).Distinct();
+                        .GroupBy(b => b.name).Select(g => g.Count() == 1 ? g.Key : g.Key + " (" + g.Count() + ")");
                     Console.WriteLine("[" + panel.name + "] " + string.Join(" | ", labels));
                     if (buttons.Any()) Console.WriteLine("  buttons: " + string.Join(", ", buttons));
                 }

@@ -302,6 +302,7 @@ namespace UnityEngine
             touching = now;
             foreach (var pair in now)
                 if (!before.ContainsKey(pair.Key)) Send(pair.Key, pair.Value ? "OnTriggerEnter" : "OnCollisionEnter", pair.Value);
+                else if (pair.Value) Send(pair.Key, "OnTriggerStay", true);
             // As Unity's: a collider turned off or destroyed while touching leaves without a message.
             foreach (var pair in before)
                 if (!now.ContainsKey(pair.Key) && pair.Key.Item1.active && pair.Key.Item2.active)

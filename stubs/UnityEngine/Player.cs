@@ -29,6 +29,8 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            // What was destroyed between frames (by a typed command or a test) goes first, as at the end of the last frame.
+            DestroyDue();
             Time.frameCount++;
             Time.unscaledDeltaTime = frameTime;
             Time.unscaledTime += frameTime;
@@ -54,10 +56,15 @@ namespace UnityEngine
             Animator.UpdateAll(Time.deltaTime);
             ForEachStarted("LateUpdate");
             RunCoroutines(true);
+            DestroyDue();
+            SceneManagement.SceneManager.LoadPending();
+        }
+
+        static void DestroyDue()
+        {
             var now = destroys.FindAll(d => d.Value <= Time.time);
             destroys.RemoveAll(d => d.Value <= Time.time);
             foreach (var d in now) DestroyNow(d.Key);
-            SceneManagement.SceneManager.LoadPending();
         }
 
         static void ForEachStarted(string method)
@@ -167,6 +174,7 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             destroys.Clear();
+            Input.downFrames.Clear();
             Animator.all.Clear();
             Physics.Reset();
             Time.Reset();
