@@ -27,8 +27,13 @@ public static class Menu
 
     public static UIButton Button(Component parent, string name, EventDelegate.Callback onClick)
     {
+        return Button(parent.transform, name, onClick);
+    }
+
+    public static UIButton Button(Transform parent, string name, EventDelegate.Callback onClick)
+    {
         var button = new GameObject(name).AddComponent<UIButton>();
-        button.transform.SetParent(parent.transform, false);
+        button.transform.SetParent(parent, false);
         if (onClick != null) button.onClick.Add(new EventDelegate(onClick));
         return button;
     }
@@ -77,9 +82,10 @@ public static class Menu
                 Button(e, "btnDailyAttend", e.OnClickDailyAttend);
                 Button(e, "btnRateIt", e.OnClickRateIt);
             });
-            root.powerupPanel = Screen<UIPowerUpPanel1>("PowerUpPanel", camera);
+            root.powerupPanel = Screen<UIPowerUpPanel1>("PowerUpPanel", camera, PowerUp);
             root.shopPanel = Screen<UIShopPanel>("ShopPanel", camera, Shop);
-            root.weaponPanel = Screen<UIWeaponPanel>("WeaponPanel", camera);
+            root.weaponPanel = Screen<UIWeaponPanel>("WeaponPanel", camera, Weapon);
+            var characterPanel = Screen<UICharacterPanel>("CharacterPanel", camera, Character);
             root.creditPanel = Screen<UICreditPopupPanel>("CreditPanel", camera, c =>
             {
                 c.btnOK = Button(c, "btnCreditOK", c.OnOK);
@@ -101,6 +107,7 @@ public static class Menu
             root.goBtnPowerUp = Tab(root, "goBtnPowerUp", root.powerupPanel, screens);
             root.goBtnShop = Tab(root, "goBtnShop", root.shopPanel, screens);
             root.goBtnWeapon = Tab(root, "goBtnWeapon", root.weaponPanel, screens);
+            root.goBtnCharacter = Tab(root, "goBtnCharacter", characterPanel, screens);
             root.goBtnCredit = Button(root.uiBottomMenu, "goBtnCredit", () => root.creditPanel.Open()).gameObject;
         });
     }
@@ -130,6 +137,90 @@ public static class Menu
                     .Select(icon => SceneBuilder.Make<UISprite>(icon, item.transform).gameObject).ToArray();
             }).gameObject;
         });
+    }
+
+    // The weapon screen: a button per slot category, the item scroll view with its item prefab, the buy
+    // frame, the upgrade and equip frame, the stat bars.
+    static void Weapon(UIWeaponPanel weapon)
+    {
+        weapon.btnWeaponCate = new[] { "btnWeaponPrimary", "btnWeaponSecondary", "btnWeaponMelee", "btnWeaponThrow" }.Select(name =>
+        {
+            var button = Button(weapon, name, null);
+            button.onClick.Add(new EventDelegate(weapon, "OnClickWeaponCategory", button));
+            return button;
+        }).ToArray();
+        weapon.weaponScrollView = SceneBuilder.Make<UIWeaponScrollView>("WeaponScrollView", weapon.transform, view =>
+            view.prefabUIWeaponItem = SceneBuilder.Prefab<UIWeaponItem>("Menu/WeaponItem", item =>
+            {
+                item.gameObject.AddComponent<UIButton>();
+                item.spriteLocked = SceneBuilder.Make<UISprite>("spriteLocked", item.transform);
+                item.labelStarQty = Label(item.spriteLocked.gameObject, "labelStarQty");
+            }).gameObject);
+        var buy = Child(weapon, "BuyFrame");
+        weapon.uiBuyFrame = new UIWeaponBuyFrame { goRoot = buy, spriteHardCurrency = Sprite(buy, "spriteHardCurrency"),
+            spriteSoftCurrency = Sprite(buy, "spriteSoftCurrency"), labelPrice = Label(buy, "labelPrice") };
+        Button(buy.transform, "btnWeaponBuy", weapon.OnClickBuy);
+        var upgrade = Child(weapon, "UpgradeFrame");
+        var equip = Button(upgrade.transform, "btnWeaponEquip", weapon.OnClickEquip).gameObject;
+        weapon.uiUpgradeFrame = new UIWeaponUpgradeFrame { goRoot = upgrade, spriteHardCurrency = Sprite(upgrade, "spriteHardCurrency"),
+            spriteSoftCurrency = Sprite(upgrade, "spriteSoftCurrency"), labelPrice = Label(upgrade, "labelPrice"),
+            labelEquip = Label(equip, "labelEquip"), labelEquiped = Label(equip, "labelEquiped") };
+        weapon.uiUpgradeFrame.labelEquip.text = "Equip";
+        weapon.uiUpgradeFrame.labelEquiped.text = "Equipped";
+        Button(upgrade.transform, "btnWeaponUpgrade", weapon.OnClickUpgrade);
+        var status = Child(weapon, "Status");
+        weapon.weaponStatusForUI = new WeaponStatusForUI { barROF = Bar(status, "barROF"), barMagazineSize = Bar(status, "barMagazineSize"),
+            barKnockBack = Bar(status, "barKnockBack"), barCTR = Bar(status, "barCTR"), barPenetrationRate = Bar(status, "barPenetrationRate"),
+            barRange = Bar(status, "barRange"), labelDamage = Label(status, "labelDamage"), labelDamageTween = Label(status, "labelDamageTween") };
+        weapon.weaponStatusForUI.labelDamageTween.gameObject.AddComponent<UITweener>();
+    }
+
+    // The power-up screen: the drop-item and boost category buttons, the item scroll view, the upgrade button.
+    static void PowerUp(UIPowerUpPanel1 powerUp)
+    {
+        powerUp.btnPowerUpCate = new[] { "btnPowerUpDrop", "btnPowerUpBoost" }.Select(name =>
+        {
+            var button = Button(powerUp, name, null);
+            button.onClick.Add(new EventDelegate(powerUp, "OnClickPowerUpCate", button));
+            return button;
+        }).ToArray();
+        powerUp.powerUpScrollView = SceneBuilder.Make<UIPowerUpScrollView>("PowerUpScrollView", powerUp.transform, view =>
+            view.prefabPowerUpItem = SceneBuilder.Prefab<UIPowerUpItem>("Menu/PowerUpItem", item =>
+            {
+                item.gameObject.AddComponent<UIButton>();
+                item.labelItemQty = Label(item.goItemQtyFrame = Child(item, "goItemQtyFrame"), "labelItemQty");
+            }).gameObject);
+        Button(powerUp, "btnPowerUpUpgrade", powerUp.OnClickUpgrade);
+    }
+
+    // The character screen: the equipped weapon of each slot, the hero's stats, and the hero shown with its gun.
+    static void Character(UICharacterPanel character)
+    {
+        character.weaponElements = new[] { GameEnums.eSlotRangePrimary, GameEnums.eSlotRangeSecondary, GameEnums.eSlotMeleePrimary, GameEnums.eSlotThrow }
+            .Select(slot =>
+            {
+                var element = Child(character, slot.ToString());
+                var level = Label(element, "labelLevel");
+                level.text = "Lv.";
+                return new UIWeaponPanelElement { slotName = slot.ToString(), sprite = Sprite(element, "sprite"), labelName = Label(element, "labelName"),
+                    labelLevel = level, labelLevelNum = Label(level.gameObject, "labelLevelNum"),
+                    sticker = new UIStickerElement { spriteSticker = Sprite(element, "spriteSticker") } };
+            }).ToArray();
+        SceneBuilder.Make<UIHeroSummary>("HeroSummary", character.transform, summary =>
+        {
+            summary.gameObject.AddComponent<SpinWithMouse>();
+            summary.prefabSummaryHero = Resources.Load<GameObject>("Hero");
+        });
+    }
+
+    static UISprite Sprite(GameObject parent, string name)
+    {
+        return SceneBuilder.Make<UISprite>(name, parent.transform);
+    }
+
+    static UIProgressBar Bar(GameObject parent, string name)
+    {
+        return SceneBuilder.Make<UIProgressBar>(name, parent.transform);
     }
 
     static GameObject Child(Component parent, string name)
