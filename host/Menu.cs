@@ -32,9 +32,15 @@ public static class Menu
 
     public static UIButton Button(Transform parent, string name, EventDelegate.Callback onClick)
     {
+        return Button(parent, name, onClick == null ? null : new EventDelegate(onClick));
+    }
+
+    // In a prefab, a button names its target's method, as the inspector does, so that a copy calls its own.
+    static UIButton Button(Transform parent, string name, EventDelegate onClick)
+    {
         var button = new GameObject(name).AddComponent<UIButton>();
         button.transform.SetParent(parent, false);
-        if (onClick != null) button.onClick.Add(new EventDelegate(onClick));
+        if (onClick != null) button.onClick.Add(onClick);
         return button;
     }
 
@@ -67,6 +73,7 @@ public static class Menu
             });
             root.emptyPanel = Screen<UIEmptyPanel>("HomePanel", camera, e =>
             {
+                e.labelDailyAlarm = Label(e.goDailyAlarm = Child(e, "goDailyAlarm"), "labelDailyAlarm");
                 e.arGoPromotionPack = new GameObject[3];
                 e.goPromotionPackageFrame = new GameObject("PromotionPackageFrame");
                 e.goPromotionPackageFrame.transform.SetParent(e.transform, false);
@@ -86,6 +93,7 @@ public static class Menu
             root.shopPanel = Screen<UIShopPanel>("ShopPanel", camera, Shop);
             root.weaponPanel = Screen<UIWeaponPanel>("WeaponPanel", camera, Weapon);
             var characterPanel = Screen<UICharacterPanel>("CharacterPanel", camera, Character);
+            var dailyPanel = Screen<UIDailyAttendPanel>("DailyAttendPanel", camera, Daily);
             root.creditPanel = Screen<UICreditPopupPanel>("CreditPanel", camera, c =>
             {
                 c.btnOK = Button(c, "btnCreditOK", c.OnOK);
@@ -93,7 +101,11 @@ public static class Menu
                 c.scrollView = c.GetComponent<UIScrollView>();
             });
 
-            root.uiTopMenu = Screen<UITopMenu>("TopMenu", camera, t => t.gameObject.AddComponent<UIWidget>());
+            root.uiTopMenu = Screen<UITopMenu>("TopMenu", camera, t =>
+            {
+                t.gameObject.AddComponent<UIWidget>();
+                t.labelDailyAlarm = Label(t.goDailyAlarm = Child(t, "goDailyAlarm"), "labelDailyAlarm");
+            });
             root.uiBottomMenu = Screen<UIBottomMenu>("BottomMenu", camera, b => b.gameObject.AddComponent<UIWidget>());
             root.wallPanel = Screen<UIWallPanel>("WallPanel", camera);
             root.commonPopup = Popup<UICommonPopupPanel>("Popup", camera, "btnPopupOK", "btnPopupClose");
@@ -108,6 +120,7 @@ public static class Menu
             root.goBtnShop = Tab(root, "goBtnShop", root.shopPanel, screens);
             root.goBtnWeapon = Tab(root, "goBtnWeapon", root.weaponPanel, screens);
             root.goBtnCharacter = Tab(root, "goBtnCharacter", characterPanel, screens);
+            root.goBtnDailyAttend = Tab(root, "goBtnDailyAttend", dailyPanel, screens);
             root.goBtnCredit = Button(root.uiBottomMenu, "goBtnCredit", () => root.creditPanel.Open()).gameObject;
         });
     }
@@ -213,6 +226,45 @@ public static class Menu
         });
     }
 
+    // The daily screen: the week's attendance strip with today's reward, the day's missions (their button
+    // labels named after their language keys) and the all-done reward.
+    static void Daily(UIDailyAttendPanel daily)
+    {
+        daily.dailyReward = SceneBuilder.Make<UIDailyReward>("DailyReward", daily.transform, reward =>
+        {
+            reward.prevColorTint = new Color(0.5f, 0.5f, 0.5f, 1f);
+            reward.highColorTint = new Color(1f, 0.8f, 0.2f, 1f);
+            reward.nextColorTint = new Color(1f, 1f, 1f, 1f);
+            reward.arRewardFrame = Enumerable.Range(0, 8).Select(i =>
+            {
+                var frame = SceneBuilder.Make<UISprite>("RewardFrame" + i, reward.transform).gameObject;
+                return new UIRewardFrame { goRoot = frame, labelDay = Label(frame, "labelDay"), spriteRewardIcon = Sprite(frame, "spriteRewardIcon"),
+                    labelRewardQty = Label(frame, "labelRewardQty") };
+            }).ToArray();
+            var today = reward.goTodayRoot = Child(reward, "goTodayRoot");
+            reward.spriteTodayIcon = Sprite(today, "spriteTodayIcon");
+            reward.labelTodayQty = Label(today, "labelTodayQty");
+            reward.labelTodayProgress = Label(today, "labelTodayProgress");
+            reward.labelTodayProgress.text = "Clear a stage today";
+            reward.goTodayGotBtn = Button(today.transform, "btnTodayReward", reward.OnClickTodayReward).gameObject;
+            reward.goTodayCheckBox = Child(today.transform, "goTodayCheckBox");
+        });
+        daily.dailyMissionScrollView = SceneBuilder.Make<UIDailyMissionScrollView>("DailyMissionScrollView", daily.transform, view =>
+            view.prefabUIMissionDailyItem = SceneBuilder.Prefab<UIDailyMissionItem>("Menu/DailyMissionItem", item =>
+            {
+                item.goStartBtn = Button(item.transform, "btnMissionStart", new EventDelegate(item, "OnBtnStartClick")).gameObject;
+                item.labelStart = Label(item.goStartBtn, "LABEL_MISSION_START");
+                item.goGotBtn = Button(item.transform, "btnMissionGet", new EventDelegate(item, "OnBtnGetClick")).gameObject;
+                item.labelGotText = Label(item.goGotBtn, "LABEL_MISSION_GET");
+            }).gameObject);
+        daily.dailyMissionReward = SceneBuilder.Make<UIDailyMissionReward>("DailyMissionReward", daily.transform, reward =>
+        {
+            reward.goGotBtn = Button(reward, "btnAllDoneGet", reward.OnBtnGetClick).gameObject;
+            reward.labelInProgress = Label(reward.gameObject, "labelInProgress");
+            reward.labelInProgress.text = "In progress";
+        });
+    }
+
     static UISprite Sprite(GameObject parent, string name)
     {
         return SceneBuilder.Make<UISprite>(name, parent.transform);
@@ -225,8 +277,13 @@ public static class Menu
 
     static GameObject Child(Component parent, string name)
     {
+        return Child(parent.transform, name);
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
         var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
+        child.transform.SetParent(parent, false);
         return child;
     }
 

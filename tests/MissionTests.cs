@@ -4,7 +4,7 @@ using Xunit;
 public class MissionTests
 {
     // Finishes every daily mission but the all-done one through the events that play sends.
-    static void PlayADay(GameMgr game)
+    public static void PlayADay(GameMgr game)
     {
         var missions = game.missionMgr;
         for (int i = 0; i < 100; ++i)

@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
@@ -12,6 +13,8 @@ public class EventDelegate
     public MonoBehaviour target;
     public string methodName;
     public object[] parameters;
+
+    EventDelegate() { }
 
     public EventDelegate(Callback call) { callback = call; }
 
