@@ -94,6 +94,9 @@ public static class Menu
             root.weaponPanel = Screen<UIWeaponPanel>("WeaponPanel", camera, Weapon);
             var characterPanel = Screen<UICharacterPanel>("CharacterPanel", camera, Character);
             var dailyPanel = Screen<UIDailyAttendPanel>("DailyAttendPanel", camera, Daily);
+            var mapPanel = Screen<UIMapPanel>("MapPanel", camera, Map);
+            var readyPanel = Screen<UIReadyPanel1>("ReadyPanel", camera, r => Ready(root, r));
+            var resultPanel = Screen<UIResultPanel1>("ResultPanel", camera, Result);
             root.creditPanel = Screen<UICreditPopupPanel>("CreditPanel", camera, c =>
             {
                 c.btnOK = Button(c, "btnCreditOK", c.OnOK);
@@ -111,7 +114,7 @@ public static class Menu
             root.commonPopup = Popup<UICommonPopupPanel>("Popup", camera, "btnPopupOK", "btnPopupClose");
             root.quitPopup = Popup<UIQuitPopupPanel>("QuitPopup", camera, "btnQuitOK", "btnQuitClose");
             root.agreedPopup = Popup<UIAgreedPopupPanel>("AgreedPopup", camera, "btnAgree", "btnDisagree");
-            root.notificationPanel = Screen<UINotificationPanel>("NotificationPanel", camera);
+            root.notificationPanel = Screen<UINotificationPanel>("NotificationPanel", root.transform);
 
             // The tab buttons: each shows its screen and hides the other screens.
             var screens = new List<Component>();
@@ -121,6 +124,9 @@ public static class Menu
             root.goBtnWeapon = Tab(root, "goBtnWeapon", root.weaponPanel, screens);
             root.goBtnCharacter = Tab(root, "goBtnCharacter", characterPanel, screens);
             root.goBtnDailyAttend = Tab(root, "goBtnDailyAttend", dailyPanel, screens);
+            root.goBtnMap = Tab(root, "goBtnMap", mapPanel, screens);
+            root.goBtnReady = Tab(root, "goBtnReady", readyPanel, screens);
+            root.goBtnResult = Tab(root, "goBtnResult", resultPanel, screens);
             root.goBtnCredit = Button(root.uiBottomMenu, "goBtnCredit", () => root.creditPanel.Open()).gameObject;
         });
     }
@@ -209,16 +215,7 @@ public static class Menu
     // The character screen: the equipped weapon of each slot, the hero's stats, and the hero shown with its gun.
     static void Character(UICharacterPanel character)
     {
-        character.weaponElements = new[] { GameEnums.eSlotRangePrimary, GameEnums.eSlotRangeSecondary, GameEnums.eSlotMeleePrimary, GameEnums.eSlotThrow }
-            .Select(slot =>
-            {
-                var element = Child(character, slot.ToString());
-                var level = Label(element, "labelLevel");
-                level.text = "Lv.";
-                return new UIWeaponPanelElement { slotName = slot.ToString(), sprite = Sprite(element, "sprite"), labelName = Label(element, "labelName"),
-                    labelLevel = level, labelLevelNum = Label(level.gameObject, "labelLevelNum"),
-                    sticker = new UIStickerElement { spriteSticker = Sprite(element, "spriteSticker") } };
-            }).ToArray();
+        character.weaponElements = WeaponElements(character);
         SceneBuilder.Make<UIHeroSummary>("HeroSummary", character.transform, summary =>
         {
             summary.gameObject.AddComponent<SpinWithMouse>();
@@ -263,6 +260,86 @@ public static class Menu
             reward.labelInProgress = Label(reward.gameObject, "labelInProgress");
             reward.labelInProgress.text = "In progress";
         });
+    }
+
+    // The map: a button per episode, the stage scroll view with its stage prefab (three stars each), the
+    // select button.
+    static void Map(UIMapPanel map)
+    {
+        map.buttonEpisoeds = new[] { "btnEpisode1", "btnEpisode2" }.Select(name =>
+        {
+            var button = Button(map, name, null);
+            button.onClick.Add(new EventDelegate(map, "OnClickEpisode", button.gameObject));
+            return button;
+        }).ToArray();
+        SceneBuilder.Make<UIStageScrollView>("StageScrollView", map.transform, view =>
+            view.prefabStageItem = SceneBuilder.Prefab<UIStageItem1>("Menu/StageItem", item =>
+            {
+                item.button = item.gameObject.AddComponent<UIButton>();
+                item.spriteStars = Enumerable.Range(1, 3).Select(i => Sprite(item.gameObject, "spriteStar" + i)).ToArray();
+            }).gameObject);
+        Button(map, "btnStageSelect", map.OnBtnSelect);
+    }
+
+    // The ready screen: the stage's three mission fields, the recommended weapon, the equipped slots (each
+    // leading to its weapon), start, auto start and the power-up link.
+    static void Ready(UIRootMain4 root, UIReadyPanel1 ready)
+    {
+        ready.missionFields = MissionFields(ready);
+        var recommend = Button(ready, "btnRecommendWeapon", () => root.weaponPanel.OnClickRecommandWeapon()).gameObject;
+        var locked = Sprite(recommend, "spriteLocked");
+        ready.recommendWeapon = new UIRecommendWeaponElement { spriteWeapon = Sprite(recommend, "spriteWeapon"), labelWeapon = Label(recommend, "labelWeapon"),
+            spriteLocked = locked, labelStar = Label(locked.gameObject, "labelStar"), labelLv = Label(recommend, "labelLv"),
+            stickerPurchasable = new UIStickerElement { spriteSticker = Sprite(recommend, "stickerPurchasable") },
+            stickerEquippable = new UIStickerElement { spriteSticker = Sprite(recommend, "stickerEquippable") } };
+        ready.weaponElements = WeaponElements(ready);
+        Button(ready.transform.Find(GameEnums.eSlotRangePrimary.ToString()), "btnPrimaryWeapon", () => root.weaponPanel.OnClickPrimaryWeapon());
+        Button(ready.transform.Find(GameEnums.eSlotRangeSecondary.ToString()), "btnSecondaryWeapon", () => root.weaponPanel.OnClickSecondaryWeapon());
+        Button(ready.transform.Find(GameEnums.eSlotThrow.ToString()), "btnThrowWeapon", () => root.weaponPanel.OnClickThrowWeapon());
+        ready.goBtnAutoPlay = Button(ready, "btnAutoStart", ready.OnClickAutoStart).gameObject;
+        ready.goDisableBtnAutoPlay = Button(ready, "btnAutoStartLocked", ready.OnClickDisableAutoStart).gameObject;
+        Button(ready, "btnStart", ready.OnClickStart);
+        Button(ready, "btnPowerUp", ready.OnClickPowerUp);
+    }
+
+    // The result: the clear labels, the stage's mission fields, a tip, back to the map and more bonus.
+    static void Result(UIResultPanel1 result)
+    {
+        var clear = Child(result, "StageClear");
+        result.stageClearElements = new UIStageClearElements { labelResultTitle = Label(clear, "labelResultTitle"),
+            labelEarnedEXP = Label(clear, "labelEarnedEXP"), labelEarnedBill = Label(clear, "labelEarnedBill"),
+            labelClearBonusEXP = Label(clear, "labelClearBonusEXP"), labelClearBonusBill = Label(clear, "labelClearBonusBill"),
+            labelBuffBonusEXP = Label(clear, "labelBuffBonusEXP"), labelBuffBonusBill = Label(clear, "labelBuffBonusBill"),
+            labelResultEXP = Label(clear, "labelResultEXP"), labelResultBill = Label(clear, "labelResultBill") };
+        result.missionFields = MissionFields(result);
+        result.tipElements = new UITipElements { labelTip = Label(result.gameObject, "labelTip") };
+        Button(result, "btnBackToMap", result.OnClickBackToMap);
+        Button(result, "btnMoreBonus", result.OnClickMoreBonus);
+    }
+
+    // A slot element per equipment slot, named after its slot.
+    static UIWeaponPanelElement[] WeaponElements(Component screen)
+    {
+        return new[] { GameEnums.eSlotRangePrimary, GameEnums.eSlotRangeSecondary, GameEnums.eSlotMeleePrimary, GameEnums.eSlotThrow }
+            .Select(slot =>
+            {
+                var element = Child(screen, slot.ToString());
+                var level = Label(element, "labelLevel");
+                level.text = "Lv.";
+                return new UIWeaponPanelElement { slotName = slot.ToString(), sprite = Sprite(element, "sprite"), labelName = Label(element, "labelName"),
+                    labelLevel = level, labelLevelNum = Label(level.gameObject, "labelLevelNum"),
+                    sticker = new UIStickerElement { spriteSticker = Sprite(element, "spriteSticker") } };
+            }).ToArray();
+    }
+
+    static UIMissionField[] MissionFields(Component screen)
+    {
+        return Enumerable.Range(1, 3).Select(i =>
+        {
+            var field = Child(screen, "MissionField" + i);
+            return new UIMissionField { spriteStar = Sprite(field, "spriteStar"), labelMissionName = Label(field, "labelMissionName"),
+                spriteHardCurrency = Sprite(field, "spriteHardCurrency"), spriteSoftCurrency = Sprite(field, "spriteSoftCurrency"), labelQty = Label(field, "labelQty") };
+        }).ToArray();
     }
 
     static UISprite Sprite(GameObject parent, string name)

@@ -407,20 +407,20 @@ public class UIResultPanel1 : MonoBehaviour
                     int tempReqStar = 0;
                     // Bounds are exclusive, so the enum values named in each range test are not
                     // counted.
-                    if(GameEnums.eRangeShotgun < goodsType
-                        && goodsType < GameEnums.eRangePistol2)
+                    if(GameEnums.eGunBegin < goodsType
+                        && goodsType < GameEnums.eGunEnd)
                     {
                         WeaponRangeData weaponData = itemData as WeaponRangeData;
                         tempReqStar = weaponData.reqStar;
                     }
-                    else if(GameEnums.eRangeApgren < goodsType
-                        && goodsType < GameEnums.eRangeRifle)
+                    else if(GameEnums.eGunBegin < goodsType
+                        && goodsType < GameEnums.eGunEnd)
                     {
                         WeaponRangeData weaponData = itemData as WeaponRangeData;
                         tempReqStar = weaponData.reqStar;
                     }
-                    else if(GameEnums.eMeleeCorkscrew < goodsType
-                        && goodsType < GameEnums.eMeleeSlayer)
+                    else if(GameEnums.eMeleeBegin < goodsType
+                        && goodsType < GameEnums.eMeleeEnd)
                     {
                         WeaponMeleeData weaponData = itemData as WeaponMeleeData;
                         tempReqStar = weaponData.reqStar;

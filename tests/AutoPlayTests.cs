@@ -7,7 +7,7 @@ public class AutoPlayTests
     [Fact]
     public void AStageStartedWithAutoPlayIsPlayedByTheAIAloneUntilItEnds()
     {
-        var game = StageTests.PlayStage(1001, autoPlay: true);
+        var game = StageTests.PlayStage(1010, autoPlay: true);
         var hero = game.heroPropertyCache;
         Assert.True(hero.autoPlay.isPlaying);
         int kicks = 0, reloads = 0;
@@ -30,7 +30,7 @@ public class AutoPlayTests
     [Fact]
     public void TheSameStageWithoutAutoPlayDoesNothingByItself()
     {
-        var game = StageTests.PlayStage(1001);
+        var game = StageTests.PlayStage(1010);
         var hero = game.heroPropertyCache;
         Player.Step(5f);
         Assert.False(hero.autoPlay.isPlaying);

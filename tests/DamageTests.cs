@@ -15,7 +15,7 @@ public class DamageTests
     {
         return StageTests.PlayStage(before: g =>
         {
-            g.dataMgr.GetStagePropertyByID(1001).spawns.Clear();
+            g.dataMgr.GetStagePropertyByID(1010).spawns.Clear();
             if (before != null) before(g);
         });
     }

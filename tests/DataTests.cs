@@ -25,11 +25,11 @@ public class DataTests
         Assert.Equal(2, data.FindProductItemByShopID(201).itemID);
 
         var stage = data.GetStageByIndex(1, 2);
-        Assert.Equal(2003, stage.stageID);
+        Assert.Equal(2030, stage.stageID);
         Assert.Equal("STAGE_TYPE_DEFENCE", stage.linkStageTyPty.typeName);
         Assert.Equal(3, data.GetStageCountByEpIndex(0));
         Assert.Null(data.GetStagePropertyByID(9999));
-        Assert.Equal(120, data.monsterHPTbl[1003][GameEnums.eZombieBoomer]);
+        Assert.Equal(120, data.monsterHPTbl[1030][GameEnums.eZombieBoomer]);
 
         Assert.Equal(0, data.DayToDailyAttendanceIndex(8));
         Assert.Equal(6, data.DayToDailyAttendanceIndex(0));

@@ -5,7 +5,7 @@ using Xunit;
 public class FightTests
 {
     // The first stage with only the zombies a test places.
-    static GameMgr Play(int stageID = 1001)
+    static GameMgr Play(int stageID = 1010)
     {
         return StageTests.PlayStage(stageID, before: g => g.dataMgr.GetStagePropertyByID(stageID).spawns.Clear());
     }
@@ -71,7 +71,7 @@ public class FightTests
     [Fact]
     public void AThrowersProjectileDodgedLandsKickableAndAKickSendsItBackIntoTheThrower()
     {
-        var game = Play(1002);
+        var game = Play(1020);
         var hero = game.heroPropertyCache;
         var thrower = DamageTests.Spawn(game, "Thrower", 7f);
         ThrowerProjectile projectile = null;
@@ -96,7 +96,7 @@ public class FightTests
     [Fact]
     public void ABoomerReachingTheHeroExplodesHurtingItAndDying()
     {
-        var game = Play(1003);
+        var game = Play(1030);
         var hero = game.heroPropertyCache.health;
         var boomer = DamageTests.Spawn(game, "Boomer", 5f);
         Player.Step(6f);
@@ -133,8 +133,8 @@ public class FightTests
         Assert.True(game.stageMgr == null || game.stageMgr.isEnded);
         Assert.Equal(300, game.sgMgr.softCurrency);
         Assert.Equal(60, game.sgMgr.heroEXP);
-        Assert.True(game.sgMgr.HasStageACL(1002));
-        Assert.Equal(1, game.sgMgr.GetStageACL(1001).successCount);
-        Assert.Equal(1002, game.sgMgr.currentStageID);
+        Assert.True(game.sgMgr.HasStageACL(1020));
+        Assert.Equal(1, game.sgMgr.GetStageACL(1010).successCount);
+        Assert.Equal(1020, game.sgMgr.currentStageID);
     }
 }

@@ -10,7 +10,7 @@ public class MissionTests
         for (int i = 0; i < 100; ++i)
             missions.WriteAboutKillZombie(GameEnums.eZombieWalker, GameEnums.eDamageOwnerBullet, GameEnums.eGunPistol);
         for (int i = 0; i < 5; ++i)
-            missions.WriteAboutStageClear(1001, 60f);
+            missions.WriteAboutStageClear(1010, 60f);
         game.sgMgr.AddSoftCurrency(5000);
         for (int i = 0; i < 3; ++i)
             missions.WriteAboutUse(GameEnums.eBoostExHP);
@@ -62,7 +62,7 @@ public class MissionTests
         Assert.Equal(1, missions.cachedSAM.day);
         Assert.False(missions.TryPayTodayAttendanceReward());
 
-        missions.WriteAboutStageClear(1001, 60f);
+        missions.WriteAboutStageClear(1010, 60f);
         long soft = game.sgMgr.softCurrency;
         Assert.True(missions.TryPayTodayAttendanceReward());
         Assert.False(missions.TryPayTodayAttendanceReward());
@@ -75,7 +75,7 @@ public class MissionTests
     {
         var game = Boot.Start();
         var missions = game.missionMgr;
-        missions.BeginStageMissions(game.dataMgr.GetStagePropertyByID(1001).missionIDs);
+        missions.BeginStageMissions(game.dataMgr.GetStagePropertyByID(1010).missionIDs);
         for (int i = 0; i < 9; ++i)
             missions.WriteAboutKillZombie(GameEnums.eZombieWalker, GameEnums.eDamageOwnerBullet, GameEnums.eGunPistol);
         missions.WriteAboutKillZombie(GameEnums.eZombieBiter, GameEnums.eDamageOwnerBullet, GameEnums.eGunPistol);
@@ -88,7 +88,7 @@ public class MissionTests
         Assert.Empty(missions.GetCompletedMissionStage());
         Assert.Equal(2, missions.CountCompletedMission());
 
-        missions.BeginStageMissions(game.dataMgr.GetStagePropertyByID(1001).missionIDs);
+        missions.BeginStageMissions(game.dataMgr.GetStagePropertyByID(1010).missionIDs);
         Assert.Equal(2, missions.CountCompletedMission());
     }
 
@@ -97,16 +97,16 @@ public class MissionTests
     {
         var game = Boot.Start();
         var promotion = game.promotionMgr;
-        Assert.True(promotion.UpdatePromotionPack(2002));
+        Assert.True(promotion.UpdatePromotionPack(2020));
         Assert.Contains(promotion.cachedPromotionPack.id, new[] { 602, 603 });
         Assert.True(promotion.IsViewPromotionPackage(promotion.cachedPromotionPack.id));
-        Assert.False(promotion.UpdatePromotionPack(2002));
+        Assert.False(promotion.UpdatePromotionPack(2020));
 
         int first = promotion.cachedPromotionPack.id;
         promotion.BoughtPromotionPackage(first);
-        Assert.True(promotion.UpdatePromotionPack(2002));
+        Assert.True(promotion.UpdatePromotionPack(2020));
         Assert.Equal(first == 602 ? 603 : 602, promotion.cachedPromotionPack.id);
         promotion.BoughtPromotionPackage(promotion.cachedPromotionPack.id);
-        Assert.False(promotion.UpdatePromotionPack(2002));
+        Assert.False(promotion.UpdatePromotionPack(2020));
     }
 }

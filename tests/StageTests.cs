@@ -5,7 +5,7 @@ using Xunit;
 public class StageTests
 {
     // A stage loaded as the ready screen loads it from the menu, stamina full.
-    public static GameMgr PlayStage(int stageID = 1001, bool autoPlay = false, System.Action<GameMgr> before = null)
+    public static GameMgr PlayStage(int stageID = 1010, bool autoPlay = false, System.Action<GameMgr> before = null)
     {
         var game = Boot.Start();
         Player.Step(1f);
