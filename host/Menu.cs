@@ -48,6 +48,8 @@ public static class Menu
     {
         return Screen<T>(name, camera, p =>
         {
+            p.labelReward = Label(p.goReward = Child(p, "goReward"), "labelReward");
+            p.spriteReward = Sprite(p.goReward, "spriteReward");
             Button(p, ok, p.OnClickOK);
             Button(p, close, p.OnClickClose);
         });
@@ -67,7 +69,7 @@ public static class Menu
             {
                 t.myPanel = t.GetComponent<UIPanel>();
                 t.btnTouchToStart = Button(t, "btnTouchToStart", t.OnTouchToStart);
-                t.labelTouchToStart = SceneBuilder.Make<UILabel>("labelTouchToStart", t.btnTouchToStart.transform, l => l.text = "Touch to start");
+                t.labelTouchToStart = Text(t.btnTouchToStart.gameObject, "LABEL_TOUCH_TO_START");
                 t.btnSignIn = Button(t, "btnSignIn", t.OnClickSignInToGooglePlayGameService);
                 t.btnOffline = Button(t, "btnOffline", t.OnClickOffline);
             });
@@ -97,9 +99,12 @@ public static class Menu
             var mapPanel = Screen<UIMapPanel>("MapPanel", camera, Map);
             var readyPanel = Screen<UIReadyPanel1>("ReadyPanel", camera, r => Ready(root, r));
             var resultPanel = Screen<UIResultPanel1>("ResultPanel", camera, Result);
+            var settingPanel = Screen<UISettingPanel1>("SettingPanel", camera, Setting);
+            var cheatPanel = Screen<UICheatPanel>("CheatPanel", camera, c => SceneBuilder.Make<UICheatScrollView>("CheatScrollView", c.transform));
             root.creditPanel = Screen<UICreditPopupPanel>("CreditPanel", camera, c =>
             {
                 c.btnOK = Button(c, "btnCreditOK", c.OnOK);
+                Text(c.gameObject, "LABEL_CREDITS");
                 c.gameObject.AddComponent<UIScrollView>();
                 c.scrollView = c.GetComponent<UIScrollView>();
             });
@@ -127,7 +132,10 @@ public static class Menu
             root.goBtnMap = Tab(root, "goBtnMap", mapPanel, screens);
             root.goBtnReady = Tab(root, "goBtnReady", readyPanel, screens);
             root.goBtnResult = Tab(root, "goBtnResult", resultPanel, screens);
-            root.goBtnCredit = Button(root.uiBottomMenu, "goBtnCredit", () => root.creditPanel.Open()).gameObject;
+            root.goBtnSetting = Tab(root, "goBtnSetting", settingPanel, screens);
+            root.goBtnCheat = Tab(root, "goBtnCheat", cheatPanel, screens);
+            root.goBtnCredit = Button(root.uiBottomMenu, "goBtnCredit", null).gameObject;
+            root.goBtnCredit.AddComponent<CreditButton>().credit = root.creditPanel;
         });
     }
 
@@ -183,9 +191,7 @@ public static class Menu
         var equip = Button(upgrade.transform, "btnWeaponEquip", weapon.OnClickEquip).gameObject;
         weapon.uiUpgradeFrame = new UIWeaponUpgradeFrame { goRoot = upgrade, spriteHardCurrency = Sprite(upgrade, "spriteHardCurrency"),
             spriteSoftCurrency = Sprite(upgrade, "spriteSoftCurrency"), labelPrice = Label(upgrade, "labelPrice"),
-            labelEquip = Label(equip, "labelEquip"), labelEquiped = Label(equip, "labelEquiped") };
-        weapon.uiUpgradeFrame.labelEquip.text = "Equip";
-        weapon.uiUpgradeFrame.labelEquiped.text = "Equipped";
+            labelEquip = Text(equip, "LABEL_EQUIP"), labelEquiped = Text(equip, "LABEL_EQUIPPED") };
         Button(upgrade.transform, "btnWeaponUpgrade", weapon.OnClickUpgrade);
         var status = Child(weapon, "Status");
         weapon.weaponStatusForUI = new WeaponStatusForUI { barROF = Bar(status, "barROF"), barMagazineSize = Bar(status, "barMagazineSize"),
@@ -241,8 +247,7 @@ public static class Menu
             var today = reward.goTodayRoot = Child(reward, "goTodayRoot");
             reward.spriteTodayIcon = Sprite(today, "spriteTodayIcon");
             reward.labelTodayQty = Label(today, "labelTodayQty");
-            reward.labelTodayProgress = Label(today, "labelTodayProgress");
-            reward.labelTodayProgress.text = "Clear a stage today";
+            reward.labelTodayProgress = Text(today, "LABEL_TODAY_PROGRESS");
             reward.goTodayGotBtn = Button(today.transform, "btnTodayReward", reward.OnClickTodayReward).gameObject;
             reward.goTodayCheckBox = Child(today.transform, "goTodayCheckBox");
         });
@@ -257,8 +262,7 @@ public static class Menu
         daily.dailyMissionReward = SceneBuilder.Make<UIDailyMissionReward>("DailyMissionReward", daily.transform, reward =>
         {
             reward.goGotBtn = Button(reward, "btnAllDoneGet", reward.OnBtnGetClick).gameObject;
-            reward.labelInProgress = Label(reward.gameObject, "labelInProgress");
-            reward.labelInProgress.text = "In progress";
+            reward.labelInProgress = Text(reward.gameObject, "LABEL_IN_PROGRESS");
         });
     }
 
@@ -324,12 +328,44 @@ public static class Menu
             .Select(slot =>
             {
                 var element = Child(screen, slot.ToString());
-                var level = Label(element, "labelLevel");
-                level.text = "Lv.";
+                var level = Text(element, "LABEL_LV");
                 return new UIWeaponPanelElement { slotName = slot.ToString(), sprite = Sprite(element, "sprite"), labelName = Label(element, "labelName"),
                     labelLevel = level, labelLevelNum = Label(level.gameObject, "labelLevelNum"),
                     sticker = new UIStickerElement { spriteSticker = Sprite(element, "spriteSticker") } };
             }).ToArray();
+    }
+
+    // The settings: the sound, music and notification toggles, the three graphics choices (a toggle showing
+    // the current one, a button choosing it), sign-in or out, language, customer support (posting to the
+    // host's reward server), restore purchases, sync now, credits and the hidden cheat button.
+    static void Setting(UISettingPanel1 setting)
+    {
+        setting.goBtnSound = Toggle(setting, "btnSound", "OnChangedSoundToggle");
+        setting.goBtnBGM = Toggle(setting, "btnBGM", "OnChangedBGMToggle");
+        setting.goBtnNoti = Toggle(setting, "btnNoti", "OnChangedNotiToggle");
+        setting.btnGraphicHigh = Toggle(setting, "GraphicHigh", null);
+        Button(setting.btnGraphicHigh.transform, "btnGraphicHigh", setting.OnGraphicHigh);
+        setting.btnGraphicMedium = Toggle(setting, "GraphicMedium", null);
+        Button(setting.btnGraphicMedium.transform, "btnGraphicMedium", setting.OnGraphicMedium);
+        setting.btnGraphicLow = Toggle(setting, "GraphicLow", null);
+        Button(setting.btnGraphicLow.transform, "btnGraphicLow", setting.OnGraphicLow);
+        var signInOut = Button(setting, "btnSignInOut", setting.OnLoginOrLogout);
+        setting.spriteSignInOut = signInOut.gameObject.AddComponent<UISprite>();
+        Button(setting, "btnLanguage", setting.OnClickLanguage);
+        Button(setting, "btnSupport", setting.OnClickSupport);
+        Button(setting, "btnRestore", setting.OnClickRestorationPurchase);
+        Button(setting, "btnSyncForce", setting.OnClickSyncForce);
+        setting.goBtnCredit = Button(setting, "btnCredit", setting.OnClickCredit).gameObject;
+        setting.goBtnCheat = Button(setting, "btnCheat", setting.OnClickCheat).gameObject;
+        setting.customerSupportUrl = RewardServer.url;
+    }
+
+    static GameObject Toggle(UISettingPanel1 setting, string name, string onChange)
+    {
+        var toggle = SceneBuilder.Make<UIToggle>(name, setting.transform);
+        if (onChange == null) toggle.group = 1;
+        if (onChange != null) toggle.onChange.Add(new EventDelegate(setting, onChange, toggle));
+        return toggle.gameObject;
     }
 
     static UIMissionField[] MissionFields(Component screen)
@@ -364,6 +400,14 @@ public static class Menu
         return child;
     }
 
+    // A label of the scene's own words: named after its language key, showing its text.
+    static UILabel Text(GameObject parent, string key)
+    {
+        var label = Label(parent, key);
+        label.text = GameMgr.Instance.dataMgr.GetLang(key);
+        return label;
+    }
+
     static UILabel Label(GameObject parent, string name)
     {
         return SceneBuilder.Make<UILabel>(name, parent.transform);
@@ -390,5 +434,16 @@ public class TabButton : MonoBehaviour
     {
         foreach (var other in screens) if (other != screen) other.gameObject.SetActive(false);
         screen.gameObject.SetActive(true);
+    }
+}
+
+// The credits button, opening the credits popup on any click, the player's or one sent by the code.
+public class CreditButton : MonoBehaviour
+{
+    public UICreditPopupPanel credit;
+
+    void OnClick()
+    {
+        credit.Open();
     }
 }

@@ -1,5 +1,5 @@
 // The start: the Unity player's part. It points the save at --data and Google Play Games' saved games at
-// --cloud, registers the scenes, loads the boot scene and runs frames, reading typed commands from standard
+// --cloud, starts the reward server on the grants file of --grants, registers the scenes, loads the boot scene and runs frames, reading typed commands from standard
 // input.
 using System;
 using System.IO;
@@ -13,6 +13,7 @@ public static class Program
     {
         Application.persistentDataPath = Path.GetFullPath(Option(args, "--data", "data"));
         PlayGamesPlatform.cloudFolder = Path.GetFullPath(Option(args, "--cloud", "cloud"));
+        RewardServer.Start(Path.GetFullPath(Option(args, "--grants", "grants.txt")));
         Scenes.Register();
         SceneManager.LoadScene(Scenes.Boot);
         Player.Run(Console.In);

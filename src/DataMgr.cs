@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 public class DataMgr
 {
-	private static readonly string[] _langCodes = { "us" };
+	private static readonly string[] _langCodes = { "us", "kr" };
 
 	public Conf conf { get; private set; }
 	public List<ProductItem> products { get; private set; }

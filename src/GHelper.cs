@@ -135,7 +135,8 @@ public static class GHelper
 	}
 
 	/// <summary>
-	/// Relabels the screen in the current language: each label named after a language key shows its text.
+	/// Relabels the screen in the current language: each label named after a language key shows its text, and
+	/// each active part that words its own labels does so again (OnChangedLang).
 	/// </summary>
 	public static IEnumerator ChangeLanguage(Transform root)
 	{
@@ -148,6 +149,7 @@ public static class GHelper
 				label.text = text;
 			}
 		}
+		root.BroadcastMessage("OnChangedLang", SendMessageOptions.DontRequireReceiver);
 		yield break;
 	}
 

@@ -1,15 +1,28 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// One HTTP client of NetMgr's pool, on its own GameObject, known by its ID. Its requests come with the
-/// settings screen.
+/// One HTTP client of NetMgr's pool, on its own GameObject, known by its ID: it sends a request and hands
+/// the answer back to it.
 /// </summary>
 public class HttpClient : MonoBehaviour
 {
-	private string _clientID;
+	public string clientID { get; private set; }
 
 	public void SetClientID(string thatClientID)
 	{
-		_clientID = thatClientID;
+		clientID = thatClientID;
+	}
+
+	public void Request(HttpRequest httpRequest)
+	{
+		StartCoroutine(Send(httpRequest));
+	}
+
+	private IEnumerator Send(HttpRequest httpRequest)
+	{
+		WWW www = new WWW(httpRequest.url, httpRequest.form);
+		yield return www;
+		httpRequest.Answer(www);
 	}
 }

@@ -18,6 +18,11 @@ public class UISettingPanel1 : MonoBehaviour {
 	public GameObject btnGraphicMedium;
 	public GameObject btnGraphicLow;
 
+	/// <summary>
+	/// Where customer support asks for this user's reward.
+	/// </summary>
+	public string customerSupportUrl = "http://203.0.113.10:33364/VelrovoGameData/GameReward.aspx";
+
 	//----------------------------------------
 	
 	private bool hasLockInSetting = false;
@@ -142,7 +147,7 @@ public class UISettingPanel1 : MonoBehaviour {
 		wwwForm.AddField("gameid", "YOUR_GAME_ID"); wwwForm.AddField("idx", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID());
 			
 		HttpRequest httpRequest = new HttpRequest();
-		httpRequest.PostForm("http://203.0.113.10:33364/VelrovoGameData/GameReward.aspx", wwwForm);
+		httpRequest.PostForm(customerSupportUrl, wwwForm);
 			
 		httpRequest.OnComplete(delegate(WWW thatWWW, HttpRequest thatHttpRequest){
 			string txtReceived = thatWWW.text.Trim();

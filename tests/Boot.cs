@@ -19,6 +19,7 @@ static class Boot
         Application.persistentDataPath = dataFolder ?? NewFolder();
         PlayGamesPlatform.cloudFolder = cloudFolder ?? NewFolder();
         PlayGamesPlatform.refuseSignIn = false;
+        RewardServer.Start(Path.Combine(Application.persistentDataPath, "grants.txt"));
         Scenes.Register();
         SceneManager.LoadScene(Scenes.Boot);
         Player.Frame();

@@ -64,8 +64,10 @@ public class MenuTests
         Assert.Equal("1200", root.uiTopMenu.labelSoftCurrency.text);
         Assert.Equal("35", root.uiTopMenu.labelHardCurrency.text);
 
-        // Back on the home asks to quit, and its OK quits.
+        // The graphics notice's OK leads to the settings; back on the home asks to quit, and its OK quits.
         Click("btnPopupOK");
+        Assert.True(root.GetComponentInChildren<UISettingPanel1>().gameObject.activeSelf);
+        Click("goBtnEmpty");
         Input.Press(KeyCode.Escape);
         Player.Step(0.1f);
         Assert.True(root.quitPopup.gameObject.activeInHierarchy);

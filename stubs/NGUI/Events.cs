@@ -1,6 +1,6 @@
 // Stand-in for NGUI's event parts: EventDelegate (a callback, or a method named on a component with the
 // parameters the inspector gives it), UIButton (onClick run on a click, enabled state, pressed sprite, colour), UIToggle (value, flipped by a
-// click, onChange run when it changes), UIEventTrigger (onPress/onRelease run on a press and a release) and NGUITools.soundVolume.
+// click, onChange run when it changes, one of a group on at a time), UIEventTrigger (onPress/onRelease run on a press and a release) and NGUITools.soundVolume.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -61,8 +61,15 @@ public class UIButton : MonoBehaviour
 
 public class UIToggle : MonoBehaviour
 {
+    static readonly List<UIToggle> all = new List<UIToggle>();
+
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    // Toggles of one group other than 0 are each other's choices: one turned on turns the others off.
+    public int group;
     [SerializeField] bool mValue;
+
+    void Awake() { all.Add(this); }
+    void OnDestroy() { all.Remove(this); }
 
     public bool value
     {
@@ -71,6 +78,9 @@ public class UIToggle : MonoBehaviour
         {
             if (mValue == value) return;
             mValue = value;
+            if (value && group != 0)
+                foreach (var other in all.ToArray())
+                    if (other != null && other != this && other.group == group) other.value = false;
             EventDelegate.Execute(onChange);
         }
     }

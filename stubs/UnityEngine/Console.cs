@@ -63,7 +63,7 @@ namespace UnityEngine
             return true;
         }
 
-        // Each active panel with its visible labels' texts and its buttons' names.
+        // Each active panel with its visible labels' texts and its buttons' and toggles' names (a toggle with its state).
         static void Show()
         {
             foreach (var root in GameObject.Roots())
@@ -73,8 +73,9 @@ namespace UnityEngine
                         .Where(l => l.enabled && l.alpha > 0 && l.text != "" && l.GetComponentInParent<UIPanel>() == panel)
                         .Select(l => l.text.Replace("\n", " "));
                     var buttons = panel.GetComponentsInChildren<MonoBehaviour>()
-                        .Where(b => (b is UIButton || b is UIEventTrigger) && b.GetComponentInParent<UIPanel>() == panel)
-                        .GroupBy(b => b.name).Select(g => g.Count() == 1 ? g.Key : g.Key + " (" + g.Count() + ")");
+                        .Where(b => (b is UIButton || b is UIEventTrigger || b is UIToggle) && b.GetComponentInParent<UIPanel>() == panel)
+                        .Select(b => b is UIToggle t ? b.name + (t.value ? " [on]" : " [off]") : b.name)
+                        .GroupBy(n => n).Select(g => g.Count() == 1 ? g.Key : g.Key + " (" + g.Count() + ")");
                     Console.WriteLine("[" + panel.name + "] " + string.Join(" | ", labels));
                     if (buttons.Any()) Console.WriteLine("  buttons: " + string.Join(", ", buttons));
                 }

@@ -143,6 +143,14 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
+        // SendMessage to this object and each active one under it.
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
+        {
+            if (!activeInHierarchy) return;
+            SendMessage(methodName, null, options);
+            foreach (Transform child in transform) child.gameObject.BroadcastMessage(methodName, options);
+        }
+
         public static GameObject Find(string name)
         {
             var path = name.TrimStart('/').Split(new[] { '/' }, 2);
@@ -190,6 +198,8 @@ namespace UnityEngine
         {
             gameObject.SendMessage(methodName, value, options);
         }
+
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
     }
 
     public class Behaviour : Component
