@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static Prefabs;
 
 public static class Menu
 {
@@ -386,18 +387,6 @@ public static class Menu
     static UIProgressBar Bar(GameObject parent, string name)
     {
         return SceneBuilder.Make<UIProgressBar>(name, parent.transform);
-    }
-
-    static GameObject Child(Component parent, string name)
-    {
-        return Child(parent.transform, name);
-    }
-
-    static GameObject Child(Transform parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent, false);
-        return child;
     }
 
     // A label of the scene's own words: named after its language key, showing its text.

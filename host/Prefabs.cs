@@ -157,12 +157,12 @@ public static class Prefabs
         });
     }
 
-    static GameObject Child(Component parent, string name)
+    public static GameObject Child(Component parent, string name)
     {
         return Child(parent.transform, name);
     }
 
-    static GameObject Child(Transform parent, string name)
+    public static GameObject Child(Transform parent, string name)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);

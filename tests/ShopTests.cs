@@ -16,7 +16,8 @@ public class ShopTests
         return shop;
     }
 
-    static string Title(string popup)
+    // The title that a popup of the popup table shows.
+    public static string Title(string popup)
     {
         var data = GameMgr.Instance.dataMgr;
         return data.GetLang(data.GetPopupTableData(popup).titleKey);

@@ -4,12 +4,6 @@ using Xunit;
 
 public class WeaponTests
 {
-    static string Title(string popup)
-    {
-        var data = GameMgr.Instance.dataMgr;
-        return data.GetLang(data.GetPopupTableData(popup).titleKey);
-    }
-
     // A tab, then its category, then the grid's item at index selected.
     static void Select(string tab, string category, Transform grid, int index)
     {
@@ -45,7 +39,7 @@ public class WeaponTests
 
         MenuTests.Click("btnWeaponUpgrade");
         Assert.Equal(2, shotgun.lv);
-        Assert.Equal(Title("POPUP_NEED_BILL"), root.commonPopup.labelTitle.text);
+        Assert.Equal(ShopTests.Title("POPUP_NEED_BILL"), root.commonPopup.labelTitle.text);
         MenuTests.Click("btnPopupOK");
         Player.Step(0.5f);
         Assert.True(root.shopPanel.gameObject.activeSelf);
@@ -59,12 +53,12 @@ public class WeaponTests
         var save = GameMgr.Instance.sgMgr;
         Select("goBtnWeapon", "btnWeaponSecondary", root.weaponPanel.weaponScrollView.grid.transform, 1);
         MenuTests.Click("btnWeaponBuy");
-        Assert.Equal(Title("POPUP_NEED_STAR"), root.commonPopup.labelTitle.text);
+        Assert.Equal(ShopTests.Title("POPUP_NEED_STAR"), root.commonPopup.labelTitle.text);
         MenuTests.Click("btnPopupClose");
 
         save.AddCompletionMissions(Enumerable.Range(0, 8).Select(i => new CompleteMission { missionID = 100101 + i }).ToList());
         MenuTests.Click("btnWeaponBuy");
-        Assert.Equal(Title("POPUP_BUY_CONFIRM"), root.commonPopup.labelTitle.text);
+        Assert.Equal(ShopTests.Title("POPUP_BUY_CONFIRM"), root.commonPopup.labelTitle.text);
         MenuTests.Click("btnPopupClose");
         Assert.Null(save.FindInvItemByID(112));
         MenuTests.Click("btnWeaponBuy");
@@ -88,7 +82,7 @@ public class WeaponTests
 
         MenuTests.Click("btnPowerUpUpgrade");
         Assert.Equal(2, save.GetLvAtAbilUseItem(GameEnums.eAbilUseItemHealth));
-        Assert.Equal(Title("POPUP_NEED_BILL"), root.commonPopup.labelTitle.text);
+        Assert.Equal(ShopTests.Title("POPUP_NEED_BILL"), root.commonPopup.labelTitle.text);
     }
 
     [Fact]
