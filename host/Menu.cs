@@ -45,6 +45,17 @@ public static class Menu
         return button;
     }
 
+    // Buttons that each call target's method with what arg gives for the button, as the inspector's parameter.
+    static UIButton[] Buttons(MonoBehaviour target, string method, System.Func<UIButton, object> arg, params string[] names)
+    {
+        return names.Select(name =>
+        {
+            var button = Button(target, name, null);
+            button.onClick.Add(new EventDelegate(target, method, arg(button)));
+            return button;
+        }).ToArray();
+    }
+
     static T Popup<T>(string name, Transform camera, string ok, string close) where T : UICommonPopupPanel
     {
         return Screen<T>(name, camera, p =>
@@ -171,12 +182,7 @@ public static class Menu
     // frame, the upgrade and equip frame, the stat bars.
     static void Weapon(UIWeaponPanel weapon)
     {
-        weapon.btnWeaponCate = new[] { "btnWeaponPrimary", "btnWeaponSecondary", "btnWeaponMelee", "btnWeaponThrow" }.Select(name =>
-        {
-            var button = Button(weapon, name, null);
-            button.onClick.Add(new EventDelegate(weapon, "OnClickWeaponCategory", button));
-            return button;
-        }).ToArray();
+        weapon.btnWeaponCate = Buttons(weapon, "OnClickWeaponCategory", b => b, "btnWeaponPrimary", "btnWeaponSecondary", "btnWeaponMelee", "btnWeaponThrow");
         weapon.weaponScrollView = SceneBuilder.Make<UIWeaponScrollView>("WeaponScrollView", weapon.transform, view =>
             view.prefabUIWeaponItem = SceneBuilder.Prefab<UIWeaponItem>("Menu/WeaponItem", item =>
             {
@@ -204,12 +210,7 @@ public static class Menu
     // The power-up screen: the drop-item and boost category buttons, the item scroll view, the upgrade button.
     static void PowerUp(UIPowerUpPanel1 powerUp)
     {
-        powerUp.btnPowerUpCate = new[] { "btnPowerUpDrop", "btnPowerUpBoost" }.Select(name =>
-        {
-            var button = Button(powerUp, name, null);
-            button.onClick.Add(new EventDelegate(powerUp, "OnClickPowerUpCate", button));
-            return button;
-        }).ToArray();
+        powerUp.btnPowerUpCate = Buttons(powerUp, "OnClickPowerUpCate", b => b, "btnPowerUpDrop", "btnPowerUpBoost");
         powerUp.powerUpScrollView = SceneBuilder.Make<UIPowerUpScrollView>("PowerUpScrollView", powerUp.transform, view =>
             view.prefabPowerUpItem = SceneBuilder.Prefab<UIPowerUpItem>("Menu/PowerUpItem", item =>
             {
@@ -271,12 +272,7 @@ public static class Menu
     // select button.
     static void Map(UIMapPanel map)
     {
-        map.buttonEpisoeds = new[] { "btnEpisode1", "btnEpisode2" }.Select(name =>
-        {
-            var button = Button(map, name, null);
-            button.onClick.Add(new EventDelegate(map, "OnClickEpisode", button.gameObject));
-            return button;
-        }).ToArray();
+        map.buttonEpisoeds = Buttons(map, "OnClickEpisode", b => b.gameObject, "btnEpisode1", "btnEpisode2");
         SceneBuilder.Make<UIStageScrollView>("StageScrollView", map.transform, view =>
             view.prefabStageItem = SceneBuilder.Prefab<UIStageItem1>("Menu/StageItem", item =>
             {
@@ -365,7 +361,7 @@ public static class Menu
     {
         var toggle = SceneBuilder.Make<UIToggle>(name, setting.transform);
         if (onChange == null) toggle.group = 1;
-        if (onChange != null) toggle.onChange.Add(new EventDelegate(setting, onChange, toggle));
+        else toggle.onChange.Add(new EventDelegate(setting, onChange, toggle));
         return toggle.gameObject;
     }
 

@@ -1,6 +1,6 @@
 // The start: the Unity player's part. It points the save at --data and Google Play Games' saved games at
-// --cloud, starts the reward server on the grants file of --grants, registers the scenes, loads the boot scene and runs frames, reading typed commands from standard
-// input.
+// --cloud, starts the reward server on the grants file of --grants, registers the scenes, loads the boot
+// scene and runs frames, reading typed commands from standard input.
 using System;
 using System.IO;
 using GooglePlayGames;

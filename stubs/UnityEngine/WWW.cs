@@ -18,20 +18,15 @@ namespace UnityEngine
     {
         static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly System.Threading.Tasks.Task answer;
-        volatile bool done;
 
         public string text { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return done; } }
         public override bool keepWaiting { get { answer.Wait(); return false; } }
-
-        public WWW(string url) : this(url, null) { }
 
         public WWW(string url, WWWForm form)
         {
             text = string.Empty;
-            var request = form == null ? http.GetAsync(url) : http.PostAsync(url, new FormUrlEncodedContent(form.fields));
-            answer = request.ContinueWith(t =>
+            answer = http.PostAsync(url, new FormUrlEncodedContent(form.fields)).ContinueWith(t =>
             {
                 try
                 {
@@ -43,7 +38,6 @@ namespace UnityEngine
                 {
                     error = e.GetBaseException().Message;
                 }
-                done = true;
             });
         }
     }
