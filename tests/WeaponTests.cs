@@ -47,6 +47,23 @@ public class WeaponTests
     }
 
     [Fact]
+    public void TheKickIsUpgradedLikeAGunAndTheGrenadeShowsItsDamage()
+    {
+        var root = MenuTests.Home(s => s.AddSoftCurrency(700));
+        var save = GameMgr.Instance.sgMgr;
+        var weapon = root.weaponPanel;
+        Select("goBtnWeapon", "btnWeaponMelee", weapon.weaponScrollView.grid.transform, 0);
+        Assert.Equal("20", weapon.weaponStatusForUI.labelDamage.text);
+        MenuTests.Click("btnWeaponUpgrade");
+        Assert.Equal(2, save.FindInvItemByID(201).lv);
+        Assert.Equal(200, save.softCurrency);
+        Assert.Equal("30", weapon.weaponStatusForUI.labelDamage.text);
+
+        Select("goBtnWeapon", "btnWeaponThrow", weapon.weaponScrollView.grid.transform, 0);
+        Assert.Equal("60", weapon.weaponStatusForUI.labelDamage.text);
+    }
+
+    [Fact]
     public void AHardCurrencyWeaponWaitsForItsStarsThenForTheConfirmation()
     {
         var root = MenuTests.Home(s => s.AddHardCurrency(100));
