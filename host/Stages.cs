@@ -76,7 +76,6 @@ public static class Stages
     {
         var wall = Place(x < 0 ? "LeftWall" : "RightWall", new Vector3(x, 1f, 0f), "PlayerWall");
         var box = wall.AddComponent<BoxCollider>();
-        box.isTrigger = true;
         box.size = new Vector3(1f, 4f, 4f);
         return wall.transform;
     }

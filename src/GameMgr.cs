@@ -83,9 +83,12 @@ public class GameMgr : Singleton<GameMgr>
 	/// <summary>
 	/// Once everything is readied, the menu scene starts with the logo.
 	/// </summary>
-	void Start()
+	IEnumerator Start()
 	{
 		SceneLoader.AsyncLoadScene(SceneLoader.Loader().SetSceneName("Scene_Ep3_Fix").SetSceneMode(SceneLoadMode.eSceneLogo).SetBGM("BGM_UI_1"));
+		// By the next frame the ad manager has its units: the bottom banner is requested, hidden until shown.
+		yield return null;
+		adMgr.RequestBottomBanner();
 	}
 
 	/// <summary>
@@ -105,6 +108,9 @@ public class GameMgr : Singleton<GameMgr>
 		}
 		isRetry = thatIsRetry;
 		isAutoPlay = thatIsAutoPlay;
+		// A played stage counts towards the result's interstitial, which is loaded ahead once it is due.
+		adMgr.TryIncreaseResultInterstitialCount();
+		adMgr.TryRequestResultInterstitialAd();
 		StageProperty stage = dataMgr.GetStagePropertyByID(sgMgr.currentStageID);
 		SceneLoader.AsyncLoadScene(SceneLoader.Loader().SetSceneName(sceneName).SetSceneMode(SceneLoadMode.eScenePlay)
 			.SetBGM(GHelper.TryStringFormat("BGM_Stage_{0}", (null == stage) ? 1 : stage.epID)));

@@ -47,7 +47,7 @@ public class HeroMotor : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Faces dir (-1 or 1) and walks that way until TryMoveStop.
+	/// Faces dir (-1 or 1) and walks that way in this frame; the key that holds it calls it each frame.
 	/// </summary>
 	public void TryMove(int dir)
 	{
@@ -121,6 +121,7 @@ public class HeroMotor : MonoBehaviour
 	{
 		_velY += Physics.gravity.y * Time.deltaTime;
 		_ctrl.Move(new Vector3(_moveDir * velRun * Time.deltaTime, _velY * Time.deltaTime, 0f));
+		_moveDir = 0;
 		if (_ctrl.isGrounded && 0f > _velY)
 		{
 			_velY = 0f;

@@ -88,7 +88,12 @@ public class SkillCommander : MonoBehaviour
 			{
 				sc.coolTime -= Time.deltaTime;
 			}
-			if (sc.HasFlag(SCFlags.eSCReady))
+			// A done skill has ended, also one cancelled before it acted.
+			if (sc.HasFlag(SCFlags.eSCDone))
+			{
+				sc.RemoveFlag(SCFlags.eSCReady | SCFlags.eSCActiving);
+			}
+			else if (sc.HasFlag(SCFlags.eSCReady))
 			{
 				sc.delayTime -= Time.deltaTime;
 				if (0f >= sc.delayTime)

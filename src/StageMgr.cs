@@ -56,7 +56,9 @@ public class StageMgr : MonoBehaviour
 		hpc = Instantiate(prefabHero, transformHero.position, Quaternion.Euler(0f, 90f, 0f)).GetComponent<HeroPropertyCache>();
 		gameMgr.heroPropertyCache = hpc;
 		hpc.beh.SetPropertyWithLv(gameMgr.dataMgr.GetHeroByID(gameMgr.sgMgr.heroID), gameMgr.dataMgr.GetHeroLv(gameMgr.sgMgr.heroLv));
-		// The boosts are on before Ready, which reads the extra health into the hero's maximum.
+		// The missions begin before the boosts are used, which they count; the boosts are on before Ready,
+		// which reads the extra health into the hero's maximum.
+		gameMgr.missionMgr.BeginStageMissions(pty.missionIDs);
 		hpc.beh.ConsumeBoostItem();
 		yield return StartCoroutine(hpc.beh.Ready());
 
@@ -87,7 +89,6 @@ public class StageMgr : MonoBehaviour
 				gameMgr.resultMgr.AddBuffRewardItem(itemData);
 			}
 		}
-		gameMgr.missionMgr.BeginStageMissions(pty.missionIDs);
 		if (gameMgr.isAutoPlay)
 		{
 			hpc.autoPlay.StartAutoPlay();

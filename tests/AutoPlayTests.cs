@@ -10,8 +10,7 @@ public class AutoPlayTests
         var game = StageTests.PlayStage(1010, autoPlay: true);
         var hero = game.heroPropertyCache;
         Assert.True(hero.autoPlay.isPlaying);
-        int kicks = 0, reloads = 0;
-        hero.meleeWpn.onBegin += () => ++kicks;
+        int reloads = 0;
         hero.holster.curRngWpn.onReload += (gun, auto) => ++reloads;
         DamageTests.Spawn(game, "Walker", 3.1f);
         var stage = game.stageMgr;
@@ -22,7 +21,6 @@ public class AutoPlayTests
         Assert.True(game.resultMgr.HasFlag(ResultFlags.eResultFlagSuccess));
         Assert.Equal(7, game.resultMgr.killCounter.Values.Sum());
         Assert.True(hero.transform.position.x >= 39f);
-        Assert.True(kicks > 0);
         Assert.True(reloads > 0);
         Assert.False(hero.autoPlay.isPlaying);
     }

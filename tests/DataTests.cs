@@ -7,7 +7,7 @@ public class DataTests
     {
         var data = Boot.Start().dataMgr;
         Assert.Null(data.GetItemDataByID<ItemData>(99999));
-        Assert.Null(data.GetItemDataByID<WeaponRangeData>(201));
+        Assert.Null(data.GetItemDataByID<WeaponMeleeData>(101));
         Assert.Equal(20, data.GetItemDataByID<WeaponMeleeData>(201).atk);
         Assert.Equal(GameEnums.eGunSR, data.GetWeaponType(data.GetItemDataByID<ItemData>(112)));
         Assert.Equal(GameEnums.eUnkown, data.GetWeaponType(data.GetItemDataByID<ItemData>(1)));

@@ -29,6 +29,35 @@ public class FightTests
     }
 
     [Fact]
+    public void TheHeroWalksOnlyWhileAMoveKeyIsHeldAndTheWallStopsIt()
+    {
+        var game = Play();
+        var hero = game.heroPropertyCache.transform;
+        Hold("btnRight", 1f);
+        float x = hero.position.x;
+        Assert.True(x > 3f);
+        Player.Step(1f);
+        Assert.Equal(x, hero.position.x);
+        Hold("btnLeft", 5f);
+        Assert.InRange(hero.position.x, -0.25f, -0.15f);
+    }
+
+    [Fact]
+    public void AWalkerKilledDuringItsAttacksWindUpDealsNoDamage()
+    {
+        var game = Play();
+        var hero = game.heroPropertyCache.health;
+        var walker = DamageTests.Spawn(game, "Walker", 4f);
+        var attack = walker.skillCommander.GetSkillCommand<SkillCommand>("Worker_Attack1");
+        for (int i = 0; i < 400 && !attack.HasFlag(SCFlags.eSCReady); ++i)
+            Player.Frame();
+        walker.health.OnBeHit(new BeHitParams { dmgOwner1 = GameEnums.eDamageOwnerBullet, dmgAmt = 1000 });
+        Player.Step(3f);
+        Assert.Equal(hero.maxHealthAmt, hero.healthAmt);
+        Assert.False(attack.HasFlag(SCFlags.eSCReady | SCFlags.eSCActiving));
+    }
+
+    [Fact]
     public void KillsByKicksAndBulletsAreCountedInTheRecordAndTheMissionsAndDropMoney()
     {
         var game = Play();

@@ -76,7 +76,7 @@ public class MissionTests
         var game = Boot.Start();
         var missions = game.missionMgr;
         missions.BeginStageMissions(game.dataMgr.GetStagePropertyByID(1010).missionIDs);
-        for (int i = 0; i < 9; ++i)
+        for (int i = 0; i < 4; ++i)
             missions.WriteAboutKillZombie(GameEnums.eZombieWalker, GameEnums.eDamageOwnerBullet, GameEnums.eGunPistol);
         missions.WriteAboutKillZombie(GameEnums.eZombieBiter, GameEnums.eDamageOwnerBullet, GameEnums.eGunPistol);
         missions.WriteAboutHeroDamage(95, 100);

@@ -40,6 +40,21 @@ public class StageTests
     }
 
     [Fact]
+    public void ABoostUsedAtTheStartCompletesTheUseABoostMissionAndTheResultShowsTheInterstitial()
+    {
+        var game = PlayStage(1030, before: g =>
+        {
+            g.sgMgr.AddItem(401, 1, 1, 0);
+            var spawns = g.dataMgr.GetStagePropertyByID(1030).spawns;
+            spawns.RemoveRange(1, spawns.Count - 1);
+        });
+        Assert.Contains(100302, game.missionMgr.GetCompletedMissionStage().Select(c => c.missionID));
+        game.stageMgr.activeZombies[0].health.OnBeHit(new BeHitParams { dmgOwner1 = GameEnums.eDamageOwnerBullet, dmgAmt = 1000 });
+        Player.Step(10f);
+        Assert.Equal(0, game.adMgr.passCount);
+    }
+
+    [Fact]
     public void FireSpendsAmmoReloadRefillsAfterTheReloadTimeAndSwapDrawsTheOtherGun()
     {
         var game = PlayStage(before: g => g.sgMgr.EquipToSlot(g.sgMgr.AddItem(111, 1, 1, 0).sk));

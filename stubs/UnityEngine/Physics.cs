@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's physics: colliders with world bounds (box, sphere, CharacterController),
 // Rigidbody moved by its velocity, gravity and forces, layers that ignore each other, and once per fixed step
 // the trigger and collision messages by Unity's rules; raycasts test the colliders' bounds. A body or a
-// controller lands on a non-trigger collider tagged "Terrain" instead of falling through it.
+// controller lands on a non-trigger collider tagged "Terrain" instead of falling through it; a controller is
+// stopped by a static solid one.
 using System;
 using System.Collections.Generic;
 
@@ -174,10 +175,20 @@ namespace UnityEngine
             }
         }
 
+        // A static solid collider (one with no body, other than the ground) stops it along x at its face.
         public CollisionFlags Move(Vector3 motion)
         {
             if (!active) return CollisionFlags.None;
+            Bounds from = bounds;
             transform.position += motion;
+            foreach (var c in Physics.colliders.ToArray())
+            {
+                if (c == this || c.isTrigger || !c.active || c is CharacterController || c.attachedRigidbody != null || c.CompareTag("Terrain")) continue;
+                Bounds b = bounds, cb = c.bounds;
+                if (Physics.GetIgnoreLayerCollision(gameObject.layer, c.gameObject.layer) || !b.Intersects(cb)) continue;
+                if (motion.x > 0f && from.max.x <= cb.min.x + 0.01f) transform.position += new Vector3(cb.min.x - b.max.x, 0f, 0f);
+                else if (motion.x < 0f && from.min.x >= cb.max.x - 0.01f) transform.position += new Vector3(cb.max.x - b.min.x, 0f, 0f);
+            }
             float lift = motion.y > 0f ? -1f : Physics.GroundLift(this, null);
             isGrounded = lift >= 0f;
             if (isGrounded) transform.position += new Vector3(0f, lift, 0f);
