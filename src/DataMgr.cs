@@ -37,7 +37,7 @@ public class DataMgr
 	private Dictionary<string, string> _lang = new Dictionary<string, string>();
 
 	/// <summary>
-	/// Reads every table, then the language pack of langCode.
+	/// Reads every table, then the language pack of langCode, the one kept under PrefsKeys.KeyLanguage.
 	/// </summary>
 	public void Load()
 	{
@@ -69,7 +69,7 @@ public class DataMgr
 		_skills = Rows<SkillData>("Xml/skills");
 		resultTipPack = new List<string>();
 		foreach (XmlNode node in Nodes("Xml/popups", "TIP")) resultTipPack.Add(node.Attributes["key"].Value);
-		langCode = _langCodes[0];
+		langCode = SecurityPlayerPrefs.GetString(PrefsKeys.KeyLanguage, _langCodes[0]);
 		LoadLang(langCode);
 	}
 
@@ -183,12 +183,14 @@ public class DataMgr
 	}
 
 	/// <summary>
-	/// Loads the language pack of code and makes it the current language.
+	/// Loads the language pack of code and makes it the current language, kept under PrefsKeys.KeyLanguage.
 	/// </summary>
 	public IEnumerator LoadLangPackXML(string code)
 	{
 		LoadLang(code);
 		langCode = code;
+		SecurityPlayerPrefs.SetString(PrefsKeys.KeyLanguage, code);
+		SecurityPlayerPrefs.Save();
 		yield break;
 	}
 

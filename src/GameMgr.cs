@@ -40,8 +40,8 @@ public class GameMgr : Singleton<GameMgr>
 
 	/// <summary>
 	/// The data first, since the save's load reads it, then the save, written back at once so that a first
-	/// start keeps its new user and session ids, then the light save; then the managers under it, each
-	/// readied once the save it reads is loaded.
+	/// start keeps its new user and session ids, then the light save, whose resolution is applied; then the
+	/// managers under it, each readied once the save it reads is loaded.
 	/// </summary>
 	protected override void Awake()
 	{
@@ -58,6 +58,7 @@ public class GameMgr : Singleton<GameMgr>
 		sgMgr.SaveToLocal();
 		slMgr = new SaveLightMgr();
 		slMgr.Init();
+		Screen.SetResolution(slMgr.resolution.width, slMgr.resolution.height, true);
 		soundMgr.Ready(sgMgr);
 
 		missionMgr = AddManager<MissionMgr>();

@@ -156,6 +156,7 @@ public class SaveGameMgr
 			{"Stamina", SecurityPlayerPrefs.GetInt("Stamina", 0)},
 			{"StaminaExtension", SecurityPlayerPrefs.GetInt("StaminaExtension", 0)},
 			{"StaminaUpdatedTime", SecurityPlayerPrefs.GetLong("StaminaUpdatedTime", 0)},
+			{"LastSyncTime", SecurityPlayerPrefs.GetLong("LastSyncTime", 0)},
 			{"StaminaPromoRemainAmt", SecurityPlayerPrefs.GetInt("StaminaPromoRemainAmt", 0)},
 			{"StaminaPromoUpdatedTime", SecurityPlayerPrefs.GetLong("StaminaPromoUpdatedTime", 0)},
 			{"StaminaFreeChargingRemainAmt", SecurityPlayerPrefs.GetInt("StaminaFreeChargingRemainAmt", 0)},

@@ -52,6 +52,24 @@ public class SettingTests
     }
 
     [Fact]
+    public void TheSyncTimeAndTheLanguageSurviveARestart()
+    {
+        var root = MenuTests.Home();
+        string data = Application.persistentDataPath;
+        Settings(root);
+        MenuTests.Click("btnSyncForce");
+        Player.Step(1f);
+        MenuTests.Click("btnLanguage");
+        Player.Step(0.5f);
+        long synced = GameMgr.Instance.sgMgr.lastSyncTime;
+        Assert.True(0 < synced);
+
+        var game = Boot.Start(data);
+        Assert.Equal(synced, game.sgMgr.lastSyncTime);
+        Assert.Equal("kr", game.dataMgr.langCode);
+    }
+
+    [Fact]
     public void CustomerSupportPaysThisUsersGrantOnceAndASecondAskFindsNone()
     {
         var root = MenuTests.Home();
