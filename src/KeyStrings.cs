@@ -26,7 +26,7 @@ public static class PopupKeys
     public const string POPUP_STAMINA_POMOTION_ID = "POPUP_STAMINA_PROMOTION";
     public const string POPUP_RATING_ID = "POPUP_RATING";
     public const string POPUP_WEAPONBUY_ID = "POPUP_WEAPONBUY";
-    public const string POPUP_UPGRADE_ID = "POPUP_UPGRADE"; // 업그레이드 최대치
+    public const string POPUP_UPGRADE_ID = "POPUP_UPGRADE"; // 업그레이드 권유
     public const string POPUP_FOOD_FULL_ID = "POPUP_FOOD_FULL"; // 식량 보유량 초과
     public const string POPUP_MAXFOOD_FULL = "POPUP_MAXFOOD_FULL"; // 식량 보유량 초과
     public const string POPUP_BUY_CONFIRM_ID = "POPUP_BUY_CONFIRM"; // 아이템 구매
