@@ -181,7 +181,7 @@ namespace UnityEngine
             if (!active) return CollisionFlags.None;
             Bounds from = bounds;
             transform.position += motion;
-            foreach (var c in Physics.colliders.ToArray())
+            foreach (var c in Physics.colliders)
             {
                 if (c == this || c.isTrigger || !c.active || c is CharacterController || c.attachedRigidbody != null || c.CompareTag("Terrain")) continue;
                 Bounds b = bounds, cb = c.bounds;
