@@ -102,6 +102,8 @@ public static class Menu
                 Button(e, "btnLeaderboards", e.OnViewLeaderboards);
                 Button(e, "btnDailyAttend", e.OnClickDailyAttend);
                 Button(e, "btnRateIt", e.OnClickRateIt);
+                Button(e, "btnFacebook", e.OnClickFacebook);
+                Button(e, "btnCallHome", e.OnClickCallHome);
             });
             root.powerupPanel = Screen<UIPowerUpPanel1>("PowerUpPanel", camera, PowerUp);
             root.shopPanel = Screen<UIShopPanel>("ShopPanel", camera, Shop);

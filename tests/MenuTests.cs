@@ -64,6 +64,15 @@ public class MenuTests
         Assert.Equal("1200", root.uiTopMenu.labelSoftCurrency.text);
         Assert.Equal("35", root.uiTopMenu.labelHardCurrency.text);
 
+        // The home's Facebook button opens the game's page; the more-games one leaves the home as it was.
+        var output = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try { Click("btnFacebook"); Click("btnCallHome"); }
+        finally { System.Console.SetOut(console); }
+        Assert.Contains("OpenURL https://www.facebook.com/", output.ToString());
+        Assert.True(root.emptyPanel.gameObject.activeInHierarchy);
+
         // The graphics notice's OK leads to the settings; back on the home asks to quit, and its OK quits.
         Click("btnPopupOK");
         Assert.True(root.GetComponentInChildren<UISettingPanel1>().gameObject.activeSelf);
