@@ -53,7 +53,8 @@ public class UIEmptyPanel : MonoBehaviour
 		}, 								ComeAction);
 
 		// Queues first, then opens only the head task. The rest chain through each popup's
-		// onFinish.
+		// onFinish. Tasks left from an earlier visit are dropped, as they are queued again.
+		popupTasks.Clear();
 		PushPopupTask();
 		OpenPopupTask();
 
@@ -93,6 +94,8 @@ public class UIEmptyPanel : MonoBehaviour
 					continue;
 				}
 
+				// Whole again after an earlier countdown shrank it away.
+				goPromotionPackageFrame.transform.localScale = Vector3.one;
 				goPromotionPackageFrame.SetActive(true);
 				arGoPromotionPack[i].SetActive(true);
 

@@ -48,9 +48,9 @@ public class UIPowerUpScrollView : MonoBehaviour
 		yield return null;
 
 		// Selects the middle child, where 5 children give index 2. Waiting one frame lets the
-		// destroyed children leave the hierarchy first. With no children, GetChild(0) throws.
+		// destroyed children leave the hierarchy first. With no children, nothing is selected.
 		int	childIndex							= Mathf.FloorToInt(grid.transform.childCount * 0.5f);
-		Transform firstChild					= grid.transform.GetChild(childIndex);
+		Transform firstChild					= (0 < grid.transform.childCount) ? grid.transform.GetChild(childIndex) : null;
 		if(null != firstChild)
 		{
 			firstChild.gameObject.SendMessage("OnClick");

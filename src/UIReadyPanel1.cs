@@ -126,6 +126,8 @@ public class UIReadyPanel1 : MonoBehaviour {
 		// The star's visibility comes from mission completion. BeginDesignMissionStar relies on it
 		// to choose which stars to animate.
 		mf.spriteStar.gameObject.SetActive(Singleton<GameMgr>.Instance.sgMgr.IsCompletionMission(missionData.missionID));
+		// An earlier SetMissionFieldToEmpty disabled the sprite itself.
+		mf.spriteStar.enabled = true;
 
 		mf.labelMissionName.text = StageMissionFactory.CreateContent(missionData.missionID);
 		mf.spriteHardCurrency.enabled = false;

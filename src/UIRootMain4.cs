@@ -108,13 +108,13 @@ public class UIRootMain4 : MonoBehaviour
     }
 
     /// <summary>
-    /// Skipped while the app quits, so the singleton is not touched during teardown. The check is
-    /// on gameSigner, but the handler is removed from missionMgr.
+    /// Skipped while the app quits, so the singleton is not touched during teardown, and once
+    /// missionMgr is unloaded.
     /// </summary>
     void OnDisable()
     {
         if(!Singleton<GameMgr>.isQuitting
-            && null != Singleton<GameMgr>.Instance.gameSigner)
+            && null != Singleton<GameMgr>.Instance.missionMgr)
         {
             Singleton<GameMgr>.Instance.missionMgr.onShortDailyAlarm -= notificationPanel.OnShortDailyMissionAlarm;
         }

@@ -364,8 +364,7 @@ public class UISettingPanel1 : MonoBehaviour {
 	//화면해상도 
 	public bool TrySetResolution(int width , int height) {
 		Resolution curResolution = Screen.currentResolution;
-		if(curResolution.width == width)	{return false;}
-		if(curResolution.height == height)	{return false;}
+		if(curResolution.width == width && curResolution.height == height)	{return false;}
 		
 		Screen.SetResolution(width , height , true);
 

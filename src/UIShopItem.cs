@@ -160,8 +160,9 @@ public class UIShopItem : MonoBehaviour {
 		if(this.pitem.placeType == GameEnums.eShopHidden) return;
 
 		transform.DOScale(0.1f, 0.3f).OnComplete(() => {
-			this.gameObject.SetActive(false);
+			// Looked up while still active: an inactive object finds no parent component.
 			UIShopPanel uiShopPanel = this.GetComponentInParent<UIShopPanel>();
+			this.gameObject.SetActive(false);
 			if(null == uiShopPanel.selectedShopItem) {return;}
 			if(this.gameObject.GetInstanceID() != uiShopPanel.selectedShopItem.gameObject.GetInstanceID()) {return;}
 			

@@ -58,8 +58,7 @@ public class UITitlePanel : MonoBehaviour
         if (null != Singleton<GameMgr>.Instance.ralrovoPluginMgr) {
             Singleton<GameMgr>.Instance.ralrovoPluginMgr.onCompleteToCheckCountryCode += OnCheckCountryCode;
         }
-        // This handler is never removed in OnDisable. It only unsubscribes itself when a restore
-        // result arrives.
+        // Removed in OnDisable, or by itself when a restore result arrives.
         Singleton<GameMgr>.Instance.biller.onRestorePurchasesResult += OnRestorePurchaseResult;
     }
 
@@ -78,6 +77,10 @@ public class UITitlePanel : MonoBehaviour
         if(null!=Singleton<GameMgr>.Instance && null!=Singleton<GameMgr>.Instance.ralrovoPluginMgr)
         {
             Singleton<GameMgr>.Instance.ralrovoPluginMgr.onCompleteToCheckCountryCode -= OnCheckCountryCode;
+        }
+        if(null!=Singleton<GameMgr>.Instance && null!=Singleton<GameMgr>.Instance.biller)
+        {
+            Singleton<GameMgr>.Instance.biller.onRestorePurchasesResult -= OnRestorePurchaseResult;
         }
     }
 
@@ -131,8 +134,8 @@ public class UITitlePanel : MonoBehaviour
         {
             var main4 = GetComponentInParent<UIRootMain4> ();
             main4.agreedPopup.Open (strAgreedPersonTitle, strAgreedPersonContent);
-            // Handlers are added with += on the shared popup and never removed. Closing the popup
-            // quits the game.
+            // The shared popup drops its handlers at each close, so these hear this popup only.
+            // Closing the popup quits the game.
             main4.agreedPopup.onClose += ()=>
             {
                 GameMgr.OnClickQuit();
@@ -273,7 +276,7 @@ public class UITitlePanel : MonoBehaviour
                 Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(main4.WhenCloudSyncConflict);
             } else {
                 main4.commonPopup.Open("POPUP_TITLE_LOGIN_FAIL", null);
-                // Added with +=, so repeated failures stack more handlers on the shared popup.
+                // The popup drops it at its close, so it hears this failure's popup only.
                 main4.commonPopup.onOK += ViewSignInAndOffline;
             }
         });

@@ -66,6 +66,7 @@ public class UIWeaponItem : MonoBehaviour
             if (starCount <= Singleton<GameMgr>.Instance.sgMgr.CountCompletionMission ()) {
                 spriteLocked.gameObject.SetActive (false);
             } else {
+                spriteLocked.enabled = true;
                 spriteLocked.gameObject.SetActive (true);
                 labelStarQty.text = GHelper.TryStringFormat ("{0}", starCount);
             }

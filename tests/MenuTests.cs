@@ -85,6 +85,24 @@ public class MenuTests
     }
 
     [Fact]
+    public void ThePromotionFrameShrinksAwayWhenItsCountdownEndsAndShowsWholeWithTheNextPack()
+    {
+        var root = MenuTests.Home();
+        var frame = root.emptyPanel.goPromotionPackageFrame;
+        var promotion = GameMgr.Instance.promotionMgr.cachedSpd;
+        Assert.True(frame.activeSelf);
+        promotion.exposureTime = GHelper.GetUnixTimestampWithUtc();
+        Player.Step(2f);
+        Assert.False(frame.activeSelf);
+
+        promotion.exposureTime = GHelper.GetUnixTimestampWithUtc() + 600;
+        Click("goBtnShop");
+        Click("goBtnEmpty");
+        Assert.True(frame.activeSelf);
+        Assert.Equal(Vector3.one, frame.transform.localScale);
+    }
+
+    [Fact]
     public void ARefusedConsentQuitsAndTheNextStartAsksOnlyForTheMissingOne()
     {
         string data = Boot.NewFolder();
