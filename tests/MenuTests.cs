@@ -87,7 +87,7 @@ public class MenuTests
     [Fact]
     public void ThePromotionFrameShrinksAwayWhenItsCountdownEndsAndShowsWholeWithTheNextPack()
     {
-        var root = MenuTests.Home();
+        var root = Home();
         var frame = root.emptyPanel.goPromotionPackageFrame;
         var promotion = GameMgr.Instance.promotionMgr.cachedSpd;
         Assert.True(frame.activeSelf);
