@@ -79,7 +79,7 @@ public class MissionMgr : MonoBehaviour
 
         // 새로운 일일미션을 만들어낸다
         if( systemDailyTimeSection < currentTimeSection ||
-            Singleton<GameMgr>.Instance.sgMgr.CountSavedDailyMission() != 6 )
+            Singleton<GameMgr>.Instance.sgMgr.CountSavedDailyMission() == 0 )
         {   
             dailyMissions.Clear();
 
@@ -109,7 +109,7 @@ public class MissionMgr : MonoBehaviour
         }
         // 목록이 비어있고 저장된 일일미션이 있다면 불러온다
         else if ( 0 >= dailyMissions.Count &&
-                  6 == Singleton<GameMgr>.Instance.sgMgr.CountSavedDailyMission())
+                  0 < Singleton<GameMgr>.Instance.sgMgr.CountSavedDailyMission())
         {
             Singleton<GameMgr>.Instance.sgMgr.ForeachSavedDailyMission(sdm =>
             {

@@ -53,6 +53,31 @@ public class MissionTests
         Assert.All(game.missionMgr.dailyMissions, m => Assert.True(m.HasStatus(MissionStatus.ePaid)));
     }
 
+    // An upgraded player's weapons and boosts leave no grade-3 mission, so the day has five; they are
+    // kept, with what was paid, across another look and a restart.
+    [Fact]
+    public void AnUpgradedPlayersFiveDailyMissionsAreKeptWithWhatWasPaid()
+    {
+        var folder = Boot.NewFolder();
+        var game = Boot.Start(folder);
+        foreach (var item in game.sgMgr.invs)
+            game.sgMgr.SetInvItemLv(item.sk, 16);
+        foreach (var type in new[] { GameEnums.eAbilUseItemExHealth, GameEnums.eAbilUseItemExMagzine, GameEnums.eAbilUseItemExGrear, GameEnums.eAbilUseItemHealth, GameEnums.eAbilUseItemDamageUp, GameEnums.eAbilUseItemMagazineRate })
+            game.sgMgr.SetLvAtAbilUseItem(type, 6);
+        game.missionMgr.TryReadyDailyMissions();
+        Assert.Equal(new[] { 1, 1, 1, 2, 9 }, game.missionMgr.dailyMissions.Select(m => m.missionDailyData.grade));
+        var ids = game.missionMgr.dailyMissions.Select(m => m.missionDailyData.missionID).ToList();
+        PlayADay(game);
+        Assert.True(game.missionMgr.TryPayDailyMission(game.missionMgr.dailyMissions[0]));
+
+        game.missionMgr.TryReadyDailyMissions();
+        Assert.True(game.missionMgr.dailyMissions[0].HasStatus(MissionStatus.ePaid));
+        game = Boot.Start(folder);
+        game.missionMgr.TryReadyDailyMissions();
+        Assert.Equal(ids, game.missionMgr.dailyMissions.Select(m => m.missionDailyData.missionID));
+        Assert.False(game.missionMgr.TryPayDailyMission(game.missionMgr.dailyMissions[0]));
+    }
+
     [Fact]
     public void TodaysAttendanceIsCompletedByAStageClearAndPaysOnce()
     {
