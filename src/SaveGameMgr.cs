@@ -810,6 +810,7 @@ public class SaveGameMgr
 
 	public void SetUserID(string myUserID)
 	{
+		userID = myUserID;
 		SecurityPlayerPrefs.SetString("UserID", myUserID);
 		SecurityPlayerPrefs.Save();
 	}

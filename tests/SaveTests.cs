@@ -33,6 +33,17 @@ public class SaveTests
     }
 
     [Fact]
+    public void ANewUserIdIsShownAndKeptByTheNextSave()
+    {
+        var folder = Boot.NewFolder();
+        var save = Boot.Start(folder).sgMgr;
+        save.SetUserID("0b7c2f9e-5d1a-4e3b-9f60-a1b2c3d4e5f6");
+        Assert.Equal("A1B2C3D4E5F6", save.GetShortUserID());
+        save.SaveToLocal();
+        Assert.Equal("0b7c2f9e-5d1a-4e3b-9f60-a1b2c3d4e5f6", Boot.Start(folder).sgMgr.userID);
+    }
+
+    [Fact]
     public void ExperienceRaisesTheLevelAcrossSeveralThresholdsUpToTheMaximum()
     {
         var game = Boot.Start();
