@@ -155,11 +155,9 @@ public class SoundMgr : MonoBehaviour
 
     public void PlayBGM(string bgmName)
     {
-        // Indexing soundPack before the ContainsKey check throws for an unknown name while music
-        // is playing.
         if (null != _bgm && true == _bgm.isPlaying)
         {
-            if (_bgm == soundPack[bgmName].GetComponent<AudioSource>())
+            if (true == soundPack.ContainsKey(bgmName) && _bgm == soundPack[bgmName].GetComponent<AudioSource>())
             {
                 return;
             }

@@ -34,4 +34,16 @@ public class ShellSoundTests
         Assert.False(source.isPlaying);
         Assert.InRange(shell.transform.position.y, 0.5f, 0.6f);
     }
+
+    // Music asked for by a name the pack lacks does not fault; the pack's music plays after it.
+    [Fact]
+    public void MusicNotInThePackIsPassedOverWhileMusicPlays()
+    {
+        var sound = Boot.Start().soundMgr;
+        sound.PlayBGM("BGM_UI_1");
+        sound.PlayBGM("BGM_Stage_9");
+        sound.PlayBGM("BGM_Stage_1");
+        Assert.True(sound.soundPack["BGM_Stage_1"].GetComponent<AudioSource>().isPlaying);
+    }
+
 }
