@@ -135,6 +135,10 @@ public class SoundMgr : MonoBehaviour
             }
             each.Value.GetComponent<AudioSource>().Stop();
         }	
+        foreach (GameObject cgoClone in cloneSounds)
+        {
+            cgoClone.GetComponent<AudioSource>().Stop();
+        }
     }
 
     public void BGM(bool onoff)

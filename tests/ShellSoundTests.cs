@@ -46,4 +46,20 @@ public class ShellSoundTests
         Assert.True(sound.soundPack["BGM_Stage_1"].GetComponent<AudioSource>().isPlaying);
     }
 
+    // An effect that plays twice at once plays on a copy of its source; stopping the effects stops both.
+    [Fact]
+    public void StoppingTheEffectsStopsTheirCopiesToo()
+    {
+        var sound = Boot.Start().soundMgr;
+        var owner = new GameObject("Hero");
+        var first = sound.FindSourceCopy("SFX_Fire");
+        SoundMgr.PlaySound(owner, first);
+        var second = sound.FindSourceCopy("SFX_Fire");
+        SoundMgr.PlaySound(owner, second);
+        Assert.NotSame(first, second);
+
+        sound.StopEFXSound();
+        Assert.False(first.GetComponent<AudioSource>().isPlaying);
+        Assert.False(second.GetComponent<AudioSource>().isPlaying);
+    }
 }
