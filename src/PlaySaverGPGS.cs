@@ -215,6 +215,8 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 		                stringEncrypted = Encoding.UTF8.GetString(byteDecrypted);
 		            } catch (Exception) {
 		                Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionPlayData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body2.resData.Length );
+		                if( null != callback ) callback( GameDataResponseBody.Body( GameDataResponseStatus.InternalError, null ) );
+		                return;
 		            }
 		
 					if( !string.IsNullOrEmpty(stringEncrypted) ) {

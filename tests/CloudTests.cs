@@ -62,6 +62,18 @@ public class CloudTests
         Assert.Equal(4321, Boot.Start(folderB, cloud).sgMgr.softCurrency);
     }
 
+    // A cloud save that does not decrypt is not taken: the forced load says it failed, and the local save stays.
+    [Fact]
+    public void AForcedLoadOfACloudSaveThatDoesNotDecryptFailsAndKeepsTheLocalSave()
+    {
+        var game = Boot.Start();
+        Assert.True(SignIn(game));
+        game.sgMgr.AddSoftCurrency(25);
+        File.WriteAllBytes(Path.Combine(PlayGamesPlatform.cloudFolder, "gundead_save.eci"), Encoding.UTF8.GetBytes("not a save"));
+        Assert.Equal(GameDataResponseStatus.InternalError, Answer(game.gameSigner.TryForceLoadCloudToLocal).status);
+        Assert.Equal(25, game.sgMgr.softCurrency);
+    }
+
     [Fact]
     public void ARefusedSignInAndAnUnreachablePingEachGiveTheirError()
     {
