@@ -121,6 +121,7 @@ public class PlaySaverGameCenter : IPlaySaver
 
             if( string.IsNullOrEmpty(stringEncrypted) ) {
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionPlayData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body.Length );
+                if( null != callback ) callback( GameDataResponseBody.Body( GameDataResponseStatus.InternalError, null ) );
                 return;
             }
             
