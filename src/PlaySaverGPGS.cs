@@ -74,6 +74,7 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 	public void ReportProgress( string achievementID, double progress, Action<bool> callback )
 	{
 		if( this.authenticated ) PlayGamesPlatform.Instance.ReportProgress( achievementID, progress, callback );
+		else if( null != callback ) callback( false );
 	}
 
 	public void ShowGameData( Action<GameDataResponseBody> callback )

@@ -38,6 +38,8 @@ public class PlaySaverGameCenter : IPlaySaver
 	{
         if( this.authenticated && null != Singleton<IOSPiMgr>.Instance.gameCenterMgr ) {
             Singleton<IOSPiMgr>.Instance.gameCenterMgr.ReportAchievement(achievementID, progress, true, callback);    
+        } else if( null != callback ) {
+            callback( false );
         }
 	}
 
