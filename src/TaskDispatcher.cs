@@ -100,17 +100,21 @@ public class TaskDispatcher : MonoBehaviour
         // Waits a frame first, so nothing runs in the frame that started the coroutine.
         yield return null;
 
-        while (0 < _taskQueue.Count)
+        while (0 < _taskQueue.Count || 0 < _executeQueue.Count)
         {
-            // Tasks queued while a batch runs land in _taskQueue and run in the next batch.
+            // Tasks queued while a batch runs land in _taskQueue and run in the next batch; tasks
+            // left by a batch stopped on disable run first.
             _executeQueue.AddRange(_taskQueue);
             _taskQueue.Clear();
 
-            for (var i = 0; i < _executeQueue.Count; ++i)
+            while (0 < _executeQueue.Count)
             {
-                // A frame passes before each task, so three tasks take three frames.
+                // A frame passes before each task, so three tasks take three frames. A task leaves
+                // the queue as it runs, so none runs twice.
                 yield return null;
-                _executeQueue[i]();
+                Action task = _executeQueue[0];
+                _executeQueue.RemoveAt(0);
+                task();
             }
 
             _executeQueue.Clear();
