@@ -118,19 +118,22 @@ public class GaMgr : MonoBehaviour
 		while (true)
 		{
 			// 1100ms間隔
-			if(0 >= taskQueue.Count)
+			if(0 >= taskQueue.Count && 0 >= executeQueue.Count)
 			{
 				yield return new WaitForSeconds(1.1f);
 			}
 			else
 			{
 				// The current batch is moved aside so records logged while it drains go to the
-				// next batch instead of growing the list being iterated.
+				// next batch instead of growing the list being iterated. Each record leaves the
+				// batch as it is sent, so a batch stopped by a disable resumes without resending.
 				executeQueue.AddRange(taskQueue);
 				taskQueue.Clear();
-				for(int i = 0; i < executeQueue.Count; ++i)
+				while(0 < executeQueue.Count)
 				{
-					executeQueue[i].Invoke();
+					Action task = executeQueue[0];
+					executeQueue.RemoveAt(0);
+					task.Invoke();
 					// One record per 1.1 seconds keeps sends under about 55 a minute; an empty
 					// queue is rechecked on the same interval.
 					yield return new WaitForSeconds(1.1f);
