@@ -340,7 +340,7 @@ public class ResultMgr : MonoBehaviour
     private void UpdateStage()
     {
         // 게임을 플레이 하지 않았다.
-        if (!HasFlag(ResultFlags.eResultFlagPlay)) return;
+        if (!HasFlag(ResultFlags.eResultFlagPlay | ResultFlags.eResultFlagHas)) return;
 
         int curStageID = Singleton<GameMgr>.Instance.sgMgr.currentStageID;
 
