@@ -74,6 +74,7 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 	public void ReportProgress( string achievementID, double progress, Action<bool> callback )
 	{
 		if( this.authenticated ) PlayGamesPlatform.Instance.ReportProgress( achievementID, progress, callback );
+		else if( null != callback ) callback( false );
 	}
 
 	public void ShowGameData( Action<GameDataResponseBody> callback )
@@ -215,6 +216,8 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 		                stringEncrypted = Encoding.UTF8.GetString(byteDecrypted);
 		            } catch (Exception) {
 		                Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionPlayData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body2.resData.Length );
+		                if( null != callback ) callback( GameDataResponseBody.Body( GameDataResponseStatus.InternalError, null ) );
+		                return;
 		            }
 		
 					if( !string.IsNullOrEmpty(stringEncrypted) ) {

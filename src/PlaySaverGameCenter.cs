@@ -38,6 +38,8 @@ public class PlaySaverGameCenter : IPlaySaver
 	{
         if( this.authenticated && null != Singleton<IOSPiMgr>.Instance.gameCenterMgr ) {
             Singleton<IOSPiMgr>.Instance.gameCenterMgr.ReportAchievement(achievementID, progress, true, callback);    
+        } else if( null != callback ) {
+            callback( false );
         }
 	}
 
@@ -121,6 +123,7 @@ public class PlaySaverGameCenter : IPlaySaver
 
             if( string.IsNullOrEmpty(stringEncrypted) ) {
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionPlayData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body.Length );
+                if( null != callback ) callback( GameDataResponseBody.Body( GameDataResponseStatus.InternalError, null ) );
                 return;
             }
             

@@ -135,6 +135,10 @@ public class SoundMgr : MonoBehaviour
             }
             each.Value.GetComponent<AudioSource>().Stop();
         }	
+        foreach (GameObject cgoClone in cloneSounds)
+        {
+            cgoClone.GetComponent<AudioSource>().Stop();
+        }
     }
 
     public void BGM(bool onoff)
@@ -155,11 +159,9 @@ public class SoundMgr : MonoBehaviour
 
     public void PlayBGM(string bgmName)
     {
-        // Indexing soundPack before the ContainsKey check throws for an unknown name while music
-        // is playing.
         if (null != _bgm && true == _bgm.isPlaying)
         {
-            if (_bgm == soundPack[bgmName].GetComponent<AudioSource>())
+            if (true == soundPack.ContainsKey(bgmName) && _bgm == soundPack[bgmName].GetComponent<AudioSource>())
             {
                 return;
             }

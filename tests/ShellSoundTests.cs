@@ -34,4 +34,32 @@ public class ShellSoundTests
         Assert.False(source.isPlaying);
         Assert.InRange(shell.transform.position.y, 0.5f, 0.6f);
     }
+
+    // Music asked for by a name the pack lacks does not fault; the pack's music plays after it.
+    [Fact]
+    public void MusicNotInThePackIsPassedOverWhileMusicPlays()
+    {
+        var sound = Boot.Start().soundMgr;
+        sound.PlayBGM("BGM_UI_1");
+        sound.PlayBGM("BGM_Stage_9");
+        sound.PlayBGM("BGM_Stage_1");
+        Assert.True(sound.soundPack["BGM_Stage_1"].GetComponent<AudioSource>().isPlaying);
+    }
+
+    // An effect that plays twice at once plays on a copy of its source; stopping the effects stops both.
+    [Fact]
+    public void StoppingTheEffectsStopsTheirCopiesToo()
+    {
+        var sound = Boot.Start().soundMgr;
+        var owner = new GameObject("Hero");
+        var first = sound.FindSourceCopy("SFX_Fire");
+        SoundMgr.PlaySound(owner, first);
+        var second = sound.FindSourceCopy("SFX_Fire");
+        SoundMgr.PlaySound(owner, second);
+        Assert.NotSame(first, second);
+
+        sound.StopEFXSound();
+        Assert.False(first.GetComponent<AudioSource>().isPlaying);
+        Assert.False(second.GetComponent<AudioSource>().isPlaying);
+    }
 }
