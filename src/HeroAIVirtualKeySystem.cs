@@ -130,10 +130,10 @@ public class HeroAIVirtualKeySystem {
 			hpc.beh.OnKeyUpSwap();
 			break;
 		case AIVK.AI_VK_RELOAD_DOWN:
-			hpc.beh.OnKeyDownRight();
+			hpc.beh.OnKeyDownReload();
 			break;
 		case AIVK.AI_VK_RELOAD_UP:
-			hpc.beh.OnKeyUpRight();
+			hpc.beh.OnKeyUpReload();
 			break;
 		default:
 			return ;

@@ -36,4 +36,24 @@ public class AutoPlayTests
         Assert.Equal(12, hero.holster.curRngWpn.magRemainAmmo);
         Assert.Empty(game.resultMgr.killCounter);
     }
+
+    // A stage with only the zombies a test places, played by the AI.
+    static GameMgr Play(int stageID = 1010)
+    {
+        return StageTests.PlayStage(stageID, autoPlay: true, before: g => g.dataMgr.GetStagePropertyByID(stageID).spawns.Clear());
+    }
+
+    [Fact]
+    public void TheAIsReloadKeyReloadsTheGunAndTheHeroWalksOn()
+    {
+        var game = Play();
+        var hero = game.heroPropertyCache;
+        foreach (var key in new[] { AIVK.AI_VK_FIRE_DOWN, AIVK.AI_VK_FIRE_UP, AIVK.AI_VK_RELOAD_DOWN, AIVK.AI_VK_RELOAD_UP })
+            hero.autoPlay.keySystem.PushKeyEvent(key);
+        Player.Step(2f);
+        Assert.Equal(12, hero.holster.curRngWpn.magRemainAmmo);
+        float x = hero.transform.position.x;
+        Player.Step(0.5f);
+        Assert.True(hero.transform.position.x > x);
+    }
 }
