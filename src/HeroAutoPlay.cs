@@ -56,12 +56,16 @@ public class HeroAutoPlay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Held move keys are released first so the hero does not keep walking, then stats are
-	/// finished, then the Animator component is destroyed.
+	/// Queued keys are sent and held move keys released first, at once, since no update sends them
+	/// once the machine is gone, so the hero does not keep walking; then stats are finished, then
+	/// the Animator component is destroyed.
 	/// </summary>
 	public void StopAutoPlay() {
-		if(null != keySystem)
+		if(null != keySystem) {
+			while(keySystem.UpdateAIVK()) { }
 			keySystem.ReleasePressedKeys();
+			while(keySystem.UpdateAIVK()) { }
+		}
 		
 		if(null != stageStatSystem)
 			stageStatSystem.Finish();

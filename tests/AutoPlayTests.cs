@@ -56,4 +56,22 @@ public class AutoPlayTests
         Player.Step(0.5f);
         Assert.True(hero.transform.position.x > x);
     }
+
+    [Fact]
+    public void AutoPlayStoppedJustAfterTheAIPushedAMoveKeyLeavesTheHeroStill()
+    {
+        var game = Play();
+        var hero = game.heroPropertyCache;
+        var keys = hero.autoPlay.keySystem;
+        // The AI stops to shoot the walker, then walks on: stopped in the frame after that key.
+        DamageTests.Spawn(game, "Walker", hero.transform.position.x + 4f);
+        for (int i = 0; i < 600 && !(keys.HasAIVK(AIVK.AI_VK_LEFT_DOWN | AIVK.AI_VK_RIGHT_DOWN) && 0 < keys.passCount); ++i)
+            Player.Frame();
+        Assert.True(0 < keys.passCount);
+        hero.autoPlay.StopAutoPlay();
+        Player.Frame();
+        float x = hero.transform.position.x;
+        Player.Step(1f);
+        Assert.Equal(x, hero.transform.position.x);
+    }
 }
