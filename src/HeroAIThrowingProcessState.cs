@@ -66,10 +66,12 @@ public class HeroAIThrowingProcessState : StateMachineBehaviour
 			// around the dodge point.
 			if (0f > dist && 0.3f < distAbs && false == autoPlay.keySystem.HasAIVK(AIVK.AI_VK_LEFT_DOWN))
 			{
+				autoPlay.keySystem.ReleasePressedKeys();
 				autoPlay.keySystem.PushKeyEvent(AIVK.AI_VK_LEFT_DOWN);
 			}
 			else if (0f < dist && 0.3f < distAbs && false == autoPlay.keySystem.HasAIVK(AIVK.AI_VK_RIGHT_DOWN))
 			{
+				autoPlay.keySystem.ReleasePressedKeys();
 				autoPlay.keySystem.PushKeyEvent(AIVK.AI_VK_RIGHT_DOWN);
 			}
 			else if (0.1f > distAbs && autoPlay.keySystem.HasAIVK(AIVK.AI_VK_LEFT_DOWN | AIVK.AI_VK_RIGHT_DOWN))

@@ -74,4 +74,23 @@ public class AutoPlayTests
         Player.Step(1f);
         Assert.Equal(x, hero.transform.position.x);
     }
+
+    [Fact]
+    public void AHeroWalkingLeftLetsGoOfLeftToWalkToADodgePointOnItsRight()
+    {
+        var game = Play(1030);
+        var hero = game.heroPropertyCache;
+        var keys = hero.autoPlay.keySystem;
+        var stat = hero.autoPlay.stageStatSystem;
+        // Walking back left to its post, the hero is thrown at from the left: the dodge point is on its right.
+        hero.transform.position = new Vector3(9f, 0f, 0f);
+        DamageTests.Spawn(game, "Thrower", 0f);
+        for (int i = 0; i < 100; ++i)
+        {
+            Player.Frame();
+            Assert.False(keys.HasAIVK(AIVK.AI_VK_LEFT_DOWN) && keys.HasAIVK(AIVK.AI_VK_RIGHT_DOWN));
+        }
+        Assert.NotEqual(0, stat.traceingProjectileID);
+        Assert.InRange(hero.transform.position.x - stat.projectileAvoiderX, -0.1f, 0.1f);
+    }
 }
