@@ -347,7 +347,8 @@ public class HeroBehaviour : MonoBehaviour {
 			_hpc.anim.SetTrigger(HeroStateMachine.hashIsBeHitRange);
 
 			//update sound
-			_hpc.hs.OnDamaged();
+			if(null != _hpc.hs)
+				_hpc.hs.OnDamaged();
 
 			//update camera
 			GameMgr.Instance.cameraMgr.DoAction(GameEnums.eActionCameraDamage);
@@ -517,7 +518,8 @@ public class HeroBehaviour : MonoBehaviour {
 		}
 		
 		private void OnHeal() {
-			_hpc.hs.OnHealed();
+			if(null != _hpc.hs)
+				_hpc.hs.OnHealed();
 		}
 
 		public void GetOnBike() {

@@ -133,4 +133,18 @@ public class DamageTests
         Fire(2.5f);
         Assert.Equal(60 - 12, zombie.health.healthAmt);
     }
+
+    [Fact]
+    public void AHeroWithoutItsSoundDiesOfAHitAndIsRevivedAllTheSame()
+    {
+        var game = Play();
+        var hero = game.heroPropertyCache;
+        hero.hs = null;
+        hero.health.OnBeHit(new BeHitParams { dmgAmt = 1000 });
+        Player.Frame();
+        game.sgMgr.AddHardCurrency(5);
+        GameObject.Find("btnRevive").SendMessage("OnClick");
+        Assert.False(hero.health.IsDead());
+        Assert.Null(GameObject.Find("RevivePanel"));
+    }
 }
