@@ -32,15 +32,17 @@ public class ZombieCamera : MonoBehaviour
 	public AudioClip[] audioClips;
 
 	private void OnEnable() {
+		// Starts again the wander loop that OnDisable stopped.
+		if(seq != null)
+			FreeMovementRecursive();
 	}
 
 	private void OnDisable() {
 
-		// Stops the wander loop so it does not keep driving the rigidbody while disabled.
-		if(seq != null && DOTween.IsTweening(seq)) {
+		// Stops the wander loop so it does not keep driving the rigidbody while disabled; seq stays
+		// set so that OnEnable starts it again.
+		if(seq != null)
 			seq.Kill();
-			seq = null;
-		}
 	}
 
 	void Start()
