@@ -329,6 +329,10 @@ public class KeyCommander : MonoBehaviour
 
         foreach (KeyValuePair<HeroSkill, VKCommand> _regCommand in _regCommands)
         {
+            // A command is not matched while the hero has one of its blocking states.
+            if (_hpc.beh.HasStatus(_regCommand.Value.dellowHeroState))
+                continue;
+
             // The pattern is matched from its last key backward against the newest buffer entries;
             // all keys matching within allowTime leaves the index at -1. With allowTime 0, only a
             // down stored in this same frame matches.
