@@ -58,7 +58,8 @@ public class HeroAutoPlay : MonoBehaviour {
 	/// <summary>
 	/// Queued keys are sent and held move keys released first, at once, since no update sends them
 	/// once the machine is gone, so the hero does not keep walking; then stats are finished, then
-	/// the Animator component is destroyed.
+	/// the Animator component is turned off, so that its states do not run again this frame on the
+	/// finished stats, and destroyed.
 	/// </summary>
 	public void StopAutoPlay() {
 		if(null != keySystem) {
@@ -71,6 +72,7 @@ public class HeroAutoPlay : MonoBehaviour {
 			stageStatSystem.Finish();
 
 		if(null != machine) {
+			machine.enabled = false;
 			GameObject.Destroy(machine);
 			machine = null;
 		}
