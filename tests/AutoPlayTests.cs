@@ -36,4 +36,61 @@ public class AutoPlayTests
         Assert.Equal(12, hero.holster.curRngWpn.magRemainAmmo);
         Assert.Empty(game.resultMgr.killCounter);
     }
+
+    // A stage with only the zombies a test places, played by the AI.
+    static GameMgr Play(int stageID = 1010)
+    {
+        return StageTests.PlayStage(stageID, autoPlay: true, before: g => g.dataMgr.GetStagePropertyByID(stageID).spawns.Clear());
+    }
+
+    [Fact]
+    public void TheAIsReloadKeyReloadsTheGunAndTheHeroWalksOn()
+    {
+        var game = Play();
+        var hero = game.heroPropertyCache;
+        foreach (var key in new[] { AIVK.AI_VK_FIRE_DOWN, AIVK.AI_VK_FIRE_UP, AIVK.AI_VK_RELOAD_DOWN, AIVK.AI_VK_RELOAD_UP })
+            hero.autoPlay.keySystem.PushKeyEvent(key);
+        Player.Step(2f);
+        Assert.Equal(12, hero.holster.curRngWpn.magRemainAmmo);
+        float x = hero.transform.position.x;
+        Player.Step(0.5f);
+        Assert.True(hero.transform.position.x > x);
+    }
+
+    [Fact]
+    public void AutoPlayStoppedJustAfterTheAIPushedAMoveKeyLeavesTheHeroStill()
+    {
+        var game = Play();
+        var hero = game.heroPropertyCache;
+        var keys = hero.autoPlay.keySystem;
+        // The AI stops to shoot the walker, then walks on: stopped in the frame after that key.
+        DamageTests.Spawn(game, "Walker", hero.transform.position.x + 4f);
+        for (int i = 0; i < 600 && !(keys.HasAIVK(AIVK.AI_VK_LEFT_DOWN | AIVK.AI_VK_RIGHT_DOWN) && 0 < keys.passCount); ++i)
+            Player.Frame();
+        Assert.True(0 < keys.passCount);
+        hero.autoPlay.StopAutoPlay();
+        Player.Frame();
+        float x = hero.transform.position.x;
+        Player.Step(1f);
+        Assert.Equal(x, hero.transform.position.x);
+    }
+
+    [Fact]
+    public void AHeroWalkingLeftLetsGoOfLeftToWalkToADodgePointOnItsRight()
+    {
+        var game = Play(1030);
+        var hero = game.heroPropertyCache;
+        var keys = hero.autoPlay.keySystem;
+        var stat = hero.autoPlay.stageStatSystem;
+        // Walking back left to its post, the hero is thrown at from the left: the dodge point is on its right.
+        hero.transform.position = new Vector3(9f, 0f, 0f);
+        DamageTests.Spawn(game, "Thrower", 0f);
+        for (int i = 0; i < 100; ++i)
+        {
+            Player.Frame();
+            Assert.False(keys.HasAIVK(AIVK.AI_VK_LEFT_DOWN) && keys.HasAIVK(AIVK.AI_VK_RIGHT_DOWN));
+        }
+        Assert.NotEqual(0, stat.traceingProjectileID);
+        Assert.InRange(hero.transform.position.x - stat.projectileAvoiderX, -0.1f, 0.1f);
+    }
 }
