@@ -32,13 +32,14 @@ public class UIBootCanvas : MonoBehaviour
 		const string loadingText3 = "Now loading ...";
 
 		sequenceLoadingText = DOTween.Sequence();
-		sequenceLoadingText.Append(
-			DOVirtual.DelayedCall(0.3f, delegate () { labelLoading.text = loadingText1; }, true));
-		sequenceLoadingText.Append(
-			DOVirtual.DelayedCall(0.3f, delegate () { labelLoading.text = loadingText2; }, true));
-		sequenceLoadingText.Append(
-			DOVirtual.DelayedCall(0.3f, delegate () { labelLoading.text = loadingText3; }, true));
-		// Yoyo replays the three steps backwards, so the dots go 1, 2, 3, then back down.
+		sequenceLoadingText.AppendInterval(0.3f).AppendCallback(
+			delegate () { labelLoading.text = loadingText1; });
+		sequenceLoadingText.AppendInterval(0.3f).AppendCallback(
+			delegate () { labelLoading.text = loadingText2; });
+		sequenceLoadingText.AppendInterval(0.3f).AppendCallback(
+			delegate () { labelLoading.text = loadingText3; });
+		// Yoyo replays the three steps backwards, and a sequence's own callbacks fire on the way back too
+		// (a nested tween's completion would not), so the dots go 1, 2, 3, then back down.
 		sequenceLoadingText.SetLoops(-1, LoopType.Yoyo)
 			.SetUpdate(true);
 

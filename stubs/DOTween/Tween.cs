@@ -32,7 +32,7 @@ namespace DG.Tweening
 
         // Renders the tween at total time t. Going forward it runs loop by loop (a fresh loop starts from -1, or
         // from duration + 1 when a yoyo plays it back); going back (a yoyo sequence replaying its children) it
-        // stays within the loop. OnComplete fires whenever the end is reached or left.
+        // stays within the loop. OnComplete fires when the end is reached, not when a yoyo leaves it.
         internal void Goto(float t)
         {
             t = Math.Min(t, Full);
@@ -58,7 +58,7 @@ namespace DG.Tweening
             }
             position = t;
             complete = t >= Full;
-            if (wasEnd != complete && onComplete != null) onComplete();
+            if (complete && !wasEnd && onComplete != null) onComplete();
         }
 
         // From and to are times within one loop; from lies outside 0..duration when the loop starts afresh.
@@ -114,7 +114,8 @@ namespace DG.Tweening
         }
     }
 
-    // A timeline of tweens and callbacks; the tweens placed on it are played by it and not by the runner.
+    // A timeline of tweens and callbacks; the tweens placed on it are played by it and not by the runner. A
+    // yoyo playing it back fires the callbacks that it passes again.
     public sealed class Sequence : Tween
     {
         readonly List<Tween> children = new List<Tween>();
@@ -137,7 +138,8 @@ namespace DG.Tweening
             {
                 var c = children[forward ? i : children.Count - 1 - i];
                 if (from < 0) c.position = -1f;
-                if (forward ? to >= c.start : c.position >= 0) c.Goto(Math.Max(to - c.start, 0));
+                if (!forward && c.duration <= 0) { if (to <= c.start && c.start < from && c.onComplete != null) c.onComplete(); }
+                else if (forward ? to >= c.start : c.position >= 0) c.Goto(Math.Max(to - c.start, 0));
             }
         }
     }
