@@ -1,4 +1,4 @@
-// The host's part of the Unity player: the menu scene "Scene_Ep3_Fix" — UIRootMain4 with its "Camera"
+// The host's part of the Unity player: the menu scene "Scene_Ep3_Fix" — UIRootMain with its "Camera"
 // holding the screens and popups, the top and bottom menus, and the tab buttons that show their screen and
 // hide the others.
 using System.Collections.Generic;
@@ -69,7 +69,7 @@ public static class Menu
 
     static void Build()
     {
-        SceneBuilder.Make<UIRootMain4>("UIRoot", null, root =>
+        SceneBuilder.Make<UIRootMain>("UIRoot", null, root =>
         {
             root.navi = root.gameObject.AddComponent<NavigationRig>();
             root.gameObject.AddComponent<StaminaChanger>();
@@ -105,15 +105,15 @@ public static class Menu
                 Button(e, "btnFacebook", e.OnClickFacebook);
                 Button(e, "btnCallHome", e.OnClickCallHome);
             });
-            root.powerupPanel = Screen<UIPowerUpPanel1>("PowerUpPanel", camera, PowerUp);
+            root.powerupPanel = Screen<UIPowerUpPanel>("PowerUpPanel", camera, PowerUp);
             root.shopPanel = Screen<UIShopPanel>("ShopPanel", camera, Shop);
             root.weaponPanel = Screen<UIWeaponPanel>("WeaponPanel", camera, Weapon);
             var characterPanel = Screen<UICharacterPanel>("CharacterPanel", camera, Character);
             var dailyPanel = Screen<UIDailyAttendPanel>("DailyAttendPanel", camera, Daily);
             var mapPanel = Screen<UIMapPanel>("MapPanel", camera, Map);
-            var readyPanel = Screen<UIReadyPanel1>("ReadyPanel", camera, r => Ready(root, r));
-            var resultPanel = Screen<UIResultPanel1>("ResultPanel", camera, Result);
-            var settingPanel = Screen<UISettingPanel1>("SettingPanel", camera, Setting);
+            var readyPanel = Screen<UIReadyPanel>("ReadyPanel", camera, r => Ready(root, r));
+            var resultPanel = Screen<UIResultPanel>("ResultPanel", camera, Result);
+            var settingPanel = Screen<UISettingPanel>("SettingPanel", camera, Setting);
             var cheatPanel = Screen<UICheatPanel>("CheatPanel", camera, c => SceneBuilder.Make<UICheatScrollView>("CheatScrollView", c.transform));
             root.creditPanel = Screen<UICreditPopupPanel>("CreditPanel", camera, c =>
             {
@@ -210,7 +210,7 @@ public static class Menu
     }
 
     // The power-up screen: the drop-item and boost category buttons, the item scroll view, the upgrade button.
-    static void PowerUp(UIPowerUpPanel1 powerUp)
+    static void PowerUp(UIPowerUpPanel powerUp)
     {
         powerUp.btnPowerUpCate = Buttons(powerUp, "OnClickPowerUpCate", b => b, "btnPowerUpDrop", "btnPowerUpBoost");
         powerUp.powerUpScrollView = SceneBuilder.Make<UIPowerUpScrollView>("PowerUpScrollView", powerUp.transform, view =>
@@ -276,7 +276,7 @@ public static class Menu
     {
         map.buttonEpisoeds = Buttons(map, "OnClickEpisode", b => b.gameObject, "btnEpisode1", "btnEpisode2");
         SceneBuilder.Make<UIStageScrollView>("StageScrollView", map.transform, view =>
-            view.prefabStageItem = SceneBuilder.Prefab<UIStageItem1>("Menu/StageItem", item =>
+            view.prefabStageItem = SceneBuilder.Prefab<UIStageItem>("Menu/StageItem", item =>
             {
                 item.button = item.gameObject.AddComponent<UIButton>();
                 item.spriteStars = Enumerable.Range(1, 3).Select(i => Sprite(item.gameObject, "spriteStar" + i)).ToArray();
@@ -286,7 +286,7 @@ public static class Menu
 
     // The ready screen: the stage's three mission fields, the recommended weapon, the equipped slots (each
     // leading to its weapon), start, auto start and the power-up link.
-    static void Ready(UIRootMain4 root, UIReadyPanel1 ready)
+    static void Ready(UIRootMain root, UIReadyPanel ready)
     {
         ready.missionFields = MissionFields(ready);
         var recommend = Button(ready, "btnRecommendWeapon", () => root.weaponPanel.OnClickRecommandWeapon()).gameObject;
@@ -306,7 +306,7 @@ public static class Menu
     }
 
     // The result: the clear labels, the stage's mission fields, a tip, back to the map and more bonus.
-    static void Result(UIResultPanel1 result)
+    static void Result(UIResultPanel result)
     {
         var clear = Child(result, "StageClear");
         result.stageClearElements = new UIStageClearElements { labelResultTitle = Label(clear, "labelResultTitle"),
@@ -337,7 +337,7 @@ public static class Menu
     // The settings: the sound, music and notification toggles, the three graphics choices (a toggle showing
     // the current one, a button choosing it), sign-in or out, language, customer support (posting to the
     // host's reward server), restore purchases, sync now, credits and the hidden cheat button.
-    static void Setting(UISettingPanel1 setting)
+    static void Setting(UISettingPanel setting)
     {
         setting.goBtnSound = Toggle(setting, "btnSound", "OnChangedSoundToggle");
         setting.goBtnBGM = Toggle(setting, "btnBGM", "OnChangedBGMToggle");
@@ -359,7 +359,7 @@ public static class Menu
         setting.customerSupportUrl = RewardServer.url;
     }
 
-    static GameObject Toggle(UISettingPanel1 setting, string name, string onChange)
+    static GameObject Toggle(UISettingPanel setting, string name, string onChange)
     {
         var toggle = SceneBuilder.Make<UIToggle>(name, setting.transform);
         if (onChange == null) toggle.group = 1;
@@ -400,7 +400,7 @@ public static class Menu
         return SceneBuilder.Make<UILabel>(name, parent.transform);
     }
 
-    static GameObject Tab(UIRootMain4 root, string name, Component screen, List<Component> screens)
+    static GameObject Tab(UIRootMain root, string name, Component screen, List<Component> screens)
     {
         var tab = Button(root.uiBottomMenu, name, null).gameObject.AddComponent<TabButton>();
         tab.screen = screen;

@@ -63,7 +63,7 @@ public static class Stages
                 b.gameObject.AddComponent<UIScrollView>();
                 b.boostItem = SceneBuilder.Prefab<UIBoostItemInPlay>("HUD/BoostItem").gameObject;
             });
-            s.revivePanel = SceneBuilder.Make<UIRevivePanel1>("RevivePanel", hud.transform, r =>
+            s.revivePanel = SceneBuilder.Make<UIRevivePanel>("RevivePanel", hud.transform, r =>
             {
                 r.gameObject.AddComponent<UIPanel>();
                 Button(r, "btnRevive", r.OnClickRevive);

@@ -60,7 +60,7 @@ public class SceneLoader
 		{
 			gameMgr.soundMgr.PlayBGM(bgmName);
 		}
-		UIRootMain4 root = Object.FindObjectOfType<UIRootMain4>();
+		UIRootMain root = Object.FindObjectOfType<UIRootMain>();
 		if (null != root)
 		{
 			root.StartCoroutine(root.Ready(sceneMode));

@@ -32,7 +32,7 @@ public class StageMgr : MonoBehaviour
 	public UIEventTrigger btnSwap;
 	public UIBtnGrenade btnGrenade;
 	public UIBoostScrollViewInPlay boostScrollView;
-	public UIRevivePanel1 revivePanel;
+	public UIRevivePanel revivePanel;
 
 	public StageProperty pty { get; private set; }
 	public HeroPropertyCache hpc { get; private set; }

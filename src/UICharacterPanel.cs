@@ -17,7 +17,7 @@ public class UICharacterPanel : MonoBehaviour {
   public UILabel labelKick;
 
   void OnEnable() {
-    UIRootMain4 root = GetComponentInParent<UIRootMain4>();
+    UIRootMain root = GetComponentInParent<UIRootMain>();
     root.uiBottomMenu.MenuDown();
     // Registers this panel with the navigation stack; the back action re-sends the character
     // button's click.

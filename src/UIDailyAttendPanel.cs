@@ -9,7 +9,7 @@ public class UIDailyAttendPanel : MonoBehaviour {
   public UIDailyMissionReward dailyMissionReward;
 
   private void OnDisable() {
-    UIRootMain4 root = GetComponentInParent<UIRootMain4>();
+    UIRootMain root = GetComponentInParent<UIRootMain>();
     // The root or top menu can be gone while the scene tears down.
     if (null != root && null != root.uiTopMenu) {
       root.uiTopMenu.UpdateDailyAlarm(true);
@@ -21,7 +21,7 @@ public class UIDailyAttendPanel : MonoBehaviour {
     }
   }
   void OnEnable () {
-    UIRootMain4 root = GetComponentInParent<UIRootMain4>();
+    UIRootMain root = GetComponentInParent<UIRootMain>();
     // Hides the daily alarm while this panel is open; OnDisable turns it back on.
     root.uiTopMenu.UpdateDailyAlarm(false);
     root.uiBottomMenu.MenuDown();

@@ -102,7 +102,7 @@ public class UIDailyMissionItem : MonoBehaviour {
       HeroLv lv = Singleton<GameMgr>.Instance.dataMgr.GetHeroLv(Singleton<GameMgr>.Instance.sgMgr.heroLv);
       int staminaMax = lv.stamina + Singleton<GameMgr>.Instance.sgMgr.staminaEx;
       if (staminaMax <= Singleton<GameMgr>.Instance.sgMgr.stamina) {
-        var root = GetComponentInParent<UIRootMain4>();
+        var root = GetComponentInParent<UIRootMain>();
         root.commonPopup.Open("POPUP_FOOD_FULL");
         return;
       }
@@ -117,7 +117,7 @@ public class UIDailyMissionItem : MonoBehaviour {
     }
     
     MissionDailyData data = missionDaily.missionDailyData;
-    UIRootMain4 root = GetComponentInParent<UIRootMain4>();
+    UIRootMain root = GetComponentInParent<UIRootMain>();
 
     // Sends the player to the screen where the mission can progress; unlisted types do nothing.
     switch (data.missionType) {

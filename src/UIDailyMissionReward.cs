@@ -71,7 +71,7 @@ public class UIDailyMissionReward : MonoBehaviour {
     }
 
     Singleton<GameMgr>.Instance.missionMgr.TryPayDailyMission(missionDaily);
-    UIRootMain4 root = GetComponentInParent<UIRootMain4>();
+    UIRootMain root = GetComponentInParent<UIRootMain>();
     root.TryShowInterstitialAd();
   }
 }

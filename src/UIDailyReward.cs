@@ -178,7 +178,7 @@ public class UIDailyReward : MonoBehaviour {
       // Redraws the strip so today shows as paid.
       SettingUIRewardFrame();
 
-      UIRootMain4 root = GetComponentInParent<UIRootMain4>();
+      UIRootMain root = GetComponentInParent<UIRootMain>();
       root.TryShowInterstitialAd();
     }
   }

@@ -29,7 +29,7 @@ public class UIEmptyPanel : MonoBehaviour
 	{
 		// Unlike OnEnable, this null-checks the root, because the parent hierarchy may already be
 		// gone during teardown.
-		UIRootMain4 uiRootMain4 = GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4 = GetComponentInParent<UIRootMain>();
 		if(null != uiRootMain4 && null != uiRootMain4.uiTopMenu)
 		{
 			uiRootMain4.uiTopMenu.UpdateDailyAlarm(true);
@@ -38,7 +38,7 @@ public class UIEmptyPanel : MonoBehaviour
 
 	private void OnEnable()
 	{
-		UIRootMain4 uiRootMain4			= GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4			= GetComponentInParent<UIRootMain>();
 		// Hides the top menu's daily alarm while this panel shows its own copy; OnDisable turns it
 		// back on.
 		uiRootMain4.uiTopMenu.UpdateDailyAlarm(false);
@@ -156,7 +156,7 @@ public class UIEmptyPanel : MonoBehaviour
 
 	private void ComeAction()
 	{
-		UIRootMain4 uiRootMain4				= GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
 		// Back on the home panel acts as a click on the home button, through the navigation entry
 		// pushed in OnEnable.
 		uiRootMain4.goBtnEmpty.SendMessage("OnClick");
@@ -212,7 +212,7 @@ public class UIEmptyPanel : MonoBehaviour
 	/// </summary>
 	public void LoginWithPanelLock(System.Action<bool> callback)
 	{
-		UIRootMain4 uiRootMain4				= GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
 		uiRootMain4.wallPanel.LockWithAnim();
 
 		Singleton<GameMgr>.Instance.gameSigner.SignIn((bool success) =>
@@ -250,7 +250,7 @@ public class UIEmptyPanel : MonoBehaviour
 
 	public void OnClickDailyAttend()
 	{
-		UIRootMain4 uiRootMain4				= GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
 		uiRootMain4.goBtnDailyAttend.SendMessage("OnClick");
 	}
 
@@ -263,7 +263,7 @@ public class UIEmptyPanel : MonoBehaviour
 		//# RATE POPUP
 		if(Singleton<GameMgr>.Instance.sgMgr.HasSavedStatus(SavedFlags.eSavedFlagHaveToRateIt))
 		{
-			UIRootMain4 uiRootMain4		= GetComponentInParent<UIRootMain4>();
+			UIRootMain uiRootMain4		= GetComponentInParent<UIRootMain>();
 			popupTasks.Add(()=>
 			{
 				uiRootMain4.commonPopup.Open("POPUP_RATING");
@@ -291,7 +291,7 @@ public class UIEmptyPanel : MonoBehaviour
 		//# RESOLUTION POPUP
 		if(false == Singleton<GameMgr>.Instance.slMgr.HasTempStatus(TempStatus.eTempOpenedResolutionPopup))		/* not greater than zero */
 		{
-			UIRootMain4 uiRootMain4		= GetComponentInParent<UIRootMain4>();
+			UIRootMain uiRootMain4		= GetComponentInParent<UIRootMain>();
 			popupTasks.Add(()=>
 			{
 				uiRootMain4.commonPopup.Open("POPUP_GRAPHIC_SETTING_NOTIFICATION");
@@ -325,7 +325,7 @@ public class UIEmptyPanel : MonoBehaviour
 
 	public void OnClickPromotionPackage()
 	{
-		UIRootMain4 uiRootMain4 = GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4 = GetComponentInParent<UIRootMain>();
 		// Open Shop Panel.
 		uiRootMain4.shopPanel.OpenByCategory(uiRootMain4.shopPanel.STR_RECOMMEND_TYPE);
 	}

@@ -9,7 +9,7 @@ public class UIMapPanel : MonoBehaviour
 	//---------------------------------- MonoBehaviour Methods ----------------------------------//
 	private void OnEnable()
 	{
-		UIRootMain4 uiRootMain4					= GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4					= GetComponentInParent<UIRootMain>();
 		uiRootMain4.uiBottomMenu.MenuDown();
 		uiRootMain4.navi.Push(gameObject.GetInstanceID(), null,	() =>
 		{
@@ -51,13 +51,13 @@ public class UIMapPanel : MonoBehaviour
 			return;
 		}
 
-		UIRootMain4 uiRootMain4					= GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4					= GetComponentInParent<UIRootMain>();
 		uiRootMain4.goBtnReady.SendMessage("OnClick");
 	}
 
 	public void OnClickStageItem(object sender, System.EventArgs args)
 	{
-		UIStageItem1 stageItem					= sender as UIStageItem1;
+		UIStageItem stageItem					= sender as UIStageItem;
 		if(null == stageItem)
 		{
 			return;
@@ -88,7 +88,7 @@ public class UIMapPanel : MonoBehaviour
 		stageSV.SettingStagePanel(episodeIndex);
 	}
 
-	private UIStageItem1		selectedStageItem;
+	private UIStageItem		selectedStageItem;
 
 	public void OnChangedLang()
 	{

@@ -42,7 +42,7 @@ public class UIPowerUpItem : MonoBehaviour
 		int powerLv					= Singleton<GameMgr>.Instance.sgMgr.GetLvAtAbilUseItem(ge);
 		OnChangedLang();
 		labelCurLevel.text			= GHelper.TryStringFormat("{0}", powerLv);
-		// 10 is the max level, the same cap used in UIPowerUpPanel1.
+		// 10 is the max level, the same cap used in UIPowerUpPanel.
 		labelMaxLevel.text			= GHelper.TryStringFormat("{0}", 10);
 
 		if(itemData.HasPropertyByRange(GameEnums.eBoostBegin, GameEnums.eBoostEnd))

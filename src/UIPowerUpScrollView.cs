@@ -21,7 +21,7 @@ public class UIPowerUpScrollView : MonoBehaviour
 			Destroy(child.gameObject);
 		}
 
-		UIPowerUpPanel1 powerUpPanel							= GetComponentInParent<UIPowerUpPanel1>();
+		UIPowerUpPanel powerUpPanel							= GetComponentInParent<UIPowerUpPanel>();
 		Singleton<GameMgr>.Instance.dataMgr.ForEachItemPack((ItemData itemData) =>
 		{
 			if(false == itemData.HasPropertyByRange(cateBegin, cateEnd))

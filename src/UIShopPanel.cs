@@ -97,7 +97,7 @@ public class UIShopPanel : MonoBehaviour
     private void OnEnable()
     {
         selectedShopItem = null;
-        var main4 = GetComponentInParent<UIRootMain4>();
+        var main4 = GetComponentInParent<UIRootMain>();
         main4.uiBottomMenu.MenuDown();
         main4.navi.Push(gameObject.GetInstanceID(), null, () =>
         {
@@ -143,7 +143,7 @@ public class UIShopPanel : MonoBehaviour
     /// </summary>
     public void OnPurchaseResult(bool success, OnePF.Purchase purchase)
     {
-        var main4 = GetComponentInParent<UIRootMain4>();
+        var main4 = GetComponentInParent<UIRootMain>();
         main4.navi.UnlockHWKey();
         main4.wallPanel.UnlockWithAnim();
         if (!success)
@@ -220,7 +220,7 @@ public class UIShopPanel : MonoBehaviour
     public void OpenByCategory(string strShopType)
     {
         openedShopType = GameEnumUtil.StringToEnum(strShopType);
-        var uiRootMain4 = GetComponentInParent<UIRootMain4>();
+        var uiRootMain4 = GetComponentInParent<UIRootMain>();
         uiRootMain4.goBtnShop.SendMessage("OnClick");
     }
 
@@ -376,7 +376,7 @@ public class UIShopPanel : MonoBehaviour
                 // Logged before AddSoftCurrency, so the value is the balance before the purchase.
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent("EconomyStats", "SoftCurrencyPurchase", pitem.qty.GetValue().ToString(), goldVal);
                 Singleton<GameMgr>.Instance.sgMgr.AddSoftCurrency(pitem.qty.GetValue());
-                var main4 = GetComponentInParent<UIRootMain4>();
+                var main4 = GetComponentInParent<UIRootMain>();
                 Singleton<GameMgr>.Instance.achieveKeeper.BoughtProductItem(pitem.itemID, pitem.qty.GetValue());
                 Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(main4.WhenCloudSyncConflict);
             }
@@ -398,7 +398,7 @@ public class UIShopPanel : MonoBehaviour
                 {
                     if (isSyncGooglePrice)
                     {
-                        var main4 = GetComponentInParent<UIRootMain4>();
+                        var main4 = GetComponentInParent<UIRootMain>();
                         main4.wallPanel.LockWithAnim();
                         main4.navi.LockHWKey();
                         Singleton<GameMgr>.Instance.biller.PurchaseProduct(pitem.skuData.sku);
@@ -419,7 +419,7 @@ public class UIShopPanel : MonoBehaviour
         var staminaVal = heroLv.stamina + Singleton<GameMgr>.Instance.sgMgr.staminaEx;
         if (staminaVal <= Singleton<GameMgr>.Instance.sgMgr.stamina)
         {
-            var main4 = GetComponentInParent<UIRootMain4>();
+            var main4 = GetComponentInParent<UIRootMain>();
             main4.commonPopup.Open("POPUP_FOOD_FULL");
             return;
         }
@@ -431,7 +431,7 @@ public class UIShopPanel : MonoBehaviour
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent("EconomyStats", "FoodPurchase", pitem.itemID.ToString(), prevStaminaValue);
                 Singleton<GameMgr>.Instance.sgMgr.ChargeStamina(staminaVal, -1);
                 Singleton<GameMgr>.Instance.achieveKeeper.BoughtProductItem(pitem.itemID, staminaVal);
-                var main4 = GetComponentInParent<UIRootMain4>();
+                var main4 = GetComponentInParent<UIRootMain>();
                 Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(main4.WhenCloudSyncConflict);
             }
         }
@@ -446,7 +446,7 @@ public class UIShopPanel : MonoBehaviour
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent("EconomyStats", "FoodFreeCharging", pitem.itemID.ToString(), prevStaminaValue);
                 Singleton<GameMgr>.Instance.sgMgr.ChargeStamina(staminaVal, -1);
                 Singleton<GameMgr>.Instance.achieveKeeper.BoughtProductItem(pitem.itemID, staminaVal);
-                var main4 = GetComponentInParent<UIRootMain4>();
+                var main4 = GetComponentInParent<UIRootMain>();
                 main4.TryShowInterstitialAd();
             }
         }
@@ -459,7 +459,7 @@ public class UIShopPanel : MonoBehaviour
     /// </summary>
     public void BuyStaminaEx(ProductItem pitem, ItemData itemData)
     {
-        var main4 = GetComponentInParent<UIRootMain4>();
+        var main4 = GetComponentInParent<UIRootMain>();
         if (Singleton<GameMgr>.Instance.dataMgr.conf.staminaExpandMax <= Singleton<GameMgr>.Instance.sgMgr.staminaEx)
         {
             main4.commonPopup.Open("POPUP_FOOD_FULL");
@@ -506,7 +506,7 @@ public class UIShopPanel : MonoBehaviour
                 {
                     if (isSyncGooglePrice)
                     {
-                        var main4 = GetComponentInParent<UIRootMain4>();
+                        var main4 = GetComponentInParent<UIRootMain>();
                         main4.wallPanel.LockWithAnim();
                         main4.navi.LockHWKey();
                         Singleton<GameMgr>.Instance.biller.PurchaseProduct(pitem.skuData.sku);
@@ -527,7 +527,7 @@ public class UIShopPanel : MonoBehaviour
                 {
                     if (isSyncGooglePrice)
                     {
-                        var main4 = GetComponentInParent<UIRootMain4>();
+                        var main4 = GetComponentInParent<UIRootMain>();
                         main4.wallPanel.LockWithAnim();
                         main4.navi.LockHWKey();
                         Singleton<GameMgr>.Instance.biller.PurchaseProduct(pitem.skuData.sku);
@@ -548,7 +548,7 @@ public class UIShopPanel : MonoBehaviour
                 {
                     if (isSyncGooglePrice)
                     {
-                        var main4 = GetComponentInParent<UIRootMain4>();
+                        var main4 = GetComponentInParent<UIRootMain>();
                         main4.wallPanel.LockWithAnim();
                         main4.navi.LockHWKey();
                         Singleton<GameMgr>.Instance.biller.PurchaseProduct(pitem.skuData.sku);
@@ -573,7 +573,7 @@ public class UIShopPanel : MonoBehaviour
         if (pitem.payType == GameEnums.eHardCurrency
             && Singleton<GameMgr>.Instance.sgMgr.hardCurrency < pitem.price.GetValue())
         {
-            var main4 = GetComponentInParent<UIRootMain4>();
+            var main4 = GetComponentInParent<UIRootMain>();
             main4.commonPopup.Open("POPUP_NEED_SKULLCOIN");
             main4.commonPopup.onConfirm += () =>
             {
@@ -584,7 +584,7 @@ public class UIShopPanel : MonoBehaviour
         else if (pitem.payType == GameEnums.eSoftCurrency
             && Singleton<GameMgr>.Instance.sgMgr.softCurrency < pitem.price.GetValue())
         {
-            var main4 = GetComponentInParent<UIRootMain4>();
+            var main4 = GetComponentInParent<UIRootMain>();
             main4.commonPopup.Open("POPUP_NEED_BILL");
             main4.commonPopup.onConfirm += () =>
             {
@@ -594,7 +594,7 @@ public class UIShopPanel : MonoBehaviour
         }
         else if (pitem.payType == GameEnums.eRealCurrency && isSyncGooglePrice == false)
         {
-            var main4 = GetComponentInParent<UIRootMain4>();
+            var main4 = GetComponentInParent<UIRootMain>();
             main4.commonPopup.Open("POPUP_SHOP_SYNC");
             return;
         }
@@ -642,7 +642,7 @@ public class UIShopPanel : MonoBehaviour
         // 보석 상품은 확인창 노출.
         if (pitem.payType == GameEnums.eHardCurrency)
         {
-            var main4 = GetComponentInParent<UIRootMain4>();
+            var main4 = GetComponentInParent<UIRootMain>();
             main4.commonPopup.Open("POPUP_BUY_CONFIRM");
             main4.commonPopup.onConfirm += subActions;
         }

@@ -26,7 +26,7 @@ public class UIStageScrollView : MonoBehaviour
             var goTmpScrollViewItem = Instantiate(prefabStageItem, Vector3.zero, Quaternion.identity) as GameObject;
             goTmpScrollViewItem.transform.SetParent(grid.transform);
             goTmpScrollViewItem.transform.localScale = Vector3.one;
-            var tmpStage = goTmpScrollViewItem.GetComponent<UIStageItem1>();
+            var tmpStage = goTmpScrollViewItem.GetComponent<UIStageItem>();
             // Subscribed before Ready, because Ready may click the current stage on the next
             // frame.
             tmpStage.onClickStageItem += panel.OnClickStageItem;

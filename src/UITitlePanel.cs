@@ -22,7 +22,7 @@ public class UITitlePanel : MonoBehaviour
 
     bool isStart = false;
 
-    private UIRootMain4 cachedMain4;
+    private UIRootMain cachedMain4;
 
     /// <summary>
     /// Starts with an empty handler, so raising it with no subscribers never throws.
@@ -50,7 +50,7 @@ public class UITitlePanel : MonoBehaviour
         _seq.SetUpdate (false);
 
         // Cached for the restore-purchase popup, which can arrive after Ready.
-        this.cachedMain4 = GetComponentInParent<UIRootMain4> ();
+        this.cachedMain4 = GetComponentInParent<UIRootMain> ();
     }
 
     void OnEnable()
@@ -132,7 +132,7 @@ public class UITitlePanel : MonoBehaviour
 
         Action agreedPersonAction = ()=>
         {
-            var main4 = GetComponentInParent<UIRootMain4> ();
+            var main4 = GetComponentInParent<UIRootMain> ();
             main4.agreedPopup.Open (strAgreedPersonTitle, strAgreedPersonContent);
             // The shared popup drops its handlers at each close, so these hear this popup only.
             // Closing the popup quits the game.
@@ -149,7 +149,7 @@ public class UITitlePanel : MonoBehaviour
 
         Action agreedUseAction = ()=>
         {
-            var main4 = GetComponentInParent<UIRootMain4> ();
+            var main4 = GetComponentInParent<UIRootMain> ();
             main4.agreedPopup.Open (strAgreedUseTitle, strAgreedUseContent);
             main4.agreedPopup.onClose += ()=>
             {
@@ -242,7 +242,7 @@ public class UITitlePanel : MonoBehaviour
     {
         HideSignInButtons();
 
-        var main4 = GetComponentInParent<UIRootMain4> ();
+        var main4 = GetComponentInParent<UIRootMain> ();
         Singleton<GameMgr>.Instance.gameSigner.SignIn((success) => {
             if(success)
             {
@@ -263,7 +263,7 @@ public class UITitlePanel : MonoBehaviour
 
     public void OnClickSignInToGooglePlayGameService()
     {
-        var main4 = GetComponentInParent<UIRootMain4> ();
+        var main4 = GetComponentInParent<UIRootMain> ();
         main4.wallPanel.LockWithAnim ();
         HideSignInButtons();
         Singleton<GameMgr>.Instance.gameSigner.SignIn((success)=>{

@@ -33,7 +33,7 @@ public class UIWeaponPanel : MonoBehaviour {
 		_selectedItem = null;
 		_equipedItem = null;
 		// Set Active Of BottomMenu.
-		UIRootMain4 main4 = GetComponentInParent<UIRootMain4>();
+		UIRootMain main4 = GetComponentInParent<UIRootMain>();
 		main4.uiBottomMenu.MenuDown();
 
 		// Navigaton. Push
@@ -174,17 +174,17 @@ public class UIWeaponPanel : MonoBehaviour {
 		
 		var range = Singleton<GameMgr>.Instance.dataMgr.GetItemDataByID<WeaponRangeData>( pitem.itemID);
 		if( range.reqStar > Singleton<GameMgr>.Instance.sgMgr.CountCompletionMission()) {
-			UIRootMain4 rt4 = this.GetComponentInParent<UIRootMain4>();
+			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
 			rt4.commonPopup.Open("POPUP_NEED_STAR", null);
 		} else if( pitem.payType == GameEnums.eHardCurrency && Singleton<GameMgr>.Instance.sgMgr.hardCurrency < pitem.price.GetValue()) {
-			UIRootMain4 rt4 = this.GetComponentInParent<UIRootMain4>();
+			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
 			rt4.commonPopup.Open("POPUP_NEED_SKULLCOIN", null);
 			// Confirming the shortfall popup opens the shop on the matching currency category.
 			rt4.commonPopup.onConfirm += ()=>{
 				rt4.shopPanel.OpenByCategory( rt4.shopPanel.STR_HARD_CURRENCY_TYPE);
 			};
 		} else if ( pitem.payType == GameEnums.eSoftCurrency && Singleton<GameMgr>.Instance.sgMgr.softCurrency < pitem.price.GetValue()) {
-			UIRootMain4 rt4 = this.GetComponentInParent<UIRootMain4>();
+			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
 			rt4.commonPopup.Open("POPUP_NEED_BILL", null);
 			rt4.commonPopup.onConfirm += ()=>{
 				rt4.shopPanel.OpenByCategory( rt4.shopPanel.STR_SOFT_CURRENCY_TYPE);
@@ -222,7 +222,7 @@ public class UIWeaponPanel : MonoBehaviour {
 			// Only hard-currency purchases ask for confirmation first; soft-currency ones buy at
 			// once.
 			if ( pitem.payType == GameEnums.eHardCurrency) {
-				UIRootMain4 rt4 = this.GetComponentInParent<UIRootMain4>();
+				UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
 				rt4.commonPopup.Open("POPUP_BUY_CONFIRM", null);
 				rt4.commonPopup.onConfirm += actionBuy;
 			} else {
@@ -257,13 +257,13 @@ public class UIWeaponPanel : MonoBehaviour {
 			return;
 		}
 		if( weaponLv.paymentType == GameEnums.eHardCurrency && Singleton<GameMgr>.Instance.sgMgr.hardCurrency < weaponLv.upgradePrice.GetValue()) {
-			UIRootMain4 rt4 = this.GetComponentInParent<UIRootMain4>();
+			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
 			rt4.commonPopup.Open("POPUP_NEED_SKULLCOIN", null);
 			rt4.commonPopup.onConfirm += ()=>{
 				rt4.shopPanel.OpenByCategory( rt4.shopPanel.STR_HARD_CURRENCY_TYPE);
 			};
 		} else if( weaponLv.paymentType == GameEnums.eSoftCurrency && Singleton<GameMgr>.Instance.sgMgr.softCurrency < weaponLv.upgradePrice.GetValue()) {
-			UIRootMain4 rt4 = this.GetComponentInParent<UIRootMain4>();
+			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
 			rt4.commonPopup.Open("POPUP_NEED_BILL", null);
 			rt4.commonPopup.onConfirm += ()=>{
 				rt4.shopPanel.OpenByCategory( rt4.shopPanel.STR_SOFT_CURRENCY_TYPE);
@@ -388,7 +388,7 @@ public class UIWeaponPanel : MonoBehaviour {
 	}
 
 	public void OnClickPrimaryWeapon() {
-		var uiRt4 = this.GetComponentInParent<UIRootMain4>();
+		var uiRt4 = this.GetComponentInParent<UIRootMain>();
 		
 		var invSk = Singleton<GameMgr>.Instance.sgMgr.GetEquipmentSlot( GameEnums.eSlotRangePrimary);
 		if ( string.IsNullOrEmpty( invSk) == true) {
@@ -426,7 +426,7 @@ public class UIWeaponPanel : MonoBehaviour {
 		// Select Weapon Item.
 		SelectWeaponItemByID( invItem.id);
 
-		UIRootMain4 uiRt4 = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRt4 = this.GetComponentInParent<UIRootMain>();
 		uiRt4.goBtnWeapon.SendMessage("OnClick");
 	}
 	
@@ -445,7 +445,7 @@ public class UIWeaponPanel : MonoBehaviour {
 		// Select Weapon Item.
 		SelectWeaponItemByID( invItem.id);
 		
-		UIRootMain4 uiRt4 = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRt4 = this.GetComponentInParent<UIRootMain>();
 		uiRt4.goBtnWeapon.SendMessage("OnClick");
 	}
 
@@ -472,7 +472,7 @@ public class UIWeaponPanel : MonoBehaviour {
 		}
 		SelectWeaponItemByID( stageProperty.recommendWeaponID);
 
-		UIRootMain4 uiRt4 = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRt4 = this.GetComponentInParent<UIRootMain>();
 		uiRt4.goBtnWeapon.SendMessage("OnClick");
 	}
 }

@@ -4,13 +4,13 @@ using Xunit;
 
 public class MapTests
 {
-    static Transform Stages(UIRootMain4 root)
+    static Transform Stages(UIRootMain root)
     {
         return root.GetComponentInChildren<UIStageScrollView>().grid.transform;
     }
 
     // The map's stage at index selected, then the select button.
-    static void Select(UIRootMain4 root, int index)
+    static void Select(UIRootMain root, int index)
     {
         Stages(root).GetChild(index).SendMessage("OnClick");
         MenuTests.Click("btnStageSelect");
@@ -28,8 +28,8 @@ public class MapTests
     {
         var root = MenuTests.Home();
         ToTheMap();
-        var ready = root.GetComponentInChildren<UIReadyPanel1>(true);
-        Assert.True(Stages(root).GetChild(1).GetComponent<UIStageItem1>().spriteLocked.gameObject.activeSelf);
+        var ready = root.GetComponentInChildren<UIReadyPanel>(true);
+        Assert.True(Stages(root).GetChild(1).GetComponent<UIStageItem>().spriteLocked.gameObject.activeSelf);
         Select(root, 1);
         Assert.False(ready.gameObject.activeSelf);
         Assert.Equal(1020, GameMgr.Instance.sgMgr.currentStageID);
@@ -55,8 +55,8 @@ public class MapTests
         Player.Step(2f);
         Assert.Equal(Menu.Scene, SceneManager.GetActiveScene().name);
 
-        root = Object.FindObjectOfType<UIRootMain4>();
-        var result = root.GetComponentInChildren<UIResultPanel1>();
+        root = Object.FindObjectOfType<UIRootMain>();
+        var result = root.GetComponentInChildren<UIResultPanel>();
         var paid = GameMgr.Instance.resultMgr;
         Assert.Equal(GameMgr.Instance.dataMgr.GetLang("Stage_Clear_Success"), result.stageClearElements.labelResultTitle.text);
         Assert.Equal((paid.earnedSoftCurrency.GetValue() + paid.clearBonusSoftCurrency.GetValue()).ToString(), result.stageClearElements.labelResultBill.text);
@@ -65,9 +65,9 @@ public class MapTests
 
         MenuTests.Click("btnBackToMap");
         Player.Step(0.5f);
-        var next = Stages(root).GetChild(1).GetComponent<UIStageItem1>();
+        var next = Stages(root).GetChild(1).GetComponent<UIStageItem>();
         Assert.True(next.button.enabled);
         Select(root, 1);
-        Assert.True(root.GetComponentInChildren<UIReadyPanel1>().gameObject.activeSelf);
+        Assert.True(root.GetComponentInChildren<UIReadyPanel>().gameObject.activeSelf);
     }
 }

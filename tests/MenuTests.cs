@@ -12,7 +12,7 @@ public class MenuTests
     }
 
     // The home screen after a first start's consents, sign-in and touch to start; before sets up the save.
-    public static UIRootMain4 Home(System.Action<SaveGameMgr> before = null)
+    public static UIRootMain Home(System.Action<SaveGameMgr> before = null)
     {
         var root = ToTheConsents();
         if (before != null) before(GameMgr.Instance.sgMgr);
@@ -26,11 +26,11 @@ public class MenuTests
     }
 
     // The title as a first start in Korea reaches it: the logo, then the first consent popup.
-    static UIRootMain4 ToTheConsents(string data = null, string cloud = null)
+    static UIRootMain ToTheConsents(string data = null, string cloud = null)
     {
         Boot.Start(data, cloud);
         Player.Step(5f);
-        var root = Object.FindObjectOfType<UIRootMain4>();
+        var root = Object.FindObjectOfType<UIRootMain>();
         Assert.True(root.titlePanel.gameObject.activeInHierarchy);
         Assert.True(root.titlePanel.spriteAge.gameObject.activeSelf);
         Assert.True(root.agreedPopup.gameObject.activeInHierarchy);
@@ -75,7 +75,7 @@ public class MenuTests
 
         // The graphics notice's OK leads to the settings; back on the home asks to quit, and its OK quits.
         Click("btnPopupOK");
-        Assert.True(root.GetComponentInChildren<UISettingPanel1>().gameObject.activeSelf);
+        Assert.True(root.GetComponentInChildren<UISettingPanel>().gameObject.activeSelf);
         Click("goBtnEmpty");
         Input.Press(KeyCode.Escape);
         Player.Step(0.1f);
@@ -135,7 +135,7 @@ public class MenuTests
         Click("btnPopupOK");
         Player.Step(3f);
         Assert.Equal(777, GameMgr.Instance.sgMgr.softCurrency);
-        root = Object.FindObjectOfType<UIRootMain4>();
+        root = Object.FindObjectOfType<UIRootMain>();
         Assert.True(root.titlePanel.gameObject.activeInHierarchy);
         Assert.False(root.agreedPopup.gameObject.activeInHierarchy);
     }

@@ -4,11 +4,11 @@ using Xunit;
 
 public class SettingTests
 {
-    static UISettingPanel1 Settings(UIRootMain4 root)
+    static UISettingPanel Settings(UIRootMain root)
     {
         MenuTests.Click("goBtnSetting");
         Player.Step(0.5f);
-        return root.GetComponentInChildren<UISettingPanel1>();
+        return root.GetComponentInChildren<UISettingPanel>();
     }
 
     [Fact]
@@ -48,7 +48,7 @@ public class SettingTests
         Assert.DoesNotContain("-", setting.labelLastSyncTime.text);
         MenuTests.Click("goBtnMap");
         Player.Step(0.5f);
-        Assert.Equal("외곽", root.GetComponentInChildren<UIStageItem1>().labelStageName.text);
+        Assert.Equal("외곽", root.GetComponentInChildren<UIStageItem>().labelStageName.text);
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 public class ShopTests
 {
     // The shop's category, then its item at index (as the grid shows them), selected.
-    static UIShopPanel Select(UIRootMain4 root, string category, int index)
+    static UIShopPanel Select(UIRootMain root, string category, int index)
     {
         MenuTests.Click("goBtnShop");
         Player.Step(0.2f);

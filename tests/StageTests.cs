@@ -102,7 +102,7 @@ public class StageTests
         Player.Frame();
         var panel = GameObject.Find("RevivePanel");
         Assert.NotNull(panel);
-        Assert.Equal("-5", panel.GetComponent<UIRevivePanel1>().labelHardCurrency.text);
+        Assert.Equal("-5", panel.GetComponent<UIRevivePanel>().labelHardCurrency.text);
 
         GameObject.Find("btnRevive").SendMessage("OnClick");
         Assert.True(hero.health.IsDead());

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
-public class UIStageItem1 : MonoBehaviour
+public class UIStageItem : MonoBehaviour
 {
     public UIButton button;
     public UILabel labelStageNum;
@@ -37,7 +37,7 @@ public class UIStageItem1 : MonoBehaviour
 
         var stageACL = Singleton<GameMgr>.Instance.sgMgr.GetStageACL(this.spty.stageID);
 
-        labelStageNum.text = UIStageItem1.StrStageID(spty.stageID);
+        labelStageNum.text = UIStageItem.StrStageID(spty.stageID);
 
         this.button.enabled = true;
         this.spriteLocked.gameObject.SetActive(false);

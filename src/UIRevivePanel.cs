@@ -4,7 +4,7 @@ using OnePF;
 /// <summary>
 /// Revive offer: pays the revival cost in hard currency, or buys it and retries the payment.
 /// </summary>
-public class UIRevivePanel1 : MonoBehaviour
+public class UIRevivePanel : MonoBehaviour
 {
     HeroPropertyCache hpc;
 

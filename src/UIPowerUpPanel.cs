@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Upgrade screen. Category 0 is drop items and category 1 is boosts; index i of btnPowerUpCate
 /// matches category i.
 /// </summary>
-public class UIPowerUpPanel1 : MonoBehaviour
+public class UIPowerUpPanel : MonoBehaviour
 {
 	public UIButton[] btnPowerUpCate;
 	public UIPowerUpScrollView powerUpScrollView;
@@ -18,7 +18,7 @@ public class UIPowerUpPanel1 : MonoBehaviour
 	//------------------------------- MonoBehaviour Methods -------------------------------//
 	private void OnEnable()
 	{
-		UIRootMain4 uiRootMain4 = GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4 = GetComponentInParent<UIRootMain>();
 		uiRootMain4.uiBottomMenu.MenuDown();
 		uiRootMain4.navi.Push(gameObject.GetInstanceID(), null,	()=>
 		{
@@ -144,7 +144,7 @@ public class UIPowerUpPanel1 : MonoBehaviour
 			// Only a soft-currency shortfall offers a shop redirect; other failures do nothing.
 			if (notEnoughCurrency == GameEnums.eSoftCurrency)
 			{
-				UIRootMain4 uiRootMain4 = GetComponentInParent<UIRootMain4>();
+				UIRootMain uiRootMain4 = GetComponentInParent<UIRootMain>();
 				uiRootMain4.commonPopup.Open("POPUP_NEED_BILL");
 				uiRootMain4.commonPopup.onConfirm += () =>
 				{
@@ -256,14 +256,14 @@ public class UIPowerUpPanel1 : MonoBehaviour
 
 	public void GoToPowerUpWithBoost()
 	{
-		UIRootMain4 uiRootMain4				= GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
 		SelectCateIndex(1);
 		uiRootMain4.goBtnPowerUp.SendMessage("OnClick");
 	}
 
 	public void GoToPowerUpWithDropItem()
 	{
-		UIRootMain4 uiRootMain4				= GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
 		SelectCateIndex(0);
 		uiRootMain4.goBtnPowerUp.SendMessage("OnClick");
 	}

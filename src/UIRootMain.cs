@@ -9,7 +9,7 @@ using DG.Tweening;
 /// UI메인 루트
 /// </summary>
 //------------------------------------------------------------------------------
-public class UIRootMain4 : MonoBehaviour
+public class UIRootMain : MonoBehaviour
 {
     public NavigationRig navi;
 
@@ -22,7 +22,7 @@ public class UIRootMain4 : MonoBehaviour
     public UILogoPanel logoPanel;
     public UITitlePanel titlePanel;
     public UIEmptyPanel emptyPanel;
-    public UIPowerUpPanel1 powerupPanel;
+    public UIPowerUpPanel powerupPanel;
     public UIShopPanel shopPanel;
     public UICreditPopupPanel creditPanel;
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Pre-stage panel. Everything is rebuilt in OnEnable and every tween started here is killed in
 /// OnDisable, so reopening the panel never stacks animations.
 /// </summary>
-public class UIReadyPanel1 : MonoBehaviour {
+public class UIReadyPanel : MonoBehaviour {
 	public UIWeaponPanelElement[] weaponElements;
 	public UIRecommendWeaponElement recommendWeapon;
 	public UIMissionField[] missionFields;
@@ -21,7 +21,7 @@ public class UIReadyPanel1 : MonoBehaviour {
 	private List<Sequence> tweeningSequences = new List<Sequence>();
 
 	void OnEnable() {
-		UIRootMain4 main4 = GetComponentInParent<UIRootMain4>();
+		UIRootMain main4 = GetComponentInParent<UIRootMain>();
 		main4.uiBottomMenu.MenuDown();
 		// Registers this panel with the navigation stack. The back action simulates a click on the
 		// ready button instead of closing the panel directly.
@@ -226,7 +226,7 @@ public class UIReadyPanel1 : MonoBehaviour {
 			if (foundUStimeLimitItem != null && foundUStimeLimitItem.euts > GHelper.GetUnixTimestampWithUtc()) {
 			}
 			else if(Singleton<GameMgr>.Instance.sgMgr.stamina < spty.stamina) {
-				UIRootMain4 ui4 = GetComponentInParent<UIRootMain4>();
+				UIRootMain ui4 = GetComponentInParent<UIRootMain>();
 				ui4.commonPopup.Open("POPUP_NEED_FOOD", null);
 				// The handler is added with += on each failed attempt. Whether earlier handlers
 				// remain depends on commonPopup.
@@ -243,7 +243,7 @@ public class UIReadyPanel1 : MonoBehaviour {
 		return result;
 	}
 	public void OnClickDisableAutoStart() {
-		UIRootMain4 ui4 = GetComponentInParent<UIRootMain4>();
+		UIRootMain ui4 = GetComponentInParent<UIRootMain>();
 		ui4.commonPopup.Open("POPUP_AUTOPLAY_START_DISABLE", null);
 	}
 	public void OnClickAutoStart() {
@@ -252,7 +252,7 @@ public class UIReadyPanel1 : MonoBehaviour {
 		bool result = TryStageStart(out spty, out consumeStamina);
 		if(result) {
 			Singleton<GameMgr>.Instance.TryPlayStage(spty.sceneName, consumeStamina, false, true);
-			UIRootMain4 ui4 = GetComponentInParent<UIRootMain4>();
+			UIRootMain ui4 = GetComponentInParent<UIRootMain>();
 			ui4.wallPanel.LockPanel();
 		}
 	}
@@ -269,12 +269,12 @@ public class UIReadyPanel1 : MonoBehaviour {
 			s.Append(labelStaminaAmt.transform.DOScale(1, 0.1f).SetEase(Ease.OutCirc));
 
 			Singleton<GameMgr>.Instance.TryPlayStage(spty.sceneName, consumeStamina, false, false);
-			UIRootMain4 ui4 = GetComponentInParent<UIRootMain4>();
+			UIRootMain ui4 = GetComponentInParent<UIRootMain>();
 			ui4.wallPanel.LockPanel();
 		}
 	}
 	public void OnClickPowerUp() {
-		UIRootMain4 ui4 = GetComponentInParent<UIRootMain4>();
+		UIRootMain ui4 = GetComponentInParent<UIRootMain>();
 		ui4.powerupPanel.GoToPowerUpWithBoost();
 	}
 	public void OnChangedLang() {

@@ -8,7 +8,7 @@ using DG.Tweening;
 /// Results screen shown after a stage. Everything is rebuilt on each enable from resultMgr, so
 /// reopening the panel replays the animation and requeues popups.
 /// </summary>
-public class UIResultPanel1 : MonoBehaviour
+public class UIResultPanel : MonoBehaviour
 {
     public UIStageClearElements stageClearElements;
     public UIMissionField[] missionFields;
@@ -36,7 +36,7 @@ public class UIResultPanel1 : MonoBehaviour
         // Marking the result as viewed stops MainMode in the root from routing to this panel again
         // for the same result.
         Singleton<GameMgr>.Instance.resultMgr.IncludeFlag(ResultFlags.eResultFlagViewed);
-        UIRootMain4 mainRoot = GetComponentInParent<UIRootMain4>();
+        UIRootMain mainRoot = GetComponentInParent<UIRootMain>();
         mainRoot.uiTopMenu.UpdateDailyAlarm(true);
         mainRoot.uiBottomMenu.MenuDown();
         // Both navigation callbacks leave through the empty-panel button, so back and close behave
@@ -47,7 +47,7 @@ public class UIResultPanel1 : MonoBehaviour
         };
         mainRoot.navi.Push(gameObject.GetInstanceID(), backAction, backAction);
         SettingClearInfo();
-        UIReadyPanel1.SettingMissionFields(missionFields, Singleton<GameMgr>.Instance.resultMgr.stagePty);
+        UIReadyPanel.SettingMissionFields(missionFields, Singleton<GameMgr>.Instance.resultMgr.stagePty);
 
         Sequence totalSeq = DOTween.Sequence();
         totalSeq = BeginDesignClearInfo(totalSeq);
@@ -269,7 +269,7 @@ public class UIResultPanel1 : MonoBehaviour
 
         if(firstRatingCheck)
         {
-            UIRootMain4 mainRoot = GetComponentInParent<UIRootMain4>();
+            UIRootMain mainRoot = GetComponentInParent<UIRootMain>();
             popupTasks.Add(delegate()
             {
                 mainRoot.commonPopup.Open("POPUP_RATING");
@@ -291,7 +291,7 @@ public class UIResultPanel1 : MonoBehaviour
 
         if(0 < Singleton<GameMgr>.Instance.resultMgr.levelUpCount)
         {
-            UIRootMain4 mainRoot = GetComponentInParent<UIRootMain4>();
+            UIRootMain mainRoot = GetComponentInParent<UIRootMain>();
             popupTasks.Add(delegate()
             {
                 mainRoot.commonPopup.Open("POPUP_LEVELUP"
@@ -309,7 +309,7 @@ public class UIResultPanel1 : MonoBehaviour
                 if(0 == Singleton<GameMgr>.Instance.resultMgr.stageFailureCount
                     % Singleton<GameMgr>.Instance.dataMgr.conf.stageFailureTipCount)
                 {
-                    UIRootMain4 mainRoot = GetComponentInParent<UIRootMain4>();
+                    UIRootMain mainRoot = GetComponentInParent<UIRootMain>();
                     // Offer to buy the recommended weapon when it is not owned; otherwise offer an
                     // upgrade of the equipped primary weapon.
                     if(null == Singleton<GameMgr>.Instance.sgMgr.FindInvItemByID(Singleton<GameMgr>.Instance.resultMgr.stagePty.recommendWeaponID))
@@ -383,7 +383,7 @@ public class UIResultPanel1 : MonoBehaviour
     /// </summary>
     public void PushShortAlarm()
     {
-        UIRootMain4 mainRoot = GetComponentInParent<UIRootMain4>();
+        UIRootMain mainRoot = GetComponentInParent<UIRootMain>();
         if(Singleton<GameMgr>.Instance.promotionMgr.UpdatePromotionPack(Singleton<GameMgr>.Instance.sgMgr.cachedHighStageID))
         {
             mainRoot.notificationPanel.PushNotification("SHORT_ALARM_PACKAGE");
@@ -468,13 +468,13 @@ public class UIResultPanel1 : MonoBehaviour
 
     public void OnClickBackToMap()
     {
-        UIRootMain4 mainRoot = GetComponentInParent<UIRootMain4>();
+        UIRootMain mainRoot = GetComponentInParent<UIRootMain>();
         mainRoot.goBtnMap.SendMessage("OnClick");
     }
 
     public void OnClickMoreBonus()
     {
-        UIRootMain4 mainRoot = GetComponentInParent<UIRootMain4>();
+        UIRootMain mainRoot = GetComponentInParent<UIRootMain>();
         mainRoot.shopPanel.OpenByCategory(mainRoot.shopPanel.STR_BUFF_TYPE);
     }
 
@@ -483,7 +483,7 @@ public class UIResultPanel1 : MonoBehaviour
     /// </summary>
     public void OnChangedLang()
     {
-        UIReadyPanel1.SettingMissionFields(missionFields, Singleton<GameMgr>.Instance.resultMgr.stagePty);
+        UIReadyPanel.SettingMissionFields(missionFields, Singleton<GameMgr>.Instance.resultMgr.stagePty);
         SettingTipInfo();
     }
 }

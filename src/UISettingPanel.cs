@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using OnePF;
 
-public class UISettingPanel1 : MonoBehaviour {
+public class UISettingPanel : MonoBehaviour {
 	public GameObject goBtnCheat;
 	public GameObject goBtnCredit;
 	public GameObject goBtnSound;
@@ -34,7 +34,7 @@ public class UISettingPanel1 : MonoBehaviour {
 	void OnEnable() {
 		if(null == Singleton<GameMgr>.Instance.sgMgr) {return;}
 		
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		uiRootMain.uiBottomMenu.MenuDown();
 		
 		uiRootMain.navi.Push(this.gameObject.GetInstanceID() , null , () => {
@@ -128,13 +128,13 @@ public class UISettingPanel1 : MonoBehaviour {
 	
 	//고객센터 
 	public void OnClickSupport() {
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		uiRootMain.commonPopup.Open("POPUP_CUSTOMER_SUPPORT");
 		uiRootMain.commonPopup.onConfirm += this.RequestCustomerSupportWithHttpClient;
 	}
 	
 	private void RequestCustomerSupportWithHttpClient() {
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		HttpClient httpClient = Singleton<GameMgr>.Instance.netMgr.ResourceHttpClient(GHelper.GetUniqueSerialKey());
 		if(null == httpClient) {
 			uiRootMain.commonPopup.Open("POPUP_CUSTOMER_SUPPORT_FAILURE");
@@ -184,14 +184,14 @@ public class UISettingPanel1 : MonoBehaviour {
 	/// 외부결제 목록 조회. AppStore 이용.
 	/// </summary>
 	private void RestorePurchasesForAppStore() {
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		uiRootMain.wallPanel.LockWithAnim();
 		
 		Singleton<GameMgr>.Instance.biller.RestoreTransactions();
 	}
 	
 	private void OnRestorePurchasesForAppStore(bool success) {
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		uiRootMain.wallPanel.UnlockWithAnim();
 		if(success) {
 			uiRootMain.commonPopup.Open("POPUP_PURCHASE_RESTORE_SUCCESS");
@@ -204,7 +204,7 @@ public class UISettingPanel1 : MonoBehaviour {
 	/// 외부결제 목록 조회. PlayStore 이용.
 	/// </summary>
 	private void RestorePurchasesForPlayStore() {
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		uiRootMain.wallPanel.LockWithAnim();
 
 		Singleton<GameMgr>.Instance.netMgr.IsInternetConnection((success) => {
@@ -236,7 +236,7 @@ public class UISettingPanel1 : MonoBehaviour {
 	}
 	
 	public void OnRestorePurchasesForPlayStore(bool success, Purchase purchase) {
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		uiRootMain.wallPanel.UnlockWithAnim();
 		if(!success) {
 			uiRootMain.commonPopup.Open("POPUP_PURCHASE_RESTORE_FAIL");
@@ -270,7 +270,7 @@ public class UISettingPanel1 : MonoBehaviour {
 	public IEnumerator LogoutWithSync() {
 		yield return null;
 
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		uiRootMain.wallPanel.LockWithAnim();
 		
 		Singleton<GameMgr>.Instance.gameSigner.SignOut();
@@ -288,7 +288,7 @@ public class UISettingPanel1 : MonoBehaviour {
 	}
 	
 	public void OnClickLanguage() {
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		uiRootMain.wallPanel.LockWithAnim();
 		
 		this.StartCoroutine(this.ChangeLanguage(() => {
@@ -311,7 +311,7 @@ public class UISettingPanel1 : MonoBehaviour {
 		yield return this.StartCoroutine(Singleton<GameMgr>.Instance.dataMgr.LoadLangPackXML(strLangCode));
 		//--------------------------------------
 		
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		yield return this.StartCoroutine(GHelper.ChangeLanguage(uiRootMain.transform));
 		
 		//--------------------------------------
@@ -323,12 +323,12 @@ public class UISettingPanel1 : MonoBehaviour {
 	}
 	
 	public void OnClickCredit() {
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		uiRootMain.goBtnCredit.SendMessage("OnClick");
 	}
 	
 	public void OnClickSyncForce() {
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		
 		uiRootMain.wallPanel.LockWithAnim();
 		Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(this.ForceSyncResult);
@@ -338,7 +338,7 @@ public class UISettingPanel1 : MonoBehaviour {
 		if(null == this.gameObject) {return;}
 		if(!this.gameObject.activeSelf) {return;}
 		
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		
 		uiRootMain.wallPanel.UnlockWithAnim();
 		
@@ -372,7 +372,7 @@ public class UISettingPanel1 : MonoBehaviour {
 		string title = Singleton<GameMgr>.Instance.dataMgr.GetLang(popupData.titleKey);
 		string context = Singleton<GameMgr>.Instance.dataMgr.GetLang(popupData.contentKey);
 
-		UIRootMain4 uiRootMain = this.GetComponentInParent<UIRootMain4>();
+		UIRootMain uiRootMain = this.GetComponentInParent<UIRootMain>();
 		if(uiRootMain.commonPopup.Open("POPUP_TRY_SET_RESOLUTION" , title , context)) {
 			uiRootMain.commonPopup.onClose += ()=>{
 				Screen.SetResolution(curResolution.width , curResolution.height , true);
