@@ -274,7 +274,7 @@ public static class Menu
     // select button.
     static void Map(UIMapPanel map)
     {
-        map.buttonEpisoeds = Buttons(map, "OnClickEpisode", b => b.gameObject, "btnEpisode1", "btnEpisode2");
+        map.buttonEpisodes = Buttons(map, "OnClickEpisode", b => b.gameObject, "btnEpisode1", "btnEpisode2");
         SceneBuilder.Make<UIStageScrollView>("StageScrollView", map.transform, view =>
             view.prefabStageItem = SceneBuilder.Prefab<UIStageItem>("Menu/StageItem", item =>
             {
@@ -289,7 +289,7 @@ public static class Menu
     static void Ready(UIRootMain root, UIReadyPanel ready)
     {
         ready.missionFields = MissionFields(ready);
-        var recommend = Button(ready, "btnRecommendWeapon", () => root.weaponPanel.OnClickRecommandWeapon()).gameObject;
+        var recommend = Button(ready, "btnRecommendWeapon", () => root.weaponPanel.OnClickRecommendWeapon()).gameObject;
         var locked = Sprite(recommend, "spriteLocked");
         ready.recommendWeapon = new UIRecommendWeaponElement { spriteWeapon = Sprite(recommend, "spriteWeapon"), labelWeapon = Label(recommend, "labelWeapon"),
             spriteLocked = locked, labelStar = Label(locked.gameObject, "labelStar"), labelLv = Label(recommend, "labelLv"),

@@ -8,7 +8,7 @@ public class UIBtnGrenade : MonoBehaviour {
 	public UIEventTrigger trigger;
 	public UILabel labelQty;
 
-	private DG.Tweening.Sequence scaleSequnce = null;
+	private DG.Tweening.Sequence scaleSequence = null;
 	
 	public void Ready (HeroPropertyCache hpc) {
 		
@@ -44,16 +44,16 @@ public class UIBtnGrenade : MonoBehaviour {
 
 	private void ThrowNumberAction(SkillThrowGrenade throwSkill) {
 		// A running pop is killed so two sequences never scale the label at once.
-		if ( this.scaleSequnce != null &&
-			 DG.Tweening.TweenExtensions.IsComplete( this.scaleSequnce) == false) {
-			DG.Tweening.TweenExtensions.Kill( this.scaleSequnce);
+		if ( this.scaleSequence != null &&
+			 DG.Tweening.TweenExtensions.IsComplete( this.scaleSequence) == false) {
+			DG.Tweening.TweenExtensions.Kill( this.scaleSequence);
 		}
-		this.scaleSequnce = DG.Tweening.DOTween.Sequence();
-		DG.Tweening.TweenSettingsExtensions.Append( this.scaleSequnce, DG.Tweening.TweenSettingsExtensions.SetEase( DG.Tweening.ShortcutExtensions.DOScale( this.labelQty.transform, 3F, 0.3F), DG.Tweening.Ease.InCirc));
-		DG.Tweening.TweenSettingsExtensions.Append( this.scaleSequnce, DG.Tweening.TweenSettingsExtensions.SetEase( DG.Tweening.ShortcutExtensions.DOScale( this.labelQty.transform, 1F, 0.3F), DG.Tweening.Ease.OutBounce));
+		this.scaleSequence = DG.Tweening.DOTween.Sequence();
+		DG.Tweening.TweenSettingsExtensions.Append( this.scaleSequence, DG.Tweening.TweenSettingsExtensions.SetEase( DG.Tweening.ShortcutExtensions.DOScale( this.labelQty.transform, 3F, 0.3F), DG.Tweening.Ease.InCirc));
+		DG.Tweening.TweenSettingsExtensions.Append( this.scaleSequence, DG.Tweening.TweenSettingsExtensions.SetEase( DG.Tweening.ShortcutExtensions.DOScale( this.labelQty.transform, 1F, 0.3F), DG.Tweening.Ease.OutBounce));
 		// At zero grenades the button hides only after the pop finishes.
 		if( 0 >= throwSkill.throwCount) {
-			DG.Tweening.TweenSettingsExtensions.OnComplete( this.scaleSequnce, ()=>{
+			DG.Tweening.TweenSettingsExtensions.OnComplete( this.scaleSequence, ()=>{
 				gameObject.SetActive( false);
 			});
 		}

@@ -14,7 +14,7 @@ public class UICreditPopupPanel : MonoBehaviour
     public UISprite spriteBtnOK;
     public UIButton btnOK;
 
-    Sequence openSequnce;
+    Sequence openSequence;
 
     CommonPopupState popupState;
 
@@ -50,9 +50,9 @@ public class UICreditPopupPanel : MonoBehaviour
         // Starts squashed to zero width; the sequence grows it back to full width in 0.13 s.
         spriteFrame.transform.localScale = new Vector3(0, 1, 1);
 
-        openSequnce = DOTween.Sequence();
-        openSequnce.Append(spriteFrame.transform.DOScaleX(1, 0.13f).SetEase(Ease.OutBounce));
-        openSequnce.OnComplete(delegate () {
+        openSequence = DOTween.Sequence();
+        openSequence.Append(spriteFrame.transform.DOScaleX(1, 0.13f).SetEase(Ease.OutBounce));
+        openSequence.OnComplete(delegate () {
             DOTween.To(delegate (float alpha) {
                 spriteBtnOK.alpha = alpha;
             }, 0, 1, 0.3f).SetEase(Ease.OutQuad).OnComplete(delegate () {
@@ -89,10 +89,10 @@ public class UICreditPopupPanel : MonoBehaviour
         Action onAfter = thatOnAfter;
 
         // Kills an unfinished open animation so it cannot fight the closing scale.
-        if (openSequnce != null && !openSequnce.IsComplete())
+        if (openSequence != null && !openSequence.IsComplete())
         {
-            openSequnce.Kill();
-            openSequnce = null;
+            openSequence.Kill();
+            openSequence = null;
         }
 
         spriteBtnOK.alpha = 1;

@@ -32,11 +32,11 @@ public class UIDailyReward : MonoBehaviour {
   private int afterDay;
 
   public void OnEnableByReady() {
-    SequnceAction();
+    SequenceAction();
     SettingUIRewardFrame();
   }
 
-  private void SequnceAction() {
+  private void SequenceAction() {
     Sequence sequence = DOTween.Sequence();
     // Short leading delay before the frames start scaling in.
     sequence.Append(DOVirtual.DelayedCall(0.01f, delegate () { }));

@@ -10,7 +10,7 @@ public class UILogoPanel : MonoBehaviour
 	/// </summary>
 	float stayDuration		= 2.0f;
 
-	public System.Action onComplte = () =>
+	public System.Action onComplete = () =>
 	{
 		// Do Nothing.
 	};
@@ -20,8 +20,8 @@ public class UILogoPanel : MonoBehaviour
 		Sequence logoSequence			= DOTween.Sequence();
 		logoSequence.OnComplete(()=>
 		{
-			if(null != onComplte)
-				onComplte();
+			if(null != onComplete)
+				onComplete();
 		});
 
 		// A 0.1 s placeholder step, so the sequence has content and OnComplete fires after it.

@@ -4,7 +4,7 @@ using System.Collections;
 public class UIMapPanel : MonoBehaviour
 {
 	public UILabel				labelStageStory;
-	public UIButton[]			buttonEpisoeds;
+	public UIButton[]			buttonEpisodes;
 
 	//---------------------------------- MonoBehaviour Methods ----------------------------------//
 	private void OnEnable()
@@ -16,13 +16,13 @@ public class UIMapPanel : MonoBehaviour
 			uiRootMain4.goBtnMap.SendMessage("OnClick");
 		});
 
-		StartCoroutine(SelectEpsiode());
+		StartCoroutine(SelectEpisode());
 	}
 
 	/// <summary>
 	/// Waits one frame so the episode buttons are initialised before the click.
 	/// </summary>
-	IEnumerator SelectEpsiode()
+	IEnumerator SelectEpisode()
 	{
 		yield return null;
 
@@ -31,8 +31,8 @@ public class UIMapPanel : MonoBehaviour
 			StageProperty spty					= Singleton<GameMgr>.Instance.dataMgr.GetStagePropertyByID(Singleton<GameMgr>.Instance.sgMgr.currentStageID);
 			int episodeIndex					= spty.epIndex;
 
-			// epIndex is used directly as an index into buttonEpisoeds.
-			buttonEpisoeds[episodeIndex].gameObject.SendMessage("OnClick");
+			// epIndex is used directly as an index into buttonEpisodes.
+			buttonEpisodes[episodeIndex].gameObject.SendMessage("OnClick");
 		}
 	}
 	//---------------------------------- MonoBehaviour Methods ----------------------------------//
@@ -77,9 +77,9 @@ public class UIMapPanel : MonoBehaviour
 		UIButton button							= sender.GetComponent<UIButton>();
 		int episodeIndex						= 0;
 		// A button not in the array falls back to episode 0.
-		for(int i = 0; i < buttonEpisoeds.Length; ++i)
+		for(int i = 0; i < buttonEpisodes.Length; ++i)
 		{
-			if(button == buttonEpisoeds[i])
+			if(button == buttonEpisodes[i])
 			{
 				episodeIndex					= i;
 			}

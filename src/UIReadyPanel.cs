@@ -100,7 +100,7 @@ public class UIReadyPanel : MonoBehaviour {
 				}
 				else {
 					curOne.missionID = spty.missionIDs[i];
-					SetMissionFiled(curOne, md);
+					SetMissionField(curOne, md);
 				}
 			}
 		}
@@ -122,7 +122,7 @@ public class UIReadyPanel : MonoBehaviour {
 			}
 		}
 	}
-	public static void SetMissionFiled(UIMissionField mf, MissionData missionData) {
+	public static void SetMissionField(UIMissionField mf, MissionData missionData) {
 		// The star's visibility comes from mission completion. BeginDesignMissionStar relies on it
 		// to choose which stars to animate.
 		mf.spriteStar.gameObject.SetActive(Singleton<GameMgr>.Instance.sgMgr.IsCompletionMission(missionData.missionID));

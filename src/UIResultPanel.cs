@@ -115,7 +115,7 @@ public class UIResultPanel : MonoBehaviour
     /// Appends one fade-and-scale tween per reward label to the given sequence in display order,
     /// ending with the two totals, and returns the same sequence.
     /// </summary>
-    public Sequence BeginDesignClearInfo(Sequence totalSequnce)
+    public Sequence BeginDesignClearInfo(Sequence totalSequence)
     {
         float viewTime = 0.3f;
             
@@ -152,23 +152,23 @@ public class UIResultPanel : MonoBehaviour
         stageClearElements.labelResultEXP.alpha = 0.0f;
         stageClearElements.labelResultBill.alpha = 0.0f;
 
-        totalSequnce.Append(CreateSQT(stageClearElements.labelEarnedEXP, false));
-        totalSequnce.Append(CreateSQT(stageClearElements.labelEarnedBill, false));
-        totalSequnce.Append(CreateSQT(stageClearElements.labelClearBonusEXP, false));
-        totalSequnce.Append(CreateSQT(stageClearElements.labelClearBonusBill, false));
-        totalSequnce.Append(CreateSQT(stageClearElements.labelBuffBonusEXP, false));
-        totalSequnce.Append(CreateSQT(stageClearElements.labelBuffBonusBill, false));
-        totalSequnce.Append(CreateSQT(stageClearElements.labelResultEXP, true));
-        totalSequnce.Append(CreateSQT(stageClearElements.labelResultBill, true));
+        totalSequence.Append(CreateSQT(stageClearElements.labelEarnedEXP, false));
+        totalSequence.Append(CreateSQT(stageClearElements.labelEarnedBill, false));
+        totalSequence.Append(CreateSQT(stageClearElements.labelClearBonusEXP, false));
+        totalSequence.Append(CreateSQT(stageClearElements.labelClearBonusBill, false));
+        totalSequence.Append(CreateSQT(stageClearElements.labelBuffBonusEXP, false));
+        totalSequence.Append(CreateSQT(stageClearElements.labelBuffBonusBill, false));
+        totalSequence.Append(CreateSQT(stageClearElements.labelResultEXP, true));
+        totalSequence.Append(CreateSQT(stageClearElements.labelResultBill, true));
 
-        return totalSequnce;
+        return totalSequence;
     }
 
     /// <summary>
     /// Animates only stars whose mission is in newCompleteMissionIDs. Other stars are shown at once
     /// at full alpha, whether completed earlier or not.
     /// </summary>
-    public Sequence BeginDesignMissionStar(Sequence totalSequnce)
+    public Sequence BeginDesignMissionStar(Sequence totalSequence)
     {
         float viewTime = 0.3f;
 
@@ -195,10 +195,10 @@ public class UIResultPanel : MonoBehaviour
             sqt.Append(DOTween.To(x => mf.spriteStar.alpha = x, 0.5f, 1.0f, viewTime));
             sqt.Insert(0.0f, DOTween.To(x => mf.spriteStar.transform.localScale = Vector3.one * x, 8.0f, 1.0f, viewTime));
             sqt.Append(mf.spriteStar.transform.DOShakeRotation(viewTime, 30.0f, 10, 90.0f));
-            totalSequnce.Append(sqt);
+            totalSequence.Append(sqt);
         }
 
-        return totalSequnce;
+        return totalSequence;
     }
 
     public void SettingDebugInfo()

@@ -54,7 +54,7 @@ public class UIRootMain : MonoBehaviour
             child.gameObject.SetActive(false);
         }
 
-        logoPanel.onComplte += TitleMode;
+        logoPanel.onComplete += TitleMode;
         titlePanel.onTouchToStart += MainMode;
 
         goBtnCheat.SetActive(false);
@@ -255,8 +255,8 @@ public class UIRootMain : MonoBehaviour
         {
             wallPanel.LockWithAnim();
 
-            byte[] decrypedData = AES256.Decrypt(body.resData);
-            string jsonString = System.Text.Encoding.UTF8.GetString(decrypedData);
+            byte[] decryptedData = AES256.Decrypt(body.resData);
+            string jsonString = System.Text.Encoding.UTF8.GetString(decryptedData);
             var resDt = MimicJson.DeserializeObject<System.Collections.Generic.Dictionary<string, object>>(jsonString);
 
             // The stored sync time is Unix time, 0 when missing, and is shown to the player in

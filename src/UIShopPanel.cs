@@ -89,7 +89,7 @@ public class UIShopPanel : MonoBehaviour
     /// </summary>
     private bool isSyncGooglePrice;
 
-    public GameObject goRecommandAlarm;
+    public GameObject goRecommendAlarm;
     /// <summary>
     /// Registers the back-key handler and purchase callback each time the panel opens; OnDisable
     /// removes the callback again.
@@ -106,9 +106,9 @@ public class UIShopPanel : MonoBehaviour
         );
         // Paired with the removal in OnDisable so repeated opens do not stack handlers.
         Singleton<GameMgr>.Instance.biller.onPurchaseResult += OnPurchaseResult;
-        if (null != goRecommandAlarm)
+        if (null != goRecommendAlarm)
         {
-            goRecommandAlarm.SetActive(Singleton<GameMgr>.Instance.slMgr.HasTempStatus(TempStatus.eTempHasAlarmPromotionPack));
+            goRecommendAlarm.SetActive(Singleton<GameMgr>.Instance.slMgr.HasTempStatus(TempStatus.eTempHasAlarmPromotionPack));
         }
         // The category click is deferred one frame by the coroutine, so the category buttons are
         // ready before it runs.
@@ -262,10 +262,10 @@ public class UIShopPanel : MonoBehaviour
         if (openedShopType == GameEnums.eShopRecommend)
         {
             Singleton<GameMgr>.Instance.promotionMgr.UpdatePromotionPack(Singleton<GameMgr>.Instance.sgMgr.cachedHighStageID);
-            if (null != goRecommandAlarm)
+            if (null != goRecommendAlarm)
             {
                 Singleton<GameMgr>.Instance.slMgr.RemTempStatus(TempStatus.eTempHasAlarmPromotionPack);
-                goRecommandAlarm.SetActive(false);
+                goRecommendAlarm.SetActive(false);
             }
         }
         // The selection is cleared before rebuilding, because the old item objects are destroyed.
@@ -757,16 +757,16 @@ public class UIShopPanel : MonoBehaviour
     /// </summary>
     public void UpdateBuyBtnState()
     {
-        var buyBtnComponnet = this.goBuyBtn.GetComponent<UIButton>();
-        if (null != buyBtnComponnet)
+        var buyBtnComponent = this.goBuyBtn.GetComponent<UIButton>();
+        if (null != buyBtnComponent)
         {
-            buyBtnComponnet.isEnabled = true;
+            buyBtnComponent.isEnabled = true;
             if (this.selectedShopItem.pitem.payType == GameEnums.eChargingTimeCurrency)
             {
                 if (!Singleton<GameMgr>.Instance.slMgr.HasFreeChargingStaminaTime()
                     || !Singleton<GameMgr>.Instance.slMgr.HasFreeChargingStaminaRemainAmt())
                 {
-                    buyBtnComponnet.isEnabled = false;
+                    buyBtnComponent.isEnabled = false;
                 }
             }
         }

@@ -21,7 +21,7 @@ public class UIWeaponPanel : MonoBehaviour {
 	public UIButton[] btnWeaponCate	= null;
 	public UIWeaponUpgradeFrame uiUpgradeFrame = null;
 	public UIWeaponBuyFrame uiBuyFrame		 = null;
-	public UILabel labelStartQty			 = null;
+	public UILabel labelStarQty			 = null;
 
 	public WeaponStatusForUI weaponStatusForUI = null;
 
@@ -44,7 +44,7 @@ public class UIWeaponPanel : MonoBehaviour {
 
 		// Set Star Count.
 		if ( Singleton<GameMgr>.Instance.sgMgr != null) {
-			this.labelStartQty.text = GHelper.TryStringFormat("{0}", Singleton<GameMgr>.Instance.sgMgr.CountCompletionMission());
+			this.labelStarQty.text = GHelper.TryStringFormat("{0}", Singleton<GameMgr>.Instance.sgMgr.CountCompletionMission());
 		}
 		
 		// Set Weapon Status.
@@ -449,7 +449,7 @@ public class UIWeaponPanel : MonoBehaviour {
 		uiRt4.goBtnWeapon.SendMessage("OnClick");
 	}
 
-	public void OnClickRecommandWeapon() {
+	public void OnClickRecommendWeapon() {
 		var stageProperty = Singleton<GameMgr>.Instance.dataMgr.GetStagePropertyByID( Singleton<GameMgr>.Instance.sgMgr.currentStageID);
 		if ( stageProperty == null) {
 			return;

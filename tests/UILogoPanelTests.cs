@@ -9,7 +9,7 @@ public class UILogoPanelTests
         Player.Reset();
         var logo = new GameObject("logoPanel").AddComponent<UILogoPanel>();
         float completedAt = -1f;
-        logo.onComplte = () => completedAt = Time.time;
+        logo.onComplete = () => completedAt = Time.time;
 
         logo.Ready();
         Player.Step(0.06f);
