@@ -16,7 +16,7 @@ public class UIBoostScrollViewInPlay : MonoBehaviour {
 		hpc.heroBuff.ForEach( (Buff buff) => {
 			// Buffs present before subscribing are added without repositioning each one; the
 			// layout is updated once below.
-			OnAddedBuff0( buff);
+			AddBuffIcon( buff);
 		});
 		// 새로운 Buff가 추가되면 매개변수로 Buff를 받는다.
 		hpc.heroBuff.onAdded += OnAddedBuff;
@@ -29,7 +29,7 @@ public class UIBoostScrollViewInPlay : MonoBehaviour {
 	}
 	
 	public void OnAddedBuff(Buff buff) {
-		if (true == OnAddedBuff0( buff)) {
+		if (true == AddBuffIcon( buff)) {
 			// Add to ParentView (grid Update).
 			this.grid.Reposition();
 			
@@ -42,7 +42,7 @@ public class UIBoostScrollViewInPlay : MonoBehaviour {
 	/// Returns true only when a new icon was created, so the caller repositions only then. Types
 	/// outside the four shown get no icon.
 	/// </summary>
-	private bool OnAddedBuff0(Buff buff) {
+	private bool AddBuffIcon(Buff buff) {
 		UIBoostItemInPlay uiBoostItem = null;
 		if ( this.buffDic.TryGetValue( buff.e, out uiBoostItem)) {
 			uiBoostItem.Ready( buff, this);

@@ -154,8 +154,8 @@ public class UIReadyPanel : MonoBehaviour {
 		mf.labelQty.text = string.Empty;
 	}
 	public int SettingRecommendWeapon(int thatActionCount){
-		int au = thatActionCount;
-		if(Singleton<GameMgr>.Instance.sgMgr == null) { return au; }
+		int actionCount = thatActionCount;
+		if(Singleton<GameMgr>.Instance.sgMgr == null) { return actionCount; }
 
 		StageProperty spty = Singleton<GameMgr>.Instance.dataMgr.GetStagePropertyByID(Singleton<GameMgr>.Instance.sgMgr.currentStageID);
 
@@ -190,21 +190,21 @@ public class UIReadyPanel : MonoBehaviour {
 			if(ii == null && rdp.reqStar > Singleton<GameMgr>.Instance.sgMgr.CountCompletionMission()) {
 				recommendWeapon.spriteLocked.gameObject.SetActive(true);
 				recommendWeapon.labelStar.text = GHelper.TryStringFormat("{0}", rdp.reqStar);
-				au++;
+				actionCount++;
 			}
 			else if(ii == null) {
 				recommendWeapon.stickerPurchasable.spriteSticker.gameObject.SetActive(true);
-				recommendWeapon.stickerPurchasable.DOTweenSticker(au);
-				au++;
+				recommendWeapon.stickerPurchasable.DOTweenSticker(actionCount);
+				actionCount++;
 			}
 			else if(ii != null && !Singleton<GameMgr>.Instance.sgMgr.IsEquiped(ii.sk)) {
 				recommendWeapon.stickerEquippable.spriteSticker.gameObject.SetActive(true);
-				recommendWeapon.stickerEquippable.DOTweenSticker(au);
-				au++;
+				recommendWeapon.stickerEquippable.DOTweenSticker(actionCount);
+				actionCount++;
 			}
-			return au;
+			return actionCount;
 		}
-		return au;
+		return actionCount;
 	}
 	public void SettingStamina() {
 		StageProperty stp = Singleton<GameMgr>.Instance.dataMgr.GetStagePropertyByID(Singleton<GameMgr>.Instance.sgMgr.currentStageID);

@@ -217,8 +217,8 @@ public class UIResultPanel : MonoBehaviour
         {
             // The index is taken from 0 up to Count; the code relies on the upper bound being
             // excluded.
-            int tipCount = MT19937.Range(0, Singleton<GameMgr>.Instance.dataMgr.resultTipPack.Count);
-            tipLang = Singleton<GameMgr>.Instance.dataMgr.resultTipPack[tipCount];
+            int tipIndex = MT19937.Range(0, Singleton<GameMgr>.Instance.dataMgr.resultTipPack.Count);
+            tipLang = Singleton<GameMgr>.Instance.dataMgr.resultTipPack[tipIndex];
         }
 
         tipElements.labelTip.text = Singleton<GameMgr>.Instance.dataMgr.GetLang(tipLang);
