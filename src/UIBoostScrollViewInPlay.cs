@@ -55,7 +55,7 @@ public class UIBoostScrollViewInPlay : MonoBehaviour {
 			{
 				int idx = this.grid.transform.childCount;
 				
-				GameObject go = Instantiate( this.boostItem, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject go = Instantiate( this.boostItem, Vector3.zero, Quaternion.identity);
 				go.transform.SetParent( this.grid.transform);
 				// Placed at the next cell by hand so it sits right before Reposition runs.
 				go.transform.localPosition = new Vector3(idx * this.grid.cellWidth, 0, 0);

@@ -39,7 +39,7 @@ public class UIBtnGrenade : MonoBehaviour {
 		gameObject.SetActive( true);
 		SkillThrowGrenade throwSkill = sc as SkillThrowGrenade;
 		labelQty.text = GHelper.TryStringFormat("{0}", throwSkill.throwCount);
-		ThrowNumberAction( sc as SkillThrowGrenade);
+		ThrowNumberAction( throwSkill);
 	}
 
 	private void ThrowNumberAction(SkillThrowGrenade throwSkill) {

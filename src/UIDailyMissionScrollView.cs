@@ -31,7 +31,7 @@ public class UIDailyMissionScrollView : MonoBehaviour {
         continue;
       }
 
-      GameObject newGo = GameObject.Instantiate(prefabUIMissionDailyItem, Vector3.zero, Quaternion.identity) as GameObject;
+      GameObject newGo = GameObject.Instantiate(prefabUIMissionDailyItem, Vector3.zero, Quaternion.identity);
       newGo.transform.SetParent(grid.transform);
       newGo.transform.localScale = Vector3.one;
       // cachedIdx stays zero, so every row starts at the top until Reposition lays out the grid.

@@ -23,7 +23,7 @@ public class UIHeroSummary : MonoBehaviour
 		// Created once and reused on every later enable.
 		if(null == goSummaryHero)
 		{
-			goSummaryHero			= GameObject.Instantiate(prefabSummaryHero) as GameObject;
+			goSummaryHero			= GameObject.Instantiate(prefabSummaryHero);
 			goSummaryHero.transform.SetParent(transform);
 			goSummaryHero.transform.position		= trSpawnPoint.position;
 			goSummaryHero.transform.localRotation	= trSpawnPoint.localRotation;

@@ -29,7 +29,7 @@ public class UIPowerUpScrollView : MonoBehaviour
 				return;
 			}
 
-			GameObject goPowerUpItem				= GameObject.Instantiate(prefabPowerUpItem, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject goPowerUpItem				= GameObject.Instantiate(prefabPowerUpItem, Vector3.zero, Quaternion.identity);
 			goPowerUpItem.transform.SetParent(grid.transform);
 			goPowerUpItem.transform.localScale	= Vector3.one;
 

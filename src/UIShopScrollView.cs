@@ -33,7 +33,7 @@ public class UIShopScrollView : MonoBehaviour
             {
                 continue;
             }
-            var go = Instantiate(prefabShopItem, Vector3.zero, Quaternion.identity) as GameObject;
+            var go = Instantiate(prefabShopItem, Vector3.zero, Quaternion.identity);
             go.transform.SetParent(grid.transform);
             go.transform.localScale = Vector3.one;
             // Items are placed by a counter of shown items, not by product index, so filtered

@@ -23,7 +23,7 @@ public class UIStageScrollView : MonoBehaviour
         for (int i = 0; i < mapCount; ++i)
         {
             var stageProperty = Singleton<GameMgr>.Instance.dataMgr.GetStageByIndex(epIndex, i);
-            var goTmpScrollViewItem = Instantiate(prefabStageItem, Vector3.zero, Quaternion.identity) as GameObject;
+            var goTmpScrollViewItem = Instantiate(prefabStageItem, Vector3.zero, Quaternion.identity);
             goTmpScrollViewItem.transform.SetParent(grid.transform);
             goTmpScrollViewItem.transform.localScale = Vector3.one;
             var tmpStage = goTmpScrollViewItem.GetComponent<UIStageItem>();

@@ -36,7 +36,7 @@ public class UIWeaponScrollView : MonoBehaviour {
 			if ( thatSlotType != itemData.st) {
 				continue;
 			}
-			GameObject uiWeaponItem = Instantiate( this.prefabUIWeaponItem, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject uiWeaponItem = Instantiate( this.prefabUIWeaponItem, Vector3.zero, Quaternion.identity);
 			uiWeaponItem.transform.SetParent( this.grid.transform);
 			uiWeaponItem.transform.localScale = Vector3.one;
 			
