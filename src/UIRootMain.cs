@@ -185,7 +185,7 @@ public class UIRootMain : MonoBehaviour
         UIWidget bottomWidget = uiBottomMenu.GetComponent<UIWidget>();
         DOTween.To(x => bottomWidget.alpha = x, 0.0f, 1.0f, 1.5f).SetEase(Ease.InOutCirc);
         // The background dims to 180 of 255 alpha over 1.5s.
-        DOTween.To(x => emptyPanel.spriteBlack.alpha = x, 0.0f, 180.0f / 255.0f, 1.5f).SetEase(Ease.InOutCirc);
+        DOTween.To(x => emptyPanel.spriteBlack.alpha = x, 0.0f, UIEmptyPanel.baseAlpha, 1.5f).SetEase(Ease.InOutCirc);
 
         if(Singleton<GameMgr>.Instance.resultMgr.HasFlag(ResultFlags.eResultFlagHasAD))
         {
