@@ -86,7 +86,6 @@ public class UICreditPopupPanel : MonoBehaviour
             nav.LockHWKey();
 
         }
-        Action onAfter = thatOnAfter;
 
         // Kills an unfinished open animation so it cannot fight the closing scale.
         if (openSequence != null && !openSequence.IsComplete())
@@ -107,10 +106,10 @@ public class UICreditPopupPanel : MonoBehaviour
                 {
                     nav.UnlockHWKey();
                 }
-                // State returns to eNone before onAfter, so the callback may reopen the popup.
+                // State returns to eNone before thatOnAfter, so the callback may reopen the popup.
                 popupState = CommonPopupState.eNone;   
-                if(onAfter != null)
-                    onAfter();
+                if(thatOnAfter != null)
+                    thatOnAfter();
 
                 wallPanel.UnlockPanel();
             });

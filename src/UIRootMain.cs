@@ -126,14 +126,13 @@ public class UIRootMain : MonoBehaviour
     /// </summary>
     public Action BtnClickAction(GameObject thatGoBtn)
     {
-        GameObject goBtn = thatGoBtn;
         return delegate()
         {
-            if(null != goBtn)
+            if(null != thatGoBtn)
             {
-                UIButton btn = goBtn.GetComponent<UIButton>();
+                UIButton btn = thatGoBtn.GetComponent<UIButton>();
                 EventDelegate.Execute(btn.onClick);
-                goBtn.SendMessage("OnClick");
+                thatGoBtn.SendMessage("OnClick");
             }
         };
     }
@@ -210,17 +209,15 @@ public class UIRootMain : MonoBehaviour
     /// </summary>
     public void QuitAction(Action thatComeAction)
     {
-        Action comeAction = thatComeAction;
-
         quitPopup.Open();
         quitPopup.onClose += delegate()
         {
             navi.Push(gameObject.GetInstanceID(),
                 delegate()
                 {
-                    QuitAction(comeAction);
+                    QuitAction(thatComeAction);
                 },
-                comeAction);
+                thatComeAction);
         };
         quitPopup.onConfirm += GameMgr.OnClickQuit;
     }
