@@ -29,27 +29,27 @@ public class UIEmptyPanel : MonoBehaviour
 	{
 		// Unlike OnEnable, this null-checks the root, because the parent hierarchy may already be
 		// gone during teardown.
-		UIRootMain uiRootMain4 = GetComponentInParent<UIRootMain>();
-		if(null != uiRootMain4 && null != uiRootMain4.uiTopMenu)
+		UIRootMain uiRootMain = GetComponentInParent<UIRootMain>();
+		if(null != uiRootMain && null != uiRootMain.uiTopMenu)
 		{
-			uiRootMain4.uiTopMenu.UpdateDailyAlarm(true);
+			uiRootMain.uiTopMenu.UpdateDailyAlarm(true);
 		}
 	}
 
 	private void OnEnable()
 	{
-		UIRootMain uiRootMain4			= GetComponentInParent<UIRootMain>();
+		UIRootMain uiRootMain			= GetComponentInParent<UIRootMain>();
 		// Hides the top menu's daily alarm while this panel shows its own copy; OnDisable turns it
 		// back on.
-		uiRootMain4.uiTopMenu.UpdateDailyAlarm(false);
+		uiRootMain.uiTopMenu.UpdateDailyAlarm(false);
 
-		uiRootMain4.uiBottomMenu.MenuUp();
+		uiRootMain.uiBottomMenu.MenuUp();
 		// Navigation is reset before the push, so the home panel is always the bottom entry of the
 		// back stack.
-		uiRootMain4.navi.Reset();
-		uiRootMain4.navi.Push(gameObject.GetInstanceID(), 	() =>
+		uiRootMain.navi.Reset();
+		uiRootMain.navi.Push(gameObject.GetInstanceID(), 	() =>
 		{
-			uiRootMain4.QuitAction(ComeAction);
+			uiRootMain.QuitAction(ComeAction);
 		}, 								ComeAction);
 
 		// Queues first, then opens only the head task. The rest chain through each popup's
@@ -156,10 +156,10 @@ public class UIEmptyPanel : MonoBehaviour
 
 	private void ComeAction()
 	{
-		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
+		UIRootMain uiRootMain				= GetComponentInParent<UIRootMain>();
 		// Back on the home panel acts as a click on the home button, through the navigation entry
 		// pushed in OnEnable.
-		uiRootMain4.goBtnEmpty.SendMessage("OnClick");
+		uiRootMain.goBtnEmpty.SendMessage("OnClick");
 	}
 
 	public void OnClickCallHome()
@@ -212,27 +212,27 @@ public class UIEmptyPanel : MonoBehaviour
 	/// </summary>
 	public void LoginWithPanelLock(System.Action<bool> callback)
 	{
-		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
-		uiRootMain4.wallPanel.LockWithAnim();
+		UIRootMain uiRootMain				= GetComponentInParent<UIRootMain>();
+		uiRootMain.wallPanel.LockWithAnim();
 
 		Singleton<GameMgr>.Instance.gameSigner.SignIn((bool success) =>
 		{
 			// The sign-in reply is asynchronous, and the UI root may have been destroyed by the
 			// time it arrives.
-			if(null != uiRootMain4 && null != uiRootMain4.gameObject)
+			if(null != uiRootMain && null != uiRootMain.gameObject)
 			{
-				uiRootMain4.wallPanel.UnlockWithAnim();
+				uiRootMain.wallPanel.UnlockWithAnim();
 			}
 
 			if(success)
 			{
-				Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(uiRootMain4.WhenCloudSyncConflict);
+				Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(uiRootMain.WhenCloudSyncConflict);
 			}
 			else
 			{
-				if(null != uiRootMain4 && null != uiRootMain4.gameObject)
+				if(null != uiRootMain && null != uiRootMain.gameObject)
 				{
-					uiRootMain4.commonPopup.Open("POPUP_TITLE_LOGIN_FAIL");
+					uiRootMain.commonPopup.Open("POPUP_TITLE_LOGIN_FAIL");
 				}
 			}
 
@@ -250,8 +250,8 @@ public class UIEmptyPanel : MonoBehaviour
 
 	public void OnClickDailyAttend()
 	{
-		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
-		uiRootMain4.goBtnDailyAttend.SendMessage("OnClick");
+		UIRootMain uiRootMain				= GetComponentInParent<UIRootMain>();
+		uiRootMain.goBtnDailyAttend.SendMessage("OnClick");
 	}
 
 	/// <summary>
@@ -263,22 +263,22 @@ public class UIEmptyPanel : MonoBehaviour
 		//# RATE POPUP
 		if(Singleton<GameMgr>.Instance.sgMgr.HasSavedStatus(SavedFlags.eSavedFlagHaveToRateIt))
 		{
-			UIRootMain uiRootMain4		= GetComponentInParent<UIRootMain>();
+			UIRootMain uiRootMain		= GetComponentInParent<UIRootMain>();
 			popupTasks.Add(()=>
 			{
-				uiRootMain4.commonPopup.Open("POPUP_RATING");
+				uiRootMain.commonPopup.Open("POPUP_RATING");
 				// Handlers are added with += on the shared common popup. If it does not clear them
 				// between opens, they accumulate.
-				uiRootMain4.commonPopup.onClose += () =>
+				uiRootMain.commonPopup.onClose += () =>
 				{
 					Singleton<GameMgr>.Instance.sgMgr.DeniedRateThisGame(1);
 				};
-				uiRootMain4.commonPopup.onConfirm += () =>
+				uiRootMain.commonPopup.onConfirm += () =>
 				{
 					Singleton<GameMgr>.Instance.sgMgr.HaveRatedThisGame();
 					GameMgr.OpenRateIt();
 				};
-				uiRootMain4.commonPopup.onFinish += () =>	// == onClose || onConfirm
+				uiRootMain.commonPopup.onFinish += () =>	// == onClose || onConfirm
 				{
 					// The flag is cleared on either outcome, so the rating prompt is never queued
 					// again after this.
@@ -291,16 +291,16 @@ public class UIEmptyPanel : MonoBehaviour
 		//# RESOLUTION POPUP
 		if(false == Singleton<GameMgr>.Instance.slMgr.HasTempStatus(TempStatus.eTempOpenedResolutionPopup))		/* not greater than zero */
 		{
-			UIRootMain uiRootMain4		= GetComponentInParent<UIRootMain>();
+			UIRootMain uiRootMain		= GetComponentInParent<UIRootMain>();
 			popupTasks.Add(()=>
 			{
-				uiRootMain4.commonPopup.Open("POPUP_GRAPHIC_SETTING_NOTIFICATION");
-				uiRootMain4.commonPopup.onConfirm += () =>
+				uiRootMain.commonPopup.Open("POPUP_GRAPHIC_SETTING_NOTIFICATION");
+				uiRootMain.commonPopup.onConfirm += () =>
 				{
- 					uiRootMain4.goBtnSetting.SendMessage("OnClick");
+ 					uiRootMain.goBtnSetting.SendMessage("OnClick");
 				};
 
-				uiRootMain4.commonPopup.onFinish += () =>	// == onClose || onConfirm
+				uiRootMain.commonPopup.onFinish += () =>	// == onClose || onConfirm
 				{
 					// Counts the prompt as shown, so the check above skips it from then on.
 					Singleton<GameMgr>.Instance.slMgr.IncTempStatus(TempStatus.eTempOpenedResolutionPopup);
@@ -325,8 +325,8 @@ public class UIEmptyPanel : MonoBehaviour
 
 	public void OnClickPromotionPackage()
 	{
-		UIRootMain uiRootMain4 = GetComponentInParent<UIRootMain>();
+		UIRootMain uiRootMain = GetComponentInParent<UIRootMain>();
 		// Open Shop Panel.
-		uiRootMain4.shopPanel.OpenByCategory(uiRootMain4.shopPanel.STR_RECOMMEND_TYPE);
+		uiRootMain.shopPanel.OpenByCategory(uiRootMain.shopPanel.STR_RECOMMEND_TYPE);
 	}
 }

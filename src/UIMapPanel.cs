@@ -9,11 +9,11 @@ public class UIMapPanel : MonoBehaviour
 	//---------------------------------- MonoBehaviour Methods ----------------------------------//
 	private void OnEnable()
 	{
-		UIRootMain uiRootMain4					= GetComponentInParent<UIRootMain>();
-		uiRootMain4.uiBottomMenu.MenuDown();
-		uiRootMain4.navi.Push(gameObject.GetInstanceID(), null,	() =>
+		UIRootMain uiRootMain					= GetComponentInParent<UIRootMain>();
+		uiRootMain.uiBottomMenu.MenuDown();
+		uiRootMain.navi.Push(gameObject.GetInstanceID(), null,	() =>
 		{
-			uiRootMain4.goBtnMap.SendMessage("OnClick");
+			uiRootMain.goBtnMap.SendMessage("OnClick");
 		});
 
 		StartCoroutine(SelectEpisode());
@@ -51,8 +51,8 @@ public class UIMapPanel : MonoBehaviour
 			return;
 		}
 
-		UIRootMain uiRootMain4					= GetComponentInParent<UIRootMain>();
-		uiRootMain4.goBtnReady.SendMessage("OnClick");
+		UIRootMain uiRootMain					= GetComponentInParent<UIRootMain>();
+		uiRootMain.goBtnReady.SendMessage("OnClick");
 	}
 
 	public void OnClickStageItem(object sender, System.EventArgs args)

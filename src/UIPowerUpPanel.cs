@@ -18,11 +18,11 @@ public class UIPowerUpPanel : MonoBehaviour
 	//------------------------------- MonoBehaviour Methods -------------------------------//
 	private void OnEnable()
 	{
-		UIRootMain uiRootMain4 = GetComponentInParent<UIRootMain>();
-		uiRootMain4.uiBottomMenu.MenuDown();
-		uiRootMain4.navi.Push(gameObject.GetInstanceID(), null,	()=>
+		UIRootMain uiRootMain = GetComponentInParent<UIRootMain>();
+		uiRootMain.uiBottomMenu.MenuDown();
+		uiRootMain.navi.Push(gameObject.GetInstanceID(), null,	()=>
 		{
-			uiRootMain4.goBtnPowerUp.SendMessage("OnClick");
+			uiRootMain.goBtnPowerUp.SendMessage("OnClick");
 		});
 
 		selectedPowerUpItem		= null;
@@ -144,11 +144,11 @@ public class UIPowerUpPanel : MonoBehaviour
 			// Only a soft-currency shortfall offers a shop redirect; other failures do nothing.
 			if (notEnoughCurrency == GameEnums.eSoftCurrency)
 			{
-				UIRootMain uiRootMain4 = GetComponentInParent<UIRootMain>();
-				uiRootMain4.commonPopup.Open("POPUP_NEED_BILL");
-				uiRootMain4.commonPopup.onConfirm += () =>
+				UIRootMain uiRootMain = GetComponentInParent<UIRootMain>();
+				uiRootMain.commonPopup.Open("POPUP_NEED_BILL");
+				uiRootMain.commonPopup.onConfirm += () =>
 				{
-					uiRootMain4.shopPanel.OpenByCategory(uiRootMain4.shopPanel.STR_SOFT_CURRENCY_TYPE);
+					uiRootMain.shopPanel.OpenByCategory(uiRootMain.shopPanel.STR_SOFT_CURRENCY_TYPE);
 				};
 			}
 		}
@@ -256,15 +256,15 @@ public class UIPowerUpPanel : MonoBehaviour
 
 	public void GoToPowerUpWithBoost()
 	{
-		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
+		UIRootMain uiRootMain				= GetComponentInParent<UIRootMain>();
 		SelectCateIndex(1);
-		uiRootMain4.goBtnPowerUp.SendMessage("OnClick");
+		uiRootMain.goBtnPowerUp.SendMessage("OnClick");
 	}
 
 	public void GoToPowerUpWithDropItem()
 	{
-		UIRootMain uiRootMain4				= GetComponentInParent<UIRootMain>();
+		UIRootMain uiRootMain				= GetComponentInParent<UIRootMain>();
 		SelectCateIndex(0);
-		uiRootMain4.goBtnPowerUp.SendMessage("OnClick");
+		uiRootMain.goBtnPowerUp.SendMessage("OnClick");
 	}
 }

@@ -21,12 +21,12 @@ public class UIReadyPanel : MonoBehaviour {
 	private List<Sequence> tweeningSequences = new List<Sequence>();
 
 	void OnEnable() {
-		UIRootMain main4 = GetComponentInParent<UIRootMain>();
-		main4.uiBottomMenu.MenuDown();
+		UIRootMain root = GetComponentInParent<UIRootMain>();
+		root.uiBottomMenu.MenuDown();
 		// Registers this panel with the navigation stack. The back action simulates a click on the
 		// ready button instead of closing the panel directly.
-		main4.navi.Push(gameObject.GetInstanceID(), null, delegate {
-			main4.goBtnReady.SendMessage("OnClick");
+		root.navi.Push(gameObject.GetInstanceID(), null, delegate {
+			root.goBtnReady.SendMessage("OnClick");
 		});
 
 		StageProperty spty = Singleton<GameMgr>.Instance.dataMgr.GetStagePropertyByID(Singleton<GameMgr>.Instance.sgMgr.currentStageID);
@@ -226,12 +226,12 @@ public class UIReadyPanel : MonoBehaviour {
 			if (foundUStimeLimitItem != null && foundUStimeLimitItem.euts > GHelper.GetUnixTimestampWithUtc()) {
 			}
 			else if(Singleton<GameMgr>.Instance.sgMgr.stamina < spty.stamina) {
-				UIRootMain ui4 = GetComponentInParent<UIRootMain>();
-				ui4.commonPopup.Open("POPUP_NEED_FOOD", null);
+				UIRootMain root = GetComponentInParent<UIRootMain>();
+				root.commonPopup.Open("POPUP_NEED_FOOD", null);
 				// The handler is added with += on each failed attempt. Whether earlier handlers
 				// remain depends on commonPopup.
-				ui4.commonPopup.onConfirm += delegate {
-					ui4.shopPanel.OpenByCategory(ui4.shopPanel.STR_STAMINA_TYPE);
+				root.commonPopup.onConfirm += delegate {
+					root.shopPanel.OpenByCategory(root.shopPanel.STR_STAMINA_TYPE);
 				};
 				result = false;
 			}
@@ -243,8 +243,8 @@ public class UIReadyPanel : MonoBehaviour {
 		return result;
 	}
 	public void OnClickDisableAutoStart() {
-		UIRootMain ui4 = GetComponentInParent<UIRootMain>();
-		ui4.commonPopup.Open("POPUP_AUTOPLAY_START_DISABLE", null);
+		UIRootMain root = GetComponentInParent<UIRootMain>();
+		root.commonPopup.Open("POPUP_AUTOPLAY_START_DISABLE", null);
 	}
 	public void OnClickAutoStart() {
 		StageProperty spty = null;
@@ -252,8 +252,8 @@ public class UIReadyPanel : MonoBehaviour {
 		bool result = TryStageStart(out spty, out consumeStamina);
 		if(result) {
 			Singleton<GameMgr>.Instance.TryPlayStage(spty.sceneName, consumeStamina, false, true);
-			UIRootMain ui4 = GetComponentInParent<UIRootMain>();
-			ui4.wallPanel.LockPanel();
+			UIRootMain root = GetComponentInParent<UIRootMain>();
+			root.wallPanel.LockPanel();
 		}
 	}
 	public void OnClickStart() {
@@ -269,13 +269,13 @@ public class UIReadyPanel : MonoBehaviour {
 			s.Append(labelStaminaAmt.transform.DOScale(1, 0.1f).SetEase(Ease.OutCirc));
 
 			Singleton<GameMgr>.Instance.TryPlayStage(spty.sceneName, consumeStamina, false, false);
-			UIRootMain ui4 = GetComponentInParent<UIRootMain>();
-			ui4.wallPanel.LockPanel();
+			UIRootMain root = GetComponentInParent<UIRootMain>();
+			root.wallPanel.LockPanel();
 		}
 	}
 	public void OnClickPowerUp() {
-		UIRootMain ui4 = GetComponentInParent<UIRootMain>();
-		ui4.powerupPanel.GoToPowerUpWithBoost();
+		UIRootMain root = GetComponentInParent<UIRootMain>();
+		root.powerupPanel.GoToPowerUpWithBoost();
 	}
 	public void OnChangedLang() {
 		// Starts the sticker count from 0 here, unlike OnEnable, where it continues from the

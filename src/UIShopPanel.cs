@@ -97,11 +97,11 @@ public class UIShopPanel : MonoBehaviour
     private void OnEnable()
     {
         selectedShopItem = null;
-        var main4 = GetComponentInParent<UIRootMain>();
-        main4.uiBottomMenu.MenuDown();
-        main4.navi.Push(gameObject.GetInstanceID(), null, () =>
+        var root = GetComponentInParent<UIRootMain>();
+        root.uiBottomMenu.MenuDown();
+        root.navi.Push(gameObject.GetInstanceID(), null, () =>
         {
-            main4.goBtnShop.SendMessage("OnClick");
+            root.goBtnShop.SendMessage("OnClick");
         }
         );
         // Paired with the removal in OnDisable so repeated opens do not stack handlers.
@@ -143,25 +143,25 @@ public class UIShopPanel : MonoBehaviour
     /// </summary>
     public void OnPurchaseResult(bool success, OnePF.Purchase purchase)
     {
-        var main4 = GetComponentInParent<UIRootMain>();
-        main4.navi.UnlockHWKey();
-        main4.wallPanel.UnlockWithAnim();
+        var root = GetComponentInParent<UIRootMain>();
+        root.navi.UnlockHWKey();
+        root.wallPanel.UnlockWithAnim();
         if (!success)
         {
-            main4.commonPopup.Open("POPUP_SHOP_SYNC");
+            root.commonPopup.Open("POPUP_SHOP_SYNC");
             return;
         }
 
 
         // The back key stays locked while the completion popup is up and is released when it
         // finishes.
-        main4.navi.LockHWKey();
-        main4.commonPopup.Open("POPUP_BUY_COMPLETE");
-        main4.commonPopup.onFinish += () =>
+        root.navi.LockHWKey();
+        root.commonPopup.Open("POPUP_BUY_COMPLETE");
+        root.commonPopup.onFinish += () =>
         {
-            main4.navi.UnlockHWKey();
+            root.navi.UnlockHWKey();
         };
-        Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(main4.WhenCloudSyncConflict);
+        Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(root.WhenCloudSyncConflict);
         if (null != purchase)
         {
             if (!string.IsNullOrEmpty(purchase.Sku))
@@ -220,8 +220,8 @@ public class UIShopPanel : MonoBehaviour
     public void OpenByCategory(string strShopType)
     {
         openedShopType = GameEnumUtil.StringToEnum(strShopType);
-        var uiRootMain4 = GetComponentInParent<UIRootMain>();
-        uiRootMain4.goBtnShop.SendMessage("OnClick");
+        var uiRootMain = GetComponentInParent<UIRootMain>();
+        uiRootMain.goBtnShop.SendMessage("OnClick");
     }
 
 
@@ -376,9 +376,9 @@ public class UIShopPanel : MonoBehaviour
                 // Logged before AddSoftCurrency, so the value is the balance before the purchase.
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent("EconomyStats", "SoftCurrencyPurchase", pitem.qty.GetValue().ToString(), goldVal);
                 Singleton<GameMgr>.Instance.sgMgr.AddSoftCurrency(pitem.qty.GetValue());
-                var main4 = GetComponentInParent<UIRootMain>();
+                var root = GetComponentInParent<UIRootMain>();
                 Singleton<GameMgr>.Instance.achieveKeeper.BoughtProductItem(pitem.itemID, pitem.qty.GetValue());
-                Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(main4.WhenCloudSyncConflict);
+                Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(root.WhenCloudSyncConflict);
             }
         }
     }
@@ -398,9 +398,9 @@ public class UIShopPanel : MonoBehaviour
                 {
                     if (isSyncGooglePrice)
                     {
-                        var main4 = GetComponentInParent<UIRootMain>();
-                        main4.wallPanel.LockWithAnim();
-                        main4.navi.LockHWKey();
+                        var root = GetComponentInParent<UIRootMain>();
+                        root.wallPanel.LockWithAnim();
+                        root.navi.LockHWKey();
                         Singleton<GameMgr>.Instance.biller.PurchaseProduct(pitem.skuData.sku);
                     }
                 }
@@ -419,8 +419,8 @@ public class UIShopPanel : MonoBehaviour
         var staminaVal = heroLv.stamina + Singleton<GameMgr>.Instance.sgMgr.staminaEx;
         if (staminaVal <= Singleton<GameMgr>.Instance.sgMgr.stamina)
         {
-            var main4 = GetComponentInParent<UIRootMain>();
-            main4.commonPopup.Open("POPUP_FOOD_FULL");
+            var root = GetComponentInParent<UIRootMain>();
+            root.commonPopup.Open("POPUP_FOOD_FULL");
             return;
         }
         if (pitem.payType == GameEnums.eHardCurrency)
@@ -431,8 +431,8 @@ public class UIShopPanel : MonoBehaviour
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent("EconomyStats", "FoodPurchase", pitem.itemID.ToString(), prevStaminaValue);
                 Singleton<GameMgr>.Instance.sgMgr.ChargeStamina(staminaVal, -1);
                 Singleton<GameMgr>.Instance.achieveKeeper.BoughtProductItem(pitem.itemID, staminaVal);
-                var main4 = GetComponentInParent<UIRootMain>();
-                Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(main4.WhenCloudSyncConflict);
+                var root = GetComponentInParent<UIRootMain>();
+                Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(root.WhenCloudSyncConflict);
             }
         }
         else if (pitem.payType == GameEnums.eRewardADCurrency)
@@ -446,8 +446,8 @@ public class UIShopPanel : MonoBehaviour
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent("EconomyStats", "FoodFreeCharging", pitem.itemID.ToString(), prevStaminaValue);
                 Singleton<GameMgr>.Instance.sgMgr.ChargeStamina(staminaVal, -1);
                 Singleton<GameMgr>.Instance.achieveKeeper.BoughtProductItem(pitem.itemID, staminaVal);
-                var main4 = GetComponentInParent<UIRootMain>();
-                main4.TryShowInterstitialAd();
+                var root = GetComponentInParent<UIRootMain>();
+                root.TryShowInterstitialAd();
             }
         }
     }
@@ -459,10 +459,10 @@ public class UIShopPanel : MonoBehaviour
     /// </summary>
     public void BuyStaminaEx(ProductItem pitem, ItemData itemData)
     {
-        var main4 = GetComponentInParent<UIRootMain>();
+        var root = GetComponentInParent<UIRootMain>();
         if (Singleton<GameMgr>.Instance.dataMgr.conf.staminaExpandMax <= Singleton<GameMgr>.Instance.sgMgr.staminaEx)
         {
-            main4.commonPopup.Open("POPUP_FOOD_FULL");
+            root.commonPopup.Open("POPUP_FOOD_FULL");
             return;
         }
         if (pitem.payType == GameEnums.eHardCurrency)
@@ -479,14 +479,14 @@ public class UIShopPanel : MonoBehaviour
                         Singleton<GameMgr>.Instance.sgMgr.ChargeStamina(productItemQty, -1);
                         Singleton<GameMgr>.Instance.gaMgr.LogEvent("EconomyStats", "FoodBagPurchase", pitem.itemID.ToString(), Singleton<GameMgr>.Instance.sgMgr.staminaEx);
                         Singleton<GameMgr>.Instance.achieveKeeper.BoughtProductItem(pitem.itemID, productItemQty);
-                        Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(main4.WhenCloudSyncConflict);
+                        Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(root.WhenCloudSyncConflict);
                     }
                 }
             );
             if (Singleton<GameMgr>.Instance.dataMgr.conf.staminaExpandMax < (Singleton<GameMgr>.Instance.sgMgr.staminaEx + pitem.qty.GetValue()))
             {
-                main4.commonPopup.Open("POPUP_MAXFOOD_FULL");
-                main4.commonPopup.onConfirm += subActions;
+                root.commonPopup.Open("POPUP_MAXFOOD_FULL");
+                root.commonPopup.onConfirm += subActions;
             }
             else
             {
@@ -506,9 +506,9 @@ public class UIShopPanel : MonoBehaviour
                 {
                     if (isSyncGooglePrice)
                     {
-                        var main4 = GetComponentInParent<UIRootMain>();
-                        main4.wallPanel.LockWithAnim();
-                        main4.navi.LockHWKey();
+                        var root = GetComponentInParent<UIRootMain>();
+                        root.wallPanel.LockWithAnim();
+                        root.navi.LockHWKey();
                         Singleton<GameMgr>.Instance.biller.PurchaseProduct(pitem.skuData.sku);
                     }
                 }
@@ -527,9 +527,9 @@ public class UIShopPanel : MonoBehaviour
                 {
                     if (isSyncGooglePrice)
                     {
-                        var main4 = GetComponentInParent<UIRootMain>();
-                        main4.wallPanel.LockWithAnim();
-                        main4.navi.LockHWKey();
+                        var root = GetComponentInParent<UIRootMain>();
+                        root.wallPanel.LockWithAnim();
+                        root.navi.LockHWKey();
                         Singleton<GameMgr>.Instance.biller.PurchaseProduct(pitem.skuData.sku);
                     }
                 }
@@ -548,9 +548,9 @@ public class UIShopPanel : MonoBehaviour
                 {
                     if (isSyncGooglePrice)
                     {
-                        var main4 = GetComponentInParent<UIRootMain>();
-                        main4.wallPanel.LockWithAnim();
-                        main4.navi.LockHWKey();
+                        var root = GetComponentInParent<UIRootMain>();
+                        root.wallPanel.LockWithAnim();
+                        root.navi.LockHWKey();
                         Singleton<GameMgr>.Instance.biller.PurchaseProduct(pitem.skuData.sku);
                     }
                 }
@@ -573,29 +573,29 @@ public class UIShopPanel : MonoBehaviour
         if (pitem.payType == GameEnums.eHardCurrency
             && Singleton<GameMgr>.Instance.sgMgr.hardCurrency < pitem.price.GetValue())
         {
-            var main4 = GetComponentInParent<UIRootMain>();
-            main4.commonPopup.Open("POPUP_NEED_SKULLCOIN");
-            main4.commonPopup.onConfirm += () =>
+            var root = GetComponentInParent<UIRootMain>();
+            root.commonPopup.Open("POPUP_NEED_SKULLCOIN");
+            root.commonPopup.onConfirm += () =>
             {
-                main4.shopPanel.OnClickShop(main4.shopPanel.STR_HARD_CURRENCY_TYPE);
+                root.shopPanel.OnClickShop(root.shopPanel.STR_HARD_CURRENCY_TYPE);
             };
             return;
         }
         else if (pitem.payType == GameEnums.eSoftCurrency
             && Singleton<GameMgr>.Instance.sgMgr.softCurrency < pitem.price.GetValue())
         {
-            var main4 = GetComponentInParent<UIRootMain>();
-            main4.commonPopup.Open("POPUP_NEED_BILL");
-            main4.commonPopup.onConfirm += () =>
+            var root = GetComponentInParent<UIRootMain>();
+            root.commonPopup.Open("POPUP_NEED_BILL");
+            root.commonPopup.onConfirm += () =>
             {
-                main4.shopPanel.OnClickShop(main4.shopPanel.STR_SOFT_CURRENCY_TYPE);
+                root.shopPanel.OnClickShop(root.shopPanel.STR_SOFT_CURRENCY_TYPE);
             };
             return;
         }
         else if (pitem.payType == GameEnums.eRealCurrency && isSyncGooglePrice == false)
         {
-            var main4 = GetComponentInParent<UIRootMain>();
-            main4.commonPopup.Open("POPUP_SHOP_SYNC");
+            var root = GetComponentInParent<UIRootMain>();
+            root.commonPopup.Open("POPUP_SHOP_SYNC");
             return;
         }
         // Property checks run in this order, so an item carrying several properties uses the first
@@ -642,9 +642,9 @@ public class UIShopPanel : MonoBehaviour
         // 보석 상품은 확인창 노출.
         if (pitem.payType == GameEnums.eHardCurrency)
         {
-            var main4 = GetComponentInParent<UIRootMain>();
-            main4.commonPopup.Open("POPUP_BUY_CONFIRM");
-            main4.commonPopup.onConfirm += subActions;
+            var root = GetComponentInParent<UIRootMain>();
+            root.commonPopup.Open("POPUP_BUY_CONFIRM");
+            root.commonPopup.onConfirm += subActions;
         }
         else
         {

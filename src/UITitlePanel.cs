@@ -22,7 +22,7 @@ public class UITitlePanel : MonoBehaviour
 
     bool isStart = false;
 
-    private UIRootMain cachedMain4;
+    private UIRootMain cachedRoot;
 
     /// <summary>
     /// Starts with an empty handler, so raising it with no subscribers never throws.
@@ -50,7 +50,7 @@ public class UITitlePanel : MonoBehaviour
         _seq.SetUpdate (false);
 
         // Cached for the restore-purchase popup, which can arrive after Ready.
-        this.cachedMain4 = GetComponentInParent<UIRootMain> ();
+        this.cachedRoot = GetComponentInParent<UIRootMain> ();
     }
 
     void OnEnable()
@@ -65,7 +65,7 @@ public class UITitlePanel : MonoBehaviour
     void OnRestorePurchaseResult(bool success)
     {
         if (success && null != this.gameObject) {
-			this.cachedMain4.commonPopup.Open("POPUP_PURCHASE_RESTORE_SUCCESS", null);
+			this.cachedRoot.commonPopup.Open("POPUP_PURCHASE_RESTORE_SUCCESS", null);
         }
         Singleton<GameMgr>.Instance.biller.onRestorePurchasesResult -= OnRestorePurchaseResult;
     }
@@ -132,15 +132,15 @@ public class UITitlePanel : MonoBehaviour
 
         Action agreedPersonAction = ()=>
         {
-            var main4 = GetComponentInParent<UIRootMain> ();
-            main4.agreedPopup.Open (strAgreedPersonTitle, strAgreedPersonContent);
+            var root = GetComponentInParent<UIRootMain> ();
+            root.agreedPopup.Open (strAgreedPersonTitle, strAgreedPersonContent);
             // The shared popup drops its handlers at each close, so these hear this popup only.
             // Closing the popup quits the game.
-            main4.agreedPopup.onClose += ()=>
+            root.agreedPopup.onClose += ()=>
             {
                 GameMgr.OnClickQuit();
             };
-            main4.agreedPopup.onConfirm += ()=>
+            root.agreedPopup.onConfirm += ()=>
             {
                 Singleton<GameMgr>.Instance.sgMgr.IncSavedStatus(SavedFlags.eSavedFlagAgreedPerson);
                 this.SignInToService ();
@@ -149,13 +149,13 @@ public class UITitlePanel : MonoBehaviour
 
         Action agreedUseAction = ()=>
         {
-            var main4 = GetComponentInParent<UIRootMain> ();
-            main4.agreedPopup.Open (strAgreedUseTitle, strAgreedUseContent);
-            main4.agreedPopup.onClose += ()=>
+            var root = GetComponentInParent<UIRootMain> ();
+            root.agreedPopup.Open (strAgreedUseTitle, strAgreedUseContent);
+            root.agreedPopup.onClose += ()=>
             {
                 GameMgr.OnClickQuit();
             };
-            main4.agreedPopup.onConfirm += ()=>
+            root.agreedPopup.onConfirm += ()=>
             {
                 // Use consent comes first. Confirming it chains into the personal-data consent,
                 // which then signs in.
@@ -242,20 +242,20 @@ public class UITitlePanel : MonoBehaviour
     {
         HideSignInButtons();
 
-        var main4 = GetComponentInParent<UIRootMain> ();
+        var root = GetComponentInParent<UIRootMain> ();
         Singleton<GameMgr>.Instance.gameSigner.SignIn((success) => {
             if(success)
             {
-                if(null == main4 || null == main4.gameObject)
+                if(null == root || null == root.gameObject)
                     return;
-                Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(main4.WhenCloudSyncConflict);
+                Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(root.WhenCloudSyncConflict);
             }
         });
-        main4.wallPanel.LockWithAnim ();
+        root.wallPanel.LockWithAnim ();
         // Unlocks after a fixed 5 seconds whatever the sign-in result, and the start prompt is
         // shown even on failure.
         DOVirtual.DelayedCall (5.0f, () => {
-            main4.wallPanel.UnlockWithAnim();
+            root.wallPanel.UnlockWithAnim();
 
             ViewTouchToStart();
         });
@@ -263,21 +263,21 @@ public class UITitlePanel : MonoBehaviour
 
     public void OnClickSignInToGooglePlayGameService()
     {
-        var main4 = GetComponentInParent<UIRootMain> ();
-        main4.wallPanel.LockWithAnim ();
+        var root = GetComponentInParent<UIRootMain> ();
+        root.wallPanel.LockWithAnim ();
         HideSignInButtons();
         Singleton<GameMgr>.Instance.gameSigner.SignIn((success)=>{
             // Unlocks only when the sign-in callback returns.
-            main4.wallPanel.UnlockWithAnim ();
+            root.wallPanel.UnlockWithAnim ();
             if (success) {
                 ViewTouchToStart();
                 // Cloud sync starts only after a successful sign-in. Conflicts are handed to the
                 // root panel.
-                Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(main4.WhenCloudSyncConflict);
+                Singleton<GameMgr>.Instance.gameSigner.TrySynchronizeWithCloud(root.WhenCloudSyncConflict);
             } else {
-                main4.commonPopup.Open("POPUP_TITLE_LOGIN_FAIL", null);
+                root.commonPopup.Open("POPUP_TITLE_LOGIN_FAIL", null);
                 // The popup drops it at its close, so it hears this failure's popup only.
-                main4.commonPopup.onOK += ViewSignInAndOffline;
+                root.commonPopup.onOK += ViewSignInAndOffline;
             }
         });
     }

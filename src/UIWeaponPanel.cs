@@ -33,13 +33,13 @@ public class UIWeaponPanel : MonoBehaviour {
 		_selectedItem = null;
 		_equipedItem = null;
 		// Set Active Of BottomMenu.
-		UIRootMain main4 = GetComponentInParent<UIRootMain>();
-		main4.uiBottomMenu.MenuDown();
+		UIRootMain root = GetComponentInParent<UIRootMain>();
+		root.uiBottomMenu.MenuDown();
 
 		// Navigaton. Push
-		main4.navi.Push(this.gameObject.GetInstanceID(), null, ()=>{
+		root.navi.Push(this.gameObject.GetInstanceID(), null, ()=>{
 			// Going back through the navigation stack replays the weapon tab button click.
-			main4.goBtnWeapon.SendMessage("OnClick");
+			root.goBtnWeapon.SendMessage("OnClick");
 		});
 
 		// Set Star Count.
@@ -174,20 +174,20 @@ public class UIWeaponPanel : MonoBehaviour {
 		
 		var range = Singleton<GameMgr>.Instance.dataMgr.GetItemDataByID<WeaponRangeData>( pitem.itemID);
 		if( range.reqStar > Singleton<GameMgr>.Instance.sgMgr.CountCompletionMission()) {
-			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
-			rt4.commonPopup.Open("POPUP_NEED_STAR", null);
+			UIRootMain root = this.GetComponentInParent<UIRootMain>();
+			root.commonPopup.Open("POPUP_NEED_STAR", null);
 		} else if( pitem.payType == GameEnums.eHardCurrency && Singleton<GameMgr>.Instance.sgMgr.hardCurrency < pitem.price.GetValue()) {
-			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
-			rt4.commonPopup.Open("POPUP_NEED_SKULLCOIN", null);
+			UIRootMain root = this.GetComponentInParent<UIRootMain>();
+			root.commonPopup.Open("POPUP_NEED_SKULLCOIN", null);
 			// Confirming the shortfall popup opens the shop on the matching currency category.
-			rt4.commonPopup.onConfirm += ()=>{
-				rt4.shopPanel.OpenByCategory( rt4.shopPanel.STR_HARD_CURRENCY_TYPE);
+			root.commonPopup.onConfirm += ()=>{
+				root.shopPanel.OpenByCategory( root.shopPanel.STR_HARD_CURRENCY_TYPE);
 			};
 		} else if ( pitem.payType == GameEnums.eSoftCurrency && Singleton<GameMgr>.Instance.sgMgr.softCurrency < pitem.price.GetValue()) {
-			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
-			rt4.commonPopup.Open("POPUP_NEED_BILL", null);
-			rt4.commonPopup.onConfirm += ()=>{
-				rt4.shopPanel.OpenByCategory( rt4.shopPanel.STR_SOFT_CURRENCY_TYPE);
+			UIRootMain root = this.GetComponentInParent<UIRootMain>();
+			root.commonPopup.Open("POPUP_NEED_BILL", null);
+			root.commonPopup.onConfirm += ()=>{
+				root.shopPanel.OpenByCategory( root.shopPanel.STR_SOFT_CURRENCY_TYPE);
 			};
 		} else {
 			// Only a successful currency deduction adds the item, equips it and reports the
@@ -222,9 +222,9 @@ public class UIWeaponPanel : MonoBehaviour {
 			// Only hard-currency purchases ask for confirmation first; soft-currency ones buy at
 			// once.
 			if ( pitem.payType == GameEnums.eHardCurrency) {
-				UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
-				rt4.commonPopup.Open("POPUP_BUY_CONFIRM", null);
-				rt4.commonPopup.onConfirm += actionBuy;
+				UIRootMain root = this.GetComponentInParent<UIRootMain>();
+				root.commonPopup.Open("POPUP_BUY_CONFIRM", null);
+				root.commonPopup.onConfirm += actionBuy;
 			} else {
 				actionBuy();
 			}
@@ -257,16 +257,16 @@ public class UIWeaponPanel : MonoBehaviour {
 			return;
 		}
 		if( weaponLv.paymentType == GameEnums.eHardCurrency && Singleton<GameMgr>.Instance.sgMgr.hardCurrency < weaponLv.upgradePrice.GetValue()) {
-			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
-			rt4.commonPopup.Open("POPUP_NEED_SKULLCOIN", null);
-			rt4.commonPopup.onConfirm += ()=>{
-				rt4.shopPanel.OpenByCategory( rt4.shopPanel.STR_HARD_CURRENCY_TYPE);
+			UIRootMain root = this.GetComponentInParent<UIRootMain>();
+			root.commonPopup.Open("POPUP_NEED_SKULLCOIN", null);
+			root.commonPopup.onConfirm += ()=>{
+				root.shopPanel.OpenByCategory( root.shopPanel.STR_HARD_CURRENCY_TYPE);
 			};
 		} else if( weaponLv.paymentType == GameEnums.eSoftCurrency && Singleton<GameMgr>.Instance.sgMgr.softCurrency < weaponLv.upgradePrice.GetValue()) {
-			UIRootMain rt4 = this.GetComponentInParent<UIRootMain>();
-			rt4.commonPopup.Open("POPUP_NEED_BILL", null);
-			rt4.commonPopup.onConfirm += ()=>{
-				rt4.shopPanel.OpenByCategory( rt4.shopPanel.STR_SOFT_CURRENCY_TYPE);
+			UIRootMain root = this.GetComponentInParent<UIRootMain>();
+			root.commonPopup.Open("POPUP_NEED_BILL", null);
+			root.commonPopup.onConfirm += ()=>{
+				root.shopPanel.OpenByCategory( root.shopPanel.STR_SOFT_CURRENCY_TYPE);
 			};
 		} else {
 			if ( Singleton<GameMgr>.Instance.sgMgr.UpgradeWeapon( invItem.id) == true) {
@@ -388,14 +388,14 @@ public class UIWeaponPanel : MonoBehaviour {
 	}
 
 	public void OnClickPrimaryWeapon() {
-		var uiRt4 = this.GetComponentInParent<UIRootMain>();
+		var root = this.GetComponentInParent<UIRootMain>();
 		
 		var invSk = Singleton<GameMgr>.Instance.sgMgr.GetEquipmentSlot( GameEnums.eSlotRangePrimary);
 		if ( string.IsNullOrEmpty( invSk) == true) {
 			// With no primary weapon equipped, the primary category still opens, with no
 			// preselected item.
 			SelectWeaponCategory( this.btnWeaponCate[0]);
-			uiRt4.goBtnWeapon.SendMessage("OnClick");
+			root.goBtnWeapon.SendMessage("OnClick");
 			return;
 		}
 		var invItem = Singleton<GameMgr>.Instance.sgMgr.FindInvItemBySK( invSk);
@@ -408,7 +408,7 @@ public class UIWeaponPanel : MonoBehaviour {
 		// Select Weapon Item.
 		SelectWeaponItemByID( invItem.id);
 
-		uiRt4.goBtnWeapon.SendMessage("OnClick");
+		root.goBtnWeapon.SendMessage("OnClick");
 	}
 	
 	public void OnClickSecondaryWeapon() {
@@ -426,8 +426,8 @@ public class UIWeaponPanel : MonoBehaviour {
 		// Select Weapon Item.
 		SelectWeaponItemByID( invItem.id);
 
-		UIRootMain uiRt4 = this.GetComponentInParent<UIRootMain>();
-		uiRt4.goBtnWeapon.SendMessage("OnClick");
+		UIRootMain root = this.GetComponentInParent<UIRootMain>();
+		root.goBtnWeapon.SendMessage("OnClick");
 	}
 	
 	public void OnClickThrowWeapon() {
@@ -445,8 +445,8 @@ public class UIWeaponPanel : MonoBehaviour {
 		// Select Weapon Item.
 		SelectWeaponItemByID( invItem.id);
 		
-		UIRootMain uiRt4 = this.GetComponentInParent<UIRootMain>();
-		uiRt4.goBtnWeapon.SendMessage("OnClick");
+		UIRootMain root = this.GetComponentInParent<UIRootMain>();
+		root.goBtnWeapon.SendMessage("OnClick");
 	}
 
 	public void OnClickRecommendWeapon() {
@@ -472,7 +472,7 @@ public class UIWeaponPanel : MonoBehaviour {
 		}
 		SelectWeaponItemByID( stageProperty.recommendWeaponID);
 
-		UIRootMain uiRt4 = this.GetComponentInParent<UIRootMain>();
-		uiRt4.goBtnWeapon.SendMessage("OnClick");
+		UIRootMain root = this.GetComponentInParent<UIRootMain>();
+		root.goBtnWeapon.SendMessage("OnClick");
 	}
 }
