@@ -1,7 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 
-public class RngWpnRevoler : RngWpn
+public class RngWpnRevolver : RngWpn
 {
     public float dlyRemoveMag; // 탄창 제거
     public float dlyInsertShell; // 탄피 삽입
