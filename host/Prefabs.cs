@@ -244,9 +244,9 @@ public static class Prefabs
             h.ctrl.height = 1.8f;
             h.ctrl.radius = 0.3f;
             h.beh = go.AddComponent<HeroBehaviour>();
-            h.beh.trNomalWeaponPivot = Child(h, "WeaponPivot").transform;
+            h.beh.trNormalWeaponPivot = Child(h, "WeaponPivot").transform;
             h.beh.trSGWeaponPivot = Child(h, "SGWeaponPivot").transform;
-            h.beh.trNomalWeaponPivot.localPosition = h.beh.trSGWeaponPivot.localPosition = new Vector3(0f, 1.2f, 0.3f);
+            h.beh.trNormalWeaponPivot.localPosition = h.beh.trSGWeaponPivot.localPosition = new Vector3(0f, 1.2f, 0.3f);
             h.keyCommander = go.AddComponent<KeyCommander>();
             h.motor = go.AddComponent<HeroMotor>();
             h.heroBuff = go.AddComponent<HeroBuff>();

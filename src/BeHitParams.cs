@@ -10,7 +10,7 @@ public class BeHitParams
 	public GameEnums dmgOwner2;
 	public int dmgAmt;
 	public bool isCritical;
-	public bool isPenertration;
+	public bool isPenetration;
 	/// <summary>The push of the hit; 0 or less gives none.</summary>
 	public float force;
 	public Vector3 impactPos;

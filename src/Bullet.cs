@@ -24,7 +24,7 @@ public class Bullet : MonoBehaviour
     private HashSet<int> penetrationList = new HashSet<int>();
     #endregion
 
-    public void Ready(WeaponRangeData thatWrd, WeaponLv thatWlv, HeroLv thatHeroLv, int thatOwerID)
+    public void Ready(WeaponRangeData thatWrd, WeaponLv thatWlv, HeroLv thatHeroLv, int thatOwnerID)
     {
         // Ready되면 실행되도록
         isEnded = false;
@@ -32,7 +32,7 @@ public class Bullet : MonoBehaviour
         this.wrd = thatWrd;
         this.wlv = thatWlv;
         this.heroLv = thatHeroLv;
-        this.ownerID = thatOwerID;
+        this.ownerID = thatOwnerID;
 
         oriPos = transform.position;
 

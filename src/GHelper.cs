@@ -294,7 +294,7 @@ public static class GHelper
 		BeHitParams p = Hit(GameEnums.eDamageOwnerBullet, bullet.wrd.GetPropertyByRange(GameEnums.eGunBegin, GameEnums.eGunEnd),
 			HeroAtk(bullet.wlv.atk) * (isCritical ? 2 : 1), bullet.wrd.knockBack, bullet.transform.position, bullet.transform.forward);
 		p.isCritical = isCritical;
-		p.isPenertration = bullet.TryPenetrate(targetID);
+		p.isPenetration = bullet.TryPenetrate(targetID);
 		HitZombie(zpc, p, bullet.wrd.knockBack, false);
 	}
 

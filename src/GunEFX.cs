@@ -8,7 +8,7 @@ public class GunEFX : MonoBehaviour
 {
 	public Transform trMuzzle;
 	public Transform trGrab;
-	public Quaternion grapRotation;
+	public Quaternion grabRotation;
 	public ParticleSystem efxMuzzleLight;
 	public GameObject prefabShell;
 	public AudioClip audioMount;

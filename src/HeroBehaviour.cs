@@ -13,7 +13,7 @@ public class HeroBehaviour : MonoBehaviour {
 	private HeroPropertyCache _hpc;
 
 	#region Transform
-		public Transform trNomalWeaponPivot;
+		public Transform trNormalWeaponPivot;
 		public Transform trSGWeaponPivot;
 	#endregion
 

@@ -77,16 +77,16 @@ public class HeroSummary : MonoBehaviour
         }
         else
         {
-            _goRngWeapon.transform.SetParent(hpc.beh.trNomalWeaponPivot);
+            _goRngWeapon.transform.SetParent(hpc.beh.trNormalWeaponPivot);
         }
 
         GunEFX gunEFX = _goRngWeapon.GetComponent<GunEFX>();
         _goRngWeapon.transform.localPosition = gunEFX.trGrab.localPosition;
         // An all-zero grab rotation is treated as unset, and the fallback is a 90 degree turn
         // about the Y axis.
-        if (Quaternion.Euler(0f, 0f, 0f) != gunEFX.grapRotation)
+        if (Quaternion.Euler(0f, 0f, 0f) != gunEFX.grabRotation)
         {
-            _goRngWeapon.transform.localRotation = gunEFX.grapRotation;
+            _goRngWeapon.transform.localRotation = gunEFX.grabRotation;
         }
         else
         {

@@ -78,7 +78,7 @@ public class RngWpn : MonoBehaviour
     protected bool isBurst;
     protected bool isBursting;
 
-    protected int brustCount;
+    protected int burstCount;
 
     public GameObject goModel;
 
@@ -227,7 +227,7 @@ public class RngWpn : MonoBehaviour
         this.mountDelay = 0f;
         this._isPulling = false;
 
-        brustCount = 0;
+        burstCount = 0;
         isBursting = false;
     }
 
@@ -311,8 +311,8 @@ public class RngWpn : MonoBehaviour
     public void FillToMag()
     {
         isBursting = false;
-        brustCount = 0;
-        this.RealodWithAmt(this.maxMagAmmo - this.magRemainAmmo);
+        burstCount = 0;
+        this.ReloadWithAmt(this.maxMagAmmo - this.magRemainAmmo);
     }
 
     protected void ReloadEnd()
@@ -330,7 +330,7 @@ public class RngWpn : MonoBehaviour
     /// Moves up to amt rounds from reserve into the magazine, limited by the reserve. Unlimited
     /// weapons then refill the reserve, so it never runs down.
     /// </summary>
-    public void RealodWithAmt(int amt)
+    public void ReloadWithAmt(int amt)
     {
         this.reloadTime = 0f;
         if (amt <= this.remainAmmo)
@@ -405,7 +405,7 @@ public class RngWpn : MonoBehaviour
                 // 쏴
                 this.Fire();
 
-                // A burst fires at the normal repeat interval. brustCount counts shots; a burst of
+                // A burst fires at the normal repeat interval. burstCount counts shots; a burst of
                 // 3 is shot 1 here at the start, then 2 and 3 while bursting.
                 this.repeatTime = this.maxRepeatTime;
                 
@@ -413,18 +413,18 @@ public class RngWpn : MonoBehaviour
                 if (isBursting)
                 {
                     // 버스트 진행중
-                    brustCount++;
+                    burstCount++;
 
-                    if (brustCount >= this.weaponData.burst)
+                    if (burstCount >= this.weaponData.burst)
                     {
-                        brustCount = 0;
+                        burstCount = 0;
                         isBursting = false;
                     }
                 }
                 else if (isBurst)
                 {
                     // 버스트 시작
-                    brustCount = 1;
+                    burstCount = 1;
                     isBursting = true;
                 }
 

@@ -137,7 +137,7 @@ public class RngWpnGeneralTube : RngWpn
                 // 리로드 1단계 완료
                 if (0 < this.remainAmmo && this.magRemainAmmo < this.maxMagAmmo)
                 {
-                    this.RealodWithAmt(1);
+                    this.ReloadWithAmt(1);
                 }
 
                 // 리로드 끝

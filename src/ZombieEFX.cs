@@ -59,12 +59,12 @@ public class ZombieEFX : MonoBehaviour
 		// Overkill shows only on the killing hit, and only if the damage divided by max health is
 		// over the configured share; e.g. 30 damage against 20 max health is 1.5.
 		bool visibleOverkill = _zpc.health.IsDead() && GameMgr.Instance.dataMgr.conf.overkillPercent < (float)p.dmgAmt / _zpc.health.maxHealthAmt;
-		if ( p.isCritical || p.isPenertration || visibleOverkill ) {
+		if ( p.isCritical || p.isPenetration || visibleOverkill ) {
 			if (null != _prefabEFCritical && true == p.isCritical ) {
 				GameObject goEF = GameMgr.Instance.reuseMgr.Use(_prefabEFCritical, transform.position, transform.rotation);
 				GHelper.PlayByParticleSystem(goEF, transform);
 			}
-			if (null != _prefabEFPenetration && true == p.isPenertration ) {
+			if (null != _prefabEFPenetration && true == p.isPenetration ) {
 				GameObject goEF = GameMgr.Instance.reuseMgr.Use(_prefabEFPenetration, transform.position, transform.rotation);
 				GHelper.PlayByParticleSystem(goEF, transform);
 			}

@@ -62,7 +62,7 @@ public class DamageTests
         var far = Still(game, 7f);
         Fire(2.5f);
         Assert.Equal(50, near.health.healthAmt);
-        Assert.True(near.health.beHitParams.isPenertration);
+        Assert.True(near.health.beHitParams.isPenetration);
         Assert.Equal(50, far.health.healthAmt);
 
         gun.weaponLvData.atk = 45;
