@@ -24,7 +24,7 @@ public class SkillCommand : MonoBehaviour {
 	public	float 		delayTime;
 	public	float 		lifeTime;
 
-	public	bool		isIgnoreCancle;
+	public	bool		isIgnoreCancel;
 	
 	public	SCFlags		eFlags		{ get; private set; }
 
@@ -111,7 +111,7 @@ public class SkillCommand : MonoBehaviour {
 		this.OnInactiveCmd();
 	}
 
-	public void Cancle() {
+	public void Cancel() {
 	 		// Zeroes the timers even if the skill is already done, in which case DoneSkill returns
 	 		// at once.
 	 		this.coolTime = 0.0f; 

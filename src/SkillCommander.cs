@@ -69,13 +69,13 @@ public class SkillCommander : MonoBehaviour
 		return true;
 	}
 
-	public void CancleAll()
+	public void CancelAll()
 	{
 		foreach (SkillCommand sc in skillPack.Values)
 		{
-			if (false == sc.isIgnoreCancle && sc.HasFlag(SCFlags.eSCReady | SCFlags.eSCActiving))
+			if (false == sc.isIgnoreCancel && sc.HasFlag(SCFlags.eSCReady | SCFlags.eSCActiving))
 			{
-				sc.Cancle();
+				sc.Cancel();
 			}
 		}
 	}

@@ -86,7 +86,7 @@ public class ZombieAIThrower : ZombieAIBase
 		// skill once per entry.
 		if (_prevBaseLayerState != _baseLayerInfo.fullPathHash) {
 			if (_baseLayerInfo.fullPathHash == ZombieAIBase.stateIdle) {
-				_zpc.skillCommander.CancleAll();
+				_zpc.skillCommander.CancelAll();
 
 			} else if (_baseLayerInfo.fullPathHash == ZombieAIBase.stateAttack) {
 				_zpc.skillCommander.ActivateByName("Thrower_Attack1", out GCVs.FLOAT_EMPTY);
@@ -95,7 +95,7 @@ public class ZombieAIThrower : ZombieAIBase
 				_zpc.skillCommander.ActivateByName("Thrower_Attack2", out GCVs.FLOAT_EMPTY);
 
 			} else if (_baseLayerInfo.fullPathHash == ZombieAIBase.stateBeHitMelee) {
-				_zpc.skillCommander.CancleAll();
+				_zpc.skillCommander.CancelAll();
 			}
 		}
 	}

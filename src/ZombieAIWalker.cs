@@ -36,13 +36,13 @@ public class ZombieAIWalker : ZombieAIBase
 		// frame.
 		if (_prevBaseLayerState != _baseLayerInfo.fullPathHash) {
 			if (_baseLayerInfo.fullPathHash == ZombieAIBase.stateIdle) {
-				_zpc.skillCommander.CancleAll();
+				_zpc.skillCommander.CancelAll();
 
 			} else if (_baseLayerInfo.fullPathHash == ZombieAIBase.stateAttack) {
 				_zpc.skillCommander.ActivateByName("Worker_Attack1", out GCVs.FLOAT_EMPTY);
 
 			} else if (_baseLayerInfo.fullPathHash == ZombieAIBase.stateBeHitMelee) {
-				_zpc.skillCommander.CancleAll();
+				_zpc.skillCommander.CancelAll();
 			}
 		}
 	}

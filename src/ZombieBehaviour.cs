@@ -110,7 +110,7 @@ public class ZombieBehaviour : MonoBehaviour
 			// on its sign.
 			transform.rotation = Quaternion.Euler(0f, -90 * GHelper.CheckSing(p.impactDir.x), 0f);
 
-			_zpc.skillCommander.CancleAll();
+			_zpc.skillCommander.CancelAll();
 		}
 
 		if (null != _zpc.efx) {
@@ -171,7 +171,7 @@ public class ZombieBehaviour : MonoBehaviour
 		}
 		_zpc.efx.OnDied();
 
-		_zpc.skillCommander.CancleAll();
+		_zpc.skillCommander.CancelAll();
 		_zpc.motor.StopWithTweener();
 		_zpc.motor.enabled = false;
 		_zpc.ctrl.enabled = false;
