@@ -3,10 +3,10 @@
 /// </summary>
 public class BuffExHP : Buff
 {
-	public int addedHeath { get; private set; }
+	public int addedHealth { get; private set; }
 
 	public BuffExHP(ItemLvExHP itemLv) : base(HeroBuffTypes.eExHP, false)
 	{
-		addedHeath = itemLv.health;
+		addedHealth = itemLv.health;
 	}
 }

@@ -11,7 +11,7 @@ public class Grenade : MonoBehaviour
 
     // 参: Resource
     public AudioClip explosion;
-    public GameObject goVisiable;               // 비활성화- 활성화 됨.
+    public GameObject goVisible;               // 비활성화- 활성화 됨.
     public GameObject goExplosionCollider;      // 스플래시 충돌체. 비활성화- 활성화 됨.
     public GameObject prefabExplosionEFX;
 
@@ -28,7 +28,7 @@ public class Grenade : MonoBehaviour
     public int atk { get; private set; }
     public bool isExploded { get; private set; }
     public int killCount { get; private set; }
-    public bool isSlowMotining { get; private set; }
+    public bool isSlowMotioning { get; private set; }
     public bool isSentToCamera { get; private set; }
     #endregion
 
@@ -57,12 +57,12 @@ public class Grenade : MonoBehaviour
         transform.position = beginPos;
         _r.isKinematic = false;
 
-        goVisiable.SetActive(true);
+        goVisible.SetActive(true);
         goExplosionCollider.SetActive(false);
         killCount = 0;
         isExploded = false;
         isTake = false;
-        this.isSlowMotining = false;
+        this.isSlowMotioning = false;
         this.isSentToCamera = false;
     }
 
@@ -100,9 +100,9 @@ public class Grenade : MonoBehaviour
 
         // Slow motion starts at most once per throw, when the kill count first reaches
         // whenKillCount.
-        if (!this.isSlowMotining && (this.whenKillCount <= this.killCount))
+        if (!this.isSlowMotioning && (this.whenKillCount <= this.killCount))
         {
-            this.isSlowMotining = true;
+            this.isSlowMotioning = true;
             SceneLoader.TweenSlowMotion(this.slowBeginTime, 1f, this.slowTime);
         }
     }
@@ -145,7 +145,7 @@ public class Grenade : MonoBehaviour
         GameObject goEFX = Singleton<GameMgr>.Instance.reuseMgr.Use(prefabExplosionEFX, transform.position, Quaternion.identity);
         GHelper.PlayByParticleSystem(goEFX, Singleton<GameMgr>.Instance.parentMgr.etcParent);
 
-        goVisiable.SetActive(false);
+        goVisible.SetActive(false);
         // The explosion collider is turned on only after the delay, so damage triggers start only
         // here.
         goExplosionCollider.SetActive(true);

@@ -85,9 +85,9 @@ public class HeroBehaviour : MonoBehaviour {
 			_heroStatus = HeroStatus.eHeroStatusStand;
 
 			//melee weapon
-			string euqipedSerialKey = GameMgr.Instance.sgMgr.GetEquipmentSlot(GameEnums.eSlotMeleePrimary);
-			InvItem euqipedInvItem = GameMgr.Instance.sgMgr.FindInvItemBySK(euqipedSerialKey);
-			_hpc.meleeWpn.SetPropertyByID(euqipedInvItem.id);
+			string equippedSerialKey = GameMgr.Instance.sgMgr.GetEquipmentSlot(GameEnums.eSlotMeleePrimary);
+			InvItem equippedInvItem = GameMgr.Instance.sgMgr.FindInvItemBySK(equippedSerialKey);
+			_hpc.meleeWpn.SetPropertyByID(equippedInvItem.id);
 			_hpc.meleeWpn.onBegin += OnKick;
 			_hpc.meleeWpn.onEnd += OnKicked;
 			_hpc.meleeWpn.onResult += OnKickResult;
@@ -96,7 +96,7 @@ public class HeroBehaviour : MonoBehaviour {
 			int heroHealthAmt = _hpc.prop.hp + _hpc.lv.health;
 			BuffExHP buffExHP = _hpc.heroBuff.GetBuff<BuffExHP>(HeroBuffTypes.eExHP);
 			if(null != buffExHP)
-				heroHealthAmt += buffExHP.addedHeath;
+				heroHealthAmt += buffExHP.addedHealth;
 			_hpc.health.Ready(heroHealthAmt);
 			_hpc.health.onChanged += OnChangedHP;
 			_hpc.health.onDie += OnDie;
@@ -473,20 +473,20 @@ public class HeroBehaviour : MonoBehaviour {
 			TryFireRelease();
 
 			//anim
-			_hpc.anim.SetTrigger(HeroStateMachine.hashIsSilding);
+			_hpc.anim.SetTrigger(HeroStateMachine.hashIsSliding);
 
 			//ignore damage
 			IncludeStatus(HeroStatus.eHeroStatusDash);
 			_hpc.colliderDamage.SetIgnore(true);
 		
-			DOVirtual.DelayedCall(_dashInvincibleTime, OnDasing);
+			DOVirtual.DelayedCall(_dashInvincibleTime, OnDashing);
 			DOVirtual.DelayedCall((_dashTime - (_dashTime * 0.5f)), OnDashed);
 			DOVirtual.DelayedCall(_dashTime, OnDashFinish);
 
 			return true;
 		}
 
-		private void OnDasing() {
+		private void OnDashing() {
 			_hpc.colliderDamage.SetIgnore(false);
 		}
 
@@ -555,7 +555,7 @@ public class HeroBehaviour : MonoBehaviour {
 		}
 	#endregion
 
-	#region ConstumeItem
+	#region ConsumeItem
 		public bool ConsumeBoostItem(InvItem invItem) {
 			ItemData itemData = GameMgr.Instance.dataMgr.GetItemDataByID<ItemData>(invItem.id);
 			if(null == itemData)

@@ -9,7 +9,7 @@ public class HeroStateMachine : MonoBehaviour
 	public static readonly int hashIsAttackGrenade = Animator.StringToHash("IsAttackGrenade");
 	public static readonly int hashIsBeHitRange = Animator.StringToHash("IsBeHitRange");
 	public static readonly int hashIsReleaseGrapple = Animator.StringToHash("IsReleaseGrapple");
-	public static readonly int hashIsSilding = Animator.StringToHash("IsSliding");
+	public static readonly int hashIsSliding = Animator.StringToHash("IsSliding");
 	public static readonly int hashIsFire = Animator.StringToHash("IsFire");
 	public static readonly int hashRangeWeaponCate = Animator.StringToHash("RangeWeaponCate");
 	public static readonly int stateIdleHub = Animator.StringToHash("Base Layer.IdleHub");
