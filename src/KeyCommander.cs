@@ -38,7 +38,7 @@ public class VKCommand
 
     public HeroSkill regCommand = HeroSkill.eHeroSkillNone; // 이 VKCommand는 완료되면 HeroSkill이 실행되어지니, HeroSkill에 대한 참조를 Value로 가짐
     public float allowTime = 0f;                            // 대기시간
-    public HeroStatus dellowHeroState = HeroStatus.eHeroStatusNone; // 명령어 입력을 방지할 HeroStatus들.
+    public HeroStatus disallowHeroState = HeroStatus.eHeroStatusNone; // 명령어 입력을 방지할 HeroStatus들.
                                                                     // HeroStatus.eHeroStatusNone인 경우 어떤 상태에서든 명령어 인식
 }
 
@@ -126,7 +126,7 @@ public class KeyCommander : MonoBehaviour
         vkCmdKick.allowTime = 0f;
         // Status flags are combined with bitwise OR, so several hero states can be listed in one
         // mask.
-        vkCmdKick.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
+        vkCmdKick.disallowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdKick.vks.Add(VKCode.eVKKick);
         _regCommands.Add(vkCmdKick.regCommand, vkCmdKick);
 
@@ -134,7 +134,7 @@ public class KeyCommander : MonoBehaviour
         VKCommand vkCmdShot = new VKCommand();
         vkCmdShot.regCommand = HeroSkill.eHeroSkillShot;
         vkCmdShot.allowTime = 0f;
-        vkCmdShot.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
+        vkCmdShot.disallowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdShot.vks.Add(VKCode.eVKShot);
         _regCommands.Add(vkCmdShot.regCommand, vkCmdShot);
 
@@ -142,7 +142,7 @@ public class KeyCommander : MonoBehaviour
         VKCommand vkCmdReload = new VKCommand();
         vkCmdReload.regCommand = HeroSkill.eHeroSkillRealod;
         vkCmdReload.allowTime = 0f;
-        vkCmdReload.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
+        vkCmdReload.disallowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdReload.vks.Add(VKCode.eVKReload);
         _regCommands.Add(vkCmdReload.regCommand, vkCmdReload);
 
@@ -157,7 +157,7 @@ public class KeyCommander : MonoBehaviour
         VKCommand vkCmdGrenade = new VKCommand();
         vkCmdGrenade.regCommand = HeroSkill.eHeroSkillGrenade;
         vkCmdGrenade.allowTime = 0f;
-        vkCmdGrenade.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
+        vkCmdGrenade.disallowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdGrenade.vks.Add(VKCode.eVKGrenade);
         _regCommands.Add(vkCmdGrenade.regCommand, vkCmdGrenade);
 
@@ -167,7 +167,7 @@ public class KeyCommander : MonoBehaviour
         grappleReleaseCmd.allowTime = 0f;
         // While the hero is grappled every key is rewritten to this code, so this command is the
         // only way out of a grapple.
-        grappleReleaseCmd.dellowHeroState = HeroStatus.eHeroStatusDash;
+        grappleReleaseCmd.disallowHeroState = HeroStatus.eHeroStatusDash;
         grappleReleaseCmd.vks.Add(VKCode.eVKGrappleRelease);
         _regCommands.Add(grappleReleaseCmd.regCommand, grappleReleaseCmd);
     }
@@ -271,7 +271,7 @@ public class KeyCommander : MonoBehaviour
             for (int i = 0; i < _vkEvents.Count; ++i)
             {
                 CountVKSign(_vkEvents[i]);
-                CheckRserveCommand();
+                CheckReserveCommand();
             }
             _vkEvents.Clear();
         }
@@ -330,7 +330,7 @@ public class KeyCommander : MonoBehaviour
         foreach (KeyValuePair<HeroSkill, VKCommand> _regCommand in _regCommands)
         {
             // A command is not matched while the hero has one of its blocking states.
-            if (_hpc.beh.HasStatus(_regCommand.Value.dellowHeroState))
+            if (_hpc.beh.HasStatus(_regCommand.Value.disallowHeroState))
                 continue;
 
             // The pattern is matched from its last key backward against the newest buffer entries;
@@ -399,7 +399,7 @@ public class KeyCommander : MonoBehaviour
     /// <summary>
     /// 만료된 예약 명령어를 버리고, 남은 가장 오래된 명령어를 실행하려 시도. 실패하면 계속 유지.
     /// </summary>
-    void CheckRserveCommand()
+    void CheckReserveCommand()
     {
         // 처리할 명령어가 없으면 무시
         if (_rReserveIndex == _wReserveIndex)
