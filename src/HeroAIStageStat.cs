@@ -63,7 +63,7 @@ public class HeroAIStageStatSystem
 	public ItemStat rightItemStat = new ItemStat();
 
 	public List<IProjectile> projectiles = new List<IProjectile>();
-	public int traceingProjectileID { get; private set; }
+	public int tracingProjectileID { get; private set; }
 	public float projectileAvoiderX { get; private set; }
 
 	public int totalZombieCount { get { return (lAttackableStat.totalCount + rAttackableStat.totalCount); } }
@@ -95,7 +95,7 @@ public class HeroAIStageStatSystem
 	public void Ready(HeroAutoPlay thatAutoPlay)
 	{
 		autoPlay = thatAutoPlay;
-		Singleton<GameMgr>.Instance.parentMgr.onCreatedThrowProjectile += OnCreatedThrowProjectil;
+		Singleton<GameMgr>.Instance.parentMgr.onCreatedThrowProjectile += OnCreatedThrowProjectile;
 		Singleton<GameMgr>.Instance.parentMgr.onCreatedBoomerHead += OnCreatedBoomerHead;
 	}
 
@@ -106,7 +106,7 @@ public class HeroAIStageStatSystem
 	public void Finish()
 	{
 		autoPlay = null;
-		Singleton<GameMgr>.Instance.parentMgr.onCreatedThrowProjectile -= OnCreatedThrowProjectil;
+		Singleton<GameMgr>.Instance.parentMgr.onCreatedThrowProjectile -= OnCreatedThrowProjectile;
 		Singleton<GameMgr>.Instance.parentMgr.onCreatedBoomerHead -= OnCreatedBoomerHead;
 
 		while (0 < projectiles.Count)
@@ -126,16 +126,16 @@ public class HeroAIStageStatSystem
 				RemoveProjectile(thatProjectile);
 			}
 
-			if (thatProjectile.ownerInstanceID == traceingProjectileID)
-				traceingProjectileID = 0;
+			if (thatProjectile.ownerInstanceID == tracingProjectileID)
+				tracingProjectileID = 0;
 		}
 	}
 
 	private void OnDisableProjectile(IProjectile thatProjectile)
 	{
 		RemoveProjectile(thatProjectile);
-		if (thatProjectile.ownerInstanceID == traceingProjectileID)
-			traceingProjectileID = 0;
+		if (thatProjectile.ownerInstanceID == tracingProjectileID)
+			tracingProjectileID = 0;
 	}
 
 	/// <summary>
@@ -169,7 +169,7 @@ public class HeroAIStageStatSystem
 		}
 	}
 
-	public void OnCreatedThrowProjectil(ThrowerProjectile tp)
+	public void OnCreatedThrowProjectile(ThrowerProjectile tp)
 	{
 		projectiles.Add(tp);
 
@@ -177,7 +177,7 @@ public class HeroAIStageStatSystem
 		tp.onDisable += OnDisableThrowerProjectile;
 
 		// Only the latest thrown projectile is dodged; a new throw replaces the previous target.
-		traceingProjectileID = tp.GetInstanceID();
+		tracingProjectileID = tp.GetInstanceID();
 		// Dodge point is 1 unit beyond the danger zone in the throw direction, e.g. zone at x=10
 		// thrown with dir 1 gives 11.
 		projectileAvoiderX = tp.goDangerZone.transform.position.x + 1f * tp.throwingDir;
@@ -220,7 +220,7 @@ public class HeroAIStageStatSystem
 
 	public void StopToTraceProjectile()
 	{
-		traceingProjectileID = 0;
+		tracingProjectileID = 0;
 	}
 
 	public void UpdateAttackableStat(float adjustFireRange = 0f)

@@ -58,7 +58,7 @@ public class HeroAIThrowingProcessState : StateMachineBehaviour
 		}
 
 		// A traced id of 0 means nothing to dodge, so the hero just keeps the keys it holds.
-		if (0 != autoPlay.stageStatSystem.traceingProjectileID)
+		if (0 != autoPlay.stageStatSystem.tracingProjectileID)
 		{
 			float dist = autoPlay.stageStatSystem.projectileAvoiderX - autoPlay.hpc.transform.position.x;
 			float distAbs = Mathf.Abs(dist);

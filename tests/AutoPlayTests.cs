@@ -90,7 +90,7 @@ public class AutoPlayTests
             Player.Frame();
             Assert.False(keys.HasAIVK(AIVK.AI_VK_LEFT_DOWN) && keys.HasAIVK(AIVK.AI_VK_RIGHT_DOWN));
         }
-        Assert.NotEqual(0, stat.traceingProjectileID);
+        Assert.NotEqual(0, stat.tracingProjectileID);
         Assert.InRange(hero.transform.position.x - stat.projectileAvoiderX, -0.1f, 0.1f);
     }
 }
