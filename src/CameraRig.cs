@@ -18,7 +18,7 @@ public class CameraRig : MonoBehaviour
 
 		private int _preDir;
 
-		public void SetCameraForcusAndTransform (CameraFocus thatCameraFocus, Transform thatCameraTransform)
+		public void SetCameraFocusAndTransform (CameraFocus thatCameraFocus, Transform thatCameraTransform)
 		{
 				cameraFocus = thatCameraFocus;
 				this.cameraTrans = thatCameraTransform;

@@ -74,7 +74,7 @@ public class StageMgr : MonoBehaviour
 		hpc.onDie += (hero) => { revivePanel.gameObject.SetActive(true); };
 
 		cameraFocus.followTarget = hpc.transform;
-		cameraRig.SetCameraForcusAndTransform(cameraFocus, cameraMgr.transform);
+		cameraRig.SetCameraFocusAndTransform(cameraFocus, cameraMgr.transform);
 
 		hpc.health.onChanged += (health, amt) => { gameMgr.missionMgr.WriteAboutHeroDamage(health.healthAmt, health.maxHealthAmt); };
 		escapeArea.gameObject.SetActive(false);
