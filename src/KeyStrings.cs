@@ -14,7 +14,7 @@ public static class LeaderboardKeys
 /// </summary>
 public static class PopupKeys
 {
-    public const string POPUP_AGREE_FIAL_ID = "POPUP_AGREE_FAIL";
+    public const string POPUP_AGREE_FAIL_ID = "POPUP_AGREE_FAIL";
     public const string POPUP_TITLE_QUIT_ID = "POPUP_TITLE_QUIT";
     public const string POPUP_TITLE_LOGIN_FAIL_ID = "POPUP_TITLE_LOGIN_FAIL";
     public const string POPUP_LEVELUP_ID = "POPUP_LEVELUP";
@@ -23,7 +23,7 @@ public static class PopupKeys
     public const string POPUP_NEED_STAR_ID = "POPUP_NEED_STAR"; // 별이 부족해요
     public const string POPUP_NEED_SKULLCOIN_ID = "POPUP_NEED_SKULLCOIN";
     public const string POPUP_SHOP_SYNC_ID = "POPUP_SHOP_SYNC";
-    public const string POPUP_STAMINA_POMOTION_ID = "POPUP_STAMINA_PROMOTION";
+    public const string POPUP_STAMINA_PROMOTION_ID = "POPUP_STAMINA_PROMOTION";
     public const string POPUP_RATING_ID = "POPUP_RATING";
     public const string POPUP_WEAPONBUY_ID = "POPUP_WEAPONBUY";
     public const string POPUP_UPGRADE_ID = "POPUP_UPGRADE"; // 업그레이드 권유
@@ -32,7 +32,7 @@ public static class PopupKeys
     public const string POPUP_BUY_CONFIRM_ID = "POPUP_BUY_CONFIRM"; // 아이템 구매
     public const string POPUP_BUY_COMPLETE_ID = "POPUP_BUY_COMPLETE"; // 구매완료
     public const string POPUP_CONFLICT_PLAY_DATA_ID = "POPUP_CONFLICT_PLAY_DATA";
-    public const string POPUP_PLAY_DATA_SYNC_FAILUE_ID = "POPUP_PLAY_DATA_SYNC_FAILUE";
+    public const string POPUP_PLAY_DATA_SYNC_FAILURE_ID = "POPUP_PLAY_DATA_SYNC_FAILUE";
     public const string POPUP_CUSTOMER_SUPPORT_ID = "POPUP_CUSTOMER_SUPPORT";
     public const string POPUP_CUSTOMER_SUPPORT_SUCCESS_ID = "POPUP_CUSTOMER_SUPPORT_SUCCESS";
     public const string POPUP_CUSTOMER_SUPPORT_FAILURE_ID = "POPUP_CUSTOMER_SUPPORT_FAILURE";
@@ -123,7 +123,7 @@ public static class PrefsKeys
     public const string KeyPlayedTime ="PlayedTime";
     public const string KeyLastSyncTime ="LastSyncTime";
     public const string KeyClearTutorials ="ClearTutorials";
-    public const string KeyAdvResetTimeSetion = "AdvResetTimeSection";
+    public const string KeyAdvResetTimeSection = "AdvResetTimeSection";
     public const string KeyAdvTargetViewCount = "AdvTargetViewCount";
     public const string KeySavedDailyMissions = "SavedDailyMissions";
     public const string KeyDailyMissionTimeSection = "DailyMissionTimeSection";
