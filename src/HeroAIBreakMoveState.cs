@@ -33,26 +33,26 @@ public class HeroAIBreakMoveState : StateMachineBehaviour
 
 		var left = autoPlay.stageStatSystem.lAttackableStat;
 		var right = autoPlay.stageStatSystem.rAttackableStat;
-		bool isEnableKickableProjWhenMove = false;
+		bool isMoveLeft = false;
 		// Goes left only when the nearest zombie on the left is closer than on the right and
 		// within 7.5 units; the Reset value of 1000 keeps an empty side from winning.
 		if (left.nearestDist < right.nearestDist && left.nearestDist < 7.5f)
 		{
-			isEnableKickableProjWhenMove = true;
+			isMoveLeft = true;
 		}
 		else if (0 < autoPlay.stageStatSystem.totalItemCount && 0 < autoPlay.stageStatSystem.leftItemStat.count)
 		{
-			isEnableKickableProjWhenMove = true;
+			isMoveLeft = true;
 		}
 
 		// HasAIVK keeps an already held direction key from being released and pressed again every
 		// update.
-		if (isEnableKickableProjWhenMove && false == autoPlay.keySystem.HasAIVK(AIVK.AI_VK_LEFT_DOWN))
+		if (isMoveLeft && false == autoPlay.keySystem.HasAIVK(AIVK.AI_VK_LEFT_DOWN))
 		{
 			autoPlay.keySystem.ReleasePressedKeys();
 			autoPlay.keySystem.PushKeyEvent(AIVK.AI_VK_LEFT_DOWN);
 		}
-		else if (false == isEnableKickableProjWhenMove && false == autoPlay.keySystem.HasAIVK(AIVK.AI_VK_RIGHT_DOWN))
+		else if (false == isMoveLeft && false == autoPlay.keySystem.HasAIVK(AIVK.AI_VK_RIGHT_DOWN))
 		{
 			autoPlay.keySystem.ReleasePressedKeys();
 			autoPlay.keySystem.PushKeyEvent(AIVK.AI_VK_RIGHT_DOWN);

@@ -561,8 +561,8 @@ public class HeroBehaviour : MonoBehaviour {
 			if(null == itemData)
 				return false;
 
-			GameEnums boostKR = itemData.GetPropertyByRange(GameEnums.eBoostBegin, GameEnums.eBoostEnd);
-			Buff boostBuff = BuffFactory.CreateByGameEnums(boostKR);
+			GameEnums boostType = itemData.GetPropertyByRange(GameEnums.eBoostBegin, GameEnums.eBoostEnd);
+			Buff boostBuff = BuffFactory.CreateByGameEnums(boostType);
 			if(null != boostBuff) {
 				_hpc.heroBuff.ApplyBuff(boostBuff);
 				return true;

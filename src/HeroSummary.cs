@@ -33,8 +33,8 @@ public class HeroSummary : MonoBehaviour
         // break stops any later slot from starting a second equip coroutine.
         for (int i = 0; i < eEquipSlots.Length; ++i)
         {
-            string invSampleKey = Singleton<GameMgr>.Instance.sgMgr.GetEquipmentSlot(eEquipSlots[i]);
-            InvItem selectedItem = Singleton<GameMgr>.Instance.sgMgr.FindInvItemBySK(invSampleKey);
+            string invSerialKey = Singleton<GameMgr>.Instance.sgMgr.GetEquipmentSlot(eEquipSlots[i]);
+            InvItem selectedItem = Singleton<GameMgr>.Instance.sgMgr.FindInvItemBySK(invSerialKey);
             if (selectedItem == null) { continue; }
 
             StartCoroutine(EquipWeapon(selectedItem.id));
