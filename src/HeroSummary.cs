@@ -64,7 +64,7 @@ public class HeroSummary : MonoBehaviour
         // coroutine finishes; the instantiation below depends on that wait.
         yield return StartCoroutine(GameMgr.LoadResourceAync(wpnRngData.prefabPathModel, (GameObject go) => { prefabRngWpn = go; }));
 
-        GameObject goRngWpn = Instantiate(prefabRngWpn, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject goRngWpn = Instantiate(prefabRngWpn, Vector3.zero, Quaternion.identity);
         // The old weapon is destroyed only after the new one exists, so the hero always has one
         // weapon object and not two when equip runs again on re-enable.
         Destroy(_goRngWeapon);

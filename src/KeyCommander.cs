@@ -294,12 +294,12 @@ public class KeyCommander : MonoBehaviour
 
             // Down then nothing becomes Pressed (held), and Up then nothing becomes None; current
             // states are cleared after each move into prev, so prev holds the lasting state.
-            if (((int)VKState.eKeyStateDown & (int)_prevVKInfo[i].vks) != 0 && VKState.eKeyStateNone == _curVKInfo[i].vks)
+            if ((VKState.eKeyStateDown & _prevVKInfo[i].vks) != 0 && VKState.eKeyStateNone == _curVKInfo[i].vks)
             {
                 _prevVKInfo[i].vks = VKState.eKeyStatePressed;
                 _prevVKInfo[i].time = curTime;
             }
-            else if (((int)VKState.eKeyStateUp & (int)_prevVKInfo[i].vks) != 0 && VKState.eKeyStateNone == _curVKInfo[i].vks)
+            else if ((VKState.eKeyStateUp & _prevVKInfo[i].vks) != 0 && VKState.eKeyStateNone == _curVKInfo[i].vks)
             {
                 _prevVKInfo[i].vks = VKState.eKeyStateNone;
                 _prevVKInfo[i].time = curTime;

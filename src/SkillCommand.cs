@@ -44,7 +44,7 @@ public class SkillCommand : MonoBehaviour {
 							if( null != onInactiveCmd ) onInactiveCmd( this );
 						}
 
-	public	bool		HasFlag( SCFlags flag ) { return (SCFlags)0 != (eFlags & flag); }
+	public	bool		HasFlag( SCFlags flag ) { return 0 != (eFlags & flag); }
 	public	void		RemoveFlag( SCFlags flag ) { eFlags = eFlags & ~flag; }
 	public	void		IncludeFlag( SCFlags flag ) { eFlags = eFlags | flag; }
 
