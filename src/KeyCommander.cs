@@ -432,19 +432,18 @@ public class KeyCommander : MonoBehaviour
     /// </summary>
     void CheckETCCommand()
     {
-        // Indices 1 and 2 are read as the left and right move keys and 3 as fire; 0x02 is tested
-        // as the held bit in the same way as eKeyStatePressed. When both are held, right wins only
-        // if it started later than left.
-        if ((((int)_prevVKInfo[1].vks | (int)_prevVKInfo[2].vks) & 0x02) != 0)
+        // A held left or right move key moves the hero. When both are held, right wins only if it
+        // started later than left.
+        if (((_prevVKInfo[(int)VKCode.eVKLeft].vks | _prevVKInfo[(int)VKCode.eVKRight].vks) & VKState.eKeyStatePressed) != 0)
         {
             int dirForMove = 0;
             float minTime = 0f;
-            if ((_prevVKInfo[1].vks & VKState.eKeyStatePressed) != 0)
+            if ((_prevVKInfo[(int)VKCode.eVKLeft].vks & VKState.eKeyStatePressed) != 0)
             {
                 dirForMove = -1;
-                minTime = _prevVKInfo[1].time;
+                minTime = _prevVKInfo[(int)VKCode.eVKLeft].time;
             }
-            if ((_prevVKInfo[2].vks & VKState.eKeyStatePressed) != 0 && (minTime < _prevVKInfo[2].time))
+            if ((_prevVKInfo[(int)VKCode.eVKRight].vks & VKState.eKeyStatePressed) != 0 && (minTime < _prevVKInfo[(int)VKCode.eVKRight].time))
             {
                 dirForMove = 1;
             }
@@ -454,7 +453,7 @@ public class KeyCommander : MonoBehaviour
             _hpc.beh.TryMovePress(dirForMove);
         }
 
-        if (_isTempFire && VKState.eKeyStateNone == _prevVKInfo[3].vks)
+        if (_isTempFire && VKState.eKeyStateNone == _prevVKInfo[(int)VKCode.eVKShot].vks)
         {
             _hpc.beh.TryFireRelease();
             _isTempFire = false;
