@@ -45,7 +45,7 @@ public class Bullet : MonoBehaviour
         int penetrationRandom = MT19937.Range(0, 100);
         // With penRate 30, rolls 0..30 pass. Range(0,100) presumably gives 0..99, so the chance is
         // 31%.
-        isPenetration = (wrd.penRate >= penetrationRandom) ? true : false;
+        isPenetration = wrd.penRate >= penetrationRandom;
         penetrationList.Clear();
     }
 

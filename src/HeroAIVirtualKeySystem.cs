@@ -45,7 +45,7 @@ public class HeroAIVirtualKeySystem {
 	/// <returns><c>true</c>, if AIVK was ased, <c>false</c> otherwise.</returns>
 	/// <param name="thatStatus">That status.</param>
 	public bool HasAIVK(AIVK thatStatus) {
-		return (0 == (this.aivkStatus & thatStatus)) ? false : true;
+		return 0 != (this.aivkStatus & thatStatus);
 	}
 
 	/// <summary>

@@ -37,7 +37,7 @@ public class HeroBehaviour : MonoBehaviour {
 		/// True if any of the given bits is set, so a combined mask blocks when even one of those
 		/// states is active.
 		/// </summary>
-		public bool HasStatus(HeroStatus state) { return (0 != (_heroStatus & state)) ? true : false; }
+		public bool HasStatus(HeroStatus state) { return 0 != (_heroStatus & state); }
 
 		private ZombiePropertyCache _grapplingZPC;
 		private bool[]	touchesDir = new bool[2];
