@@ -7,8 +7,7 @@ public class AttackMeleeBox : MonoBehaviour
     // Common
     public void Awake()
     {
-        MeshRenderer meshRenderer;
-        meshRenderer = GetComponent<MeshRenderer>();
+        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
         // The box mesh is shown only when the debug setting is on; the trigger still works when it
         // is hidden.
         if (!Singleton<GameMgr>.Instance.dataMgr.conf.isDebugAtackBox)

@@ -108,26 +108,19 @@ public class HeroAutoPlay : MonoBehaviour {
 		switch(stageMgr.pty.clearType) {
 		case GameEnums.eClearDefence:
 			machine.runtimeAnimatorController = defenceAnimCntr;
-			HeroAIDefenceMoveState defenceMoveStop = machine.GetBehaviour<HeroAIDefenceMoveState>();
-			defenceMoveStop.Ready(this);
-			HeroAIThrowingProcessState throwingProcessStop = machine.GetBehaviour<HeroAIThrowingProcessState>();
-			throwingProcessStop.Ready(this);
-			HeroAIBreakAttackState breakAttackMoveStop = machine.GetBehaviour<HeroAIBreakAttackState>();
-            breakAttackMoveStop.Ready(this);
+			machine.GetBehaviour<HeroAIDefenceMoveState>().Ready(this);
+			machine.GetBehaviour<HeroAIThrowingProcessState>().Ready(this);
+			machine.GetBehaviour<HeroAIBreakAttackState>().Ready(this);
             break;
 		case GameEnums.eClearSurvive:
 			machine.runtimeAnimatorController = survivalAnimCntr;
-			HeroAISurvivalMoveState survivalMoveStop = machine.GetBehaviour<HeroAISurvivalMoveState>();
-			survivalMoveStop.Ready(this);
-			HeroAIBreakAttackState breakAttackMoveState = machine.GetBehaviour<HeroAIBreakAttackState>();
-			breakAttackMoveState.Ready(this);
+			machine.GetBehaviour<HeroAISurvivalMoveState>().Ready(this);
+			machine.GetBehaviour<HeroAIBreakAttackState>().Ready(this);
 			break;
 		default:
 			machine.runtimeAnimatorController = breakAnimCntr;
-            HeroAIBreakMoveState breakMoveState = machine.GetBehaviour<HeroAIBreakMoveState>();
-            breakMoveState.Ready(this);
-            HeroAIBreakAttackState breakAttackMoveState2 = machine.GetBehaviour<HeroAIBreakAttackState>();
-            breakAttackMoveState2.Ready(this);
+            machine.GetBehaviour<HeroAIBreakMoveState>().Ready(this);
+            machine.GetBehaviour<HeroAIBreakAttackState>().Ready(this);
             break;
         }
 	}
