@@ -337,20 +337,20 @@ public class KeyCommander : MonoBehaviour
             // all keys matching within allowTime leaves the index at -1. With allowTime 0, only a
             // down stored in this same frame matches.
             int regCommandIndex = _regCommand.Value.vks.Count - 1;
-            int temp = _vkBufferWriteIndex;
+            int bufferIndex = _vkBufferWriteIndex;
 
             for (; 0 <= regCommandIndex; --regCommandIndex)
             {
                 // 허용한 시간을 넘기면 무시
-                if ((_regCommand.Value.allowTime) < (curTime - _vkBuffer[temp].time))
+                if ((_regCommand.Value.allowTime) < (curTime - _vkBuffer[bufferIndex].time))
                     break;
 
                 // 명령어가 다르면 무시
-                if (_regCommand.Value.vks[regCommandIndex] != _vkBuffer[temp].vk)
+                if (_regCommand.Value.vks[regCommandIndex] != _vkBuffer[bufferIndex].vk)
                     break;
 
                 // 하나씩 뒤로 밀면서 타이밍 확인
-                temp = (temp - 1 + _vkBuffer.Length) % _vkBuffer.Length;
+                bufferIndex = (bufferIndex - 1 + _vkBuffer.Length) % _vkBuffer.Length;
             }
 
             // The first command that matches wins, and commands are tried in dictionary order.

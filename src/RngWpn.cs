@@ -446,7 +446,7 @@ public class RngWpn : MonoBehaviour
         float beginFiringDiffAngle =
             this.weaponData.angle * 0.5f;
 
-        int figureId = 0;
+        int shotId = 0;
         
         for (int i = 0; i < this.weaponData.bullet; i++)
         {
@@ -474,14 +474,14 @@ public class RngWpn : MonoBehaviour
                 Singleton<GameMgr>.Instance.parentMgr.bulletParent);
 
             // All bullets of one shot share the first bullet's instance id.
-            if (0 == figureId) figureId = goObjPj.GetInstanceID();
+            if (0 == shotId) shotId = goObjPj.GetInstanceID();
             
             var bullet = goObjPj.GetComponent<Bullet>();
             bullet
                 .Ready(this.weaponData,
                     this.weaponLvData,
                     this.hpc.lv,
-                    figureId);
+                    shotId);
         }
 
         // 탄창에서 제거
