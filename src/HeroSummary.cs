@@ -84,7 +84,7 @@ public class HeroSummary : MonoBehaviour
         _goRngWeapon.transform.localPosition = gunEFX.trGrab.localPosition;
         // An all-zero grab rotation is treated as unset, and the fallback is a 90 degree turn
         // about the Y axis.
-        if (Quaternion.Euler(0f, 0f, 0f) != gunEFX.grabRotation)
+        if (Quaternion.identity != gunEFX.grabRotation)
         {
             _goRngWeapon.transform.localRotation = gunEFX.grabRotation;
         }
