@@ -33,8 +33,8 @@ public class HeroSummary : MonoBehaviour
         // break stops any later slot from starting a second equip coroutine.
         for (int i = 0; i < eEquipSlots.Length; ++i)
         {
-            string invSampleKey = Singleton<GameMgr>.Instance.sgMgr.GetEquipmentSlot(eEquipSlots[i]);
-            InvItem selectedItem = Singleton<GameMgr>.Instance.sgMgr.FindInvItemBySK(invSampleKey);
+            string invSerialKey = Singleton<GameMgr>.Instance.sgMgr.GetEquipmentSlot(eEquipSlots[i]);
+            InvItem selectedItem = Singleton<GameMgr>.Instance.sgMgr.FindInvItemBySK(invSerialKey);
             if (selectedItem == null) { continue; }
 
             StartCoroutine(EquipWeapon(selectedItem.id));
@@ -64,7 +64,7 @@ public class HeroSummary : MonoBehaviour
         // coroutine finishes; the instantiation below depends on that wait.
         yield return StartCoroutine(GameMgr.LoadResourceAync(wpnRngData.prefabPathModel, (GameObject go) => { prefabRngWpn = go; }));
 
-        GameObject goRngWpn = Instantiate(prefabRngWpn, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject goRngWpn = Instantiate(prefabRngWpn, Vector3.zero, Quaternion.identity);
         // The old weapon is destroyed only after the new one exists, so the hero always has one
         // weapon object and not two when equip runs again on re-enable.
         Destroy(_goRngWeapon);
@@ -77,16 +77,16 @@ public class HeroSummary : MonoBehaviour
         }
         else
         {
-            _goRngWeapon.transform.SetParent(hpc.beh.trNomalWeaponPivot);
+            _goRngWeapon.transform.SetParent(hpc.beh.trNormalWeaponPivot);
         }
 
         GunEFX gunEFX = _goRngWeapon.GetComponent<GunEFX>();
         _goRngWeapon.transform.localPosition = gunEFX.trGrab.localPosition;
         // An all-zero grab rotation is treated as unset, and the fallback is a 90 degree turn
         // about the Y axis.
-        if (Quaternion.Euler(0f, 0f, 0f) != gunEFX.grapRotation)
+        if (Quaternion.identity != gunEFX.grabRotation)
         {
-            _goRngWeapon.transform.localRotation = gunEFX.grapRotation;
+            _goRngWeapon.transform.localRotation = gunEFX.grabRotation;
         }
         else
         {

@@ -38,7 +38,7 @@ public class VKCommand
 
     public HeroSkill regCommand = HeroSkill.eHeroSkillNone; // 이 VKCommand는 완료되면 HeroSkill이 실행되어지니, HeroSkill에 대한 참조를 Value로 가짐
     public float allowTime = 0f;                            // 대기시간
-    public HeroStatus dellowHeroState = HeroStatus.eHeroStatusNone; // 명령어 입력을 방지할 HeroStatus들.
+    public HeroStatus disallowHeroState = HeroStatus.eHeroStatusNone; // 명령어 입력을 방지할 HeroStatus들.
                                                                     // HeroStatus.eHeroStatusNone인 경우 어떤 상태에서든 명령어 인식
 }
 
@@ -126,7 +126,7 @@ public class KeyCommander : MonoBehaviour
         vkCmdKick.allowTime = 0f;
         // Status flags are combined with bitwise OR, so several hero states can be listed in one
         // mask.
-        vkCmdKick.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
+        vkCmdKick.disallowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdKick.vks.Add(VKCode.eVKKick);
         _regCommands.Add(vkCmdKick.regCommand, vkCmdKick);
 
@@ -134,7 +134,7 @@ public class KeyCommander : MonoBehaviour
         VKCommand vkCmdShot = new VKCommand();
         vkCmdShot.regCommand = HeroSkill.eHeroSkillShot;
         vkCmdShot.allowTime = 0f;
-        vkCmdShot.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
+        vkCmdShot.disallowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdShot.vks.Add(VKCode.eVKShot);
         _regCommands.Add(vkCmdShot.regCommand, vkCmdShot);
 
@@ -142,7 +142,7 @@ public class KeyCommander : MonoBehaviour
         VKCommand vkCmdReload = new VKCommand();
         vkCmdReload.regCommand = HeroSkill.eHeroSkillRealod;
         vkCmdReload.allowTime = 0f;
-        vkCmdReload.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
+        vkCmdReload.disallowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdReload.vks.Add(VKCode.eVKReload);
         _regCommands.Add(vkCmdReload.regCommand, vkCmdReload);
 
@@ -157,7 +157,7 @@ public class KeyCommander : MonoBehaviour
         VKCommand vkCmdGrenade = new VKCommand();
         vkCmdGrenade.regCommand = HeroSkill.eHeroSkillGrenade;
         vkCmdGrenade.allowTime = 0f;
-        vkCmdGrenade.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
+        vkCmdGrenade.disallowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdGrenade.vks.Add(VKCode.eVKGrenade);
         _regCommands.Add(vkCmdGrenade.regCommand, vkCmdGrenade);
 
@@ -167,7 +167,7 @@ public class KeyCommander : MonoBehaviour
         grappleReleaseCmd.allowTime = 0f;
         // While the hero is grappled every key is rewritten to this code, so this command is the
         // only way out of a grapple.
-        grappleReleaseCmd.dellowHeroState = HeroStatus.eHeroStatusDash;
+        grappleReleaseCmd.disallowHeroState = HeroStatus.eHeroStatusDash;
         grappleReleaseCmd.vks.Add(VKCode.eVKGrappleRelease);
         _regCommands.Add(grappleReleaseCmd.regCommand, grappleReleaseCmd);
     }
@@ -271,7 +271,7 @@ public class KeyCommander : MonoBehaviour
             for (int i = 0; i < _vkEvents.Count; ++i)
             {
                 CountVKSign(_vkEvents[i]);
-                CheckRserveCommand();
+                CheckReserveCommand();
             }
             _vkEvents.Clear();
         }
@@ -294,12 +294,12 @@ public class KeyCommander : MonoBehaviour
 
             // Down then nothing becomes Pressed (held), and Up then nothing becomes None; current
             // states are cleared after each move into prev, so prev holds the lasting state.
-            if (((int)VKState.eKeyStateDown & (int)_prevVKInfo[i].vks) != 0 && VKState.eKeyStateNone == _curVKInfo[i].vks)
+            if ((VKState.eKeyStateDown & _prevVKInfo[i].vks) != 0 && VKState.eKeyStateNone == _curVKInfo[i].vks)
             {
                 _prevVKInfo[i].vks = VKState.eKeyStatePressed;
                 _prevVKInfo[i].time = curTime;
             }
-            else if (((int)VKState.eKeyStateUp & (int)_prevVKInfo[i].vks) != 0 && VKState.eKeyStateNone == _curVKInfo[i].vks)
+            else if ((VKState.eKeyStateUp & _prevVKInfo[i].vks) != 0 && VKState.eKeyStateNone == _curVKInfo[i].vks)
             {
                 _prevVKInfo[i].vks = VKState.eKeyStateNone;
                 _prevVKInfo[i].time = curTime;
@@ -330,27 +330,27 @@ public class KeyCommander : MonoBehaviour
         foreach (KeyValuePair<HeroSkill, VKCommand> _regCommand in _regCommands)
         {
             // A command is not matched while the hero has one of its blocking states.
-            if (_hpc.beh.HasStatus(_regCommand.Value.dellowHeroState))
+            if (_hpc.beh.HasStatus(_regCommand.Value.disallowHeroState))
                 continue;
 
             // The pattern is matched from its last key backward against the newest buffer entries;
             // all keys matching within allowTime leaves the index at -1. With allowTime 0, only a
             // down stored in this same frame matches.
             int regCommandIndex = _regCommand.Value.vks.Count - 1;
-            int temp = _vkBufferWriteIndex;
+            int bufferIndex = _vkBufferWriteIndex;
 
             for (; 0 <= regCommandIndex; --regCommandIndex)
             {
                 // 허용한 시간을 넘기면 무시
-                if ((_regCommand.Value.allowTime) < (curTime - _vkBuffer[temp].time))
+                if ((_regCommand.Value.allowTime) < (curTime - _vkBuffer[bufferIndex].time))
                     break;
 
                 // 명령어가 다르면 무시
-                if (_regCommand.Value.vks[regCommandIndex] != _vkBuffer[temp].vk)
+                if (_regCommand.Value.vks[regCommandIndex] != _vkBuffer[bufferIndex].vk)
                     break;
 
                 // 하나씩 뒤로 밀면서 타이밍 확인
-                temp = (temp - 1 + _vkBuffer.Length) % _vkBuffer.Length;
+                bufferIndex = (bufferIndex - 1 + _vkBuffer.Length) % _vkBuffer.Length;
             }
 
             // The first command that matches wins, and commands are tried in dictionary order.
@@ -399,7 +399,7 @@ public class KeyCommander : MonoBehaviour
     /// <summary>
     /// 만료된 예약 명령어를 버리고, 남은 가장 오래된 명령어를 실행하려 시도. 실패하면 계속 유지.
     /// </summary>
-    void CheckRserveCommand()
+    void CheckReserveCommand()
     {
         // 처리할 명령어가 없으면 무시
         if (_rReserveIndex == _wReserveIndex)
@@ -432,19 +432,18 @@ public class KeyCommander : MonoBehaviour
     /// </summary>
     void CheckETCCommand()
     {
-        // Indices 1 and 2 are read as the left and right move keys and 3 as fire; 0x02 is tested
-        // as the held bit in the same way as eKeyStatePressed. When both are held, right wins only
-        // if it started later than left.
-        if ((((int)_prevVKInfo[1].vks | (int)_prevVKInfo[2].vks) & 0x02) != 0)
+        // A held left or right move key moves the hero. When both are held, right wins only if it
+        // started later than left.
+        if (((_prevVKInfo[(int)VKCode.eVKLeft].vks | _prevVKInfo[(int)VKCode.eVKRight].vks) & VKState.eKeyStatePressed) != 0)
         {
             int dirForMove = 0;
             float minTime = 0f;
-            if ((_prevVKInfo[1].vks & VKState.eKeyStatePressed) != 0)
+            if ((_prevVKInfo[(int)VKCode.eVKLeft].vks & VKState.eKeyStatePressed) != 0)
             {
                 dirForMove = -1;
-                minTime = _prevVKInfo[1].time;
+                minTime = _prevVKInfo[(int)VKCode.eVKLeft].time;
             }
-            if ((_prevVKInfo[2].vks & VKState.eKeyStatePressed) != 0 && (minTime < _prevVKInfo[2].time))
+            if ((_prevVKInfo[(int)VKCode.eVKRight].vks & VKState.eKeyStatePressed) != 0 && (minTime < _prevVKInfo[(int)VKCode.eVKRight].time))
             {
                 dirForMove = 1;
             }
@@ -454,7 +453,7 @@ public class KeyCommander : MonoBehaviour
             _hpc.beh.TryMovePress(dirForMove);
         }
 
-        if (_isTempFire && VKState.eKeyStateNone == _prevVKInfo[3].vks)
+        if (_isTempFire && VKState.eKeyStateNone == _prevVKInfo[(int)VKCode.eVKShot].vks)
         {
             _hpc.beh.TryFireRelease();
             _isTempFire = false;
