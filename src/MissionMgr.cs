@@ -731,7 +731,7 @@ public class MissionMgr : MonoBehaviour
 
     public void WriteAboutUse(GameEnums useType)
     {
-        WriteMissionStageTemplte<StageMissioneUse>(GameEnums.eMissionRecvUse, (mission) =>
+        WriteMissionStageTemplte<StageMissionUse>(GameEnums.eMissionRecvUse, (mission) =>
         {
             mission.OnWrite(useType);
         });

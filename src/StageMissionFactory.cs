@@ -20,7 +20,7 @@ public static class StageMissionFactory
 		case GameEnums.eMissionKillZombie: mission = new StageMissionKillZombie(); break;
 		case GameEnums.eMissionKickZombie: mission = new StageMissionKickZombie(); break;
 		case GameEnums.eMissionControl: mission = new StageMissionControl(); break;
-		case GameEnums.eMissionUse: mission = new StageMissioneUse(); break;
+		case GameEnums.eMissionUse: mission = new StageMissionUse(); break;
 		case GameEnums.eMissionClearTime: mission = new StageMissionClearTime(); break;
 		case GameEnums.eMissionDamage: mission = new StageMissionDamage(); break;
 		default: return null;

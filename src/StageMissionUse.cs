@@ -1,7 +1,7 @@
 /// <summary>
 /// Use items (boosts) of the target kind.
 /// </summary>
-public class StageMissioneUse : StageMission
+public class StageMissionUse : StageMission
 {
 	public void OnWrite(GameEnums useType)
 	{
