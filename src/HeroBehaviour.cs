@@ -174,7 +174,7 @@ public class HeroBehaviour : MonoBehaviour {
 			if(null != _hpc.hs)
 				_hpc.hs.OnKick();
 
-			GameMgr.Instance.missionMgr.WirteAboutControl(GameEnums.eControlKick);
+			GameMgr.Instance.missionMgr.WriteAboutControl(GameEnums.eControlKick);
 		}
 
 		private void OnKicked() {
@@ -238,7 +238,7 @@ public class HeroBehaviour : MonoBehaviour {
 			if(false == _hpc.meleeWpn.CanUse())
 				_hpc.meleeWpn.ResetCoolTime();
 
-			GameMgr.Instance.missionMgr.WirteAboutControl(GameEnums.eControlJump);
+			GameMgr.Instance.missionMgr.WriteAboutControl(GameEnums.eControlJump);
 		}
 
 		private void OnJumped() {
@@ -331,7 +331,7 @@ public class HeroBehaviour : MonoBehaviour {
 			//weapon
 			_hpc.stateMachine.OnFire();
 
-			GameMgr.Instance.missionMgr.WirteAboutControl(GameEnums.eControlFire);
+			GameMgr.Instance.missionMgr.WriteAboutControl(GameEnums.eControlFire);
 
 			//camera
 			GameEnums cameraType = _hpc.holster.curRngWpn.weaponData.GetPropertyByRange(
@@ -445,7 +445,7 @@ public class HeroBehaviour : MonoBehaviour {
 
 			bool hasAction = _hpc.holster.curRngWpn.TryReload(false);
 			if(hasAction)
-				GameMgr.Instance.missionMgr.WirteAboutControl(GameEnums.eControlReload);
+				GameMgr.Instance.missionMgr.WriteAboutControl(GameEnums.eControlReload);
 
 			return hasAction;
 		}
@@ -453,7 +453,7 @@ public class HeroBehaviour : MonoBehaviour {
 		public bool TrySwap() {
 			bool hasAction = _hpc.holster.NextDrawWeapon();
 			if(hasAction)
-				GameMgr.Instance.missionMgr.WirteAboutControl(GameEnums.eControlSwap);
+				GameMgr.Instance.missionMgr.WriteAboutControl(GameEnums.eControlSwap);
 
 			return hasAction;
 		}

@@ -17,7 +17,7 @@ public class MissionMgr : MonoBehaviour
     public event System.Action onShortDailyAlarm = () => { };
     public SavedAttendanceMission cachedSAM { get; private set; }
     public bool isPlayingStage { get; private set; }
-    public int dialyNumDuringStagePlay { get; private set; }
+    public int dailyNumDuringStagePlay { get; private set; }
     public List<StageMission> playMissions = new List<StageMission>();
     public List<DailyMission> dailyMissions = new List<DailyMission>();
     /// <summary>
@@ -37,7 +37,7 @@ public class MissionMgr : MonoBehaviour
     public void BeginStageMissions(List<int> missionIDs)
     {
         isPlayingStage = true;
-        dialyNumDuringStagePlay = 0;
+        dailyNumDuringStagePlay = 0;
 
         playMissions.Clear();        
 
@@ -630,7 +630,7 @@ public class MissionMgr : MonoBehaviour
     /// Feeds an event only to unfinished stage missions of the given receive type and concrete
     /// class T; others are skipped silently.
     /// </summary>
-    public void WriteMissionStageTemplte<T>(GameEnums recvType, System.Action<T> writer) where T : StageMission
+    public void WriteMissionStageTemplate<T>(GameEnums recvType, System.Action<T> writer) where T : StageMission
     {
         for (int i = 0; i < playMissions.Count; i++)
         {
@@ -655,7 +655,7 @@ public class MissionMgr : MonoBehaviour
         }
     }
 
-    public void WriteMissionDailyTemplte<T>(GameEnums recvType, System.Action<T> writer) where T : DailyMission
+    public void WriteMissionDailyTemplate<T>(GameEnums recvType, System.Action<T> writer) where T : DailyMission
     {
         for (int i = 0; i < dailyMissions.Count; i++)
         {
@@ -691,7 +691,7 @@ public class MissionMgr : MonoBehaviour
                 // short alarm.
                 if (isPlayingStage)
                 {
-                    ++dialyNumDuringStagePlay;
+                    ++dailyNumDuringStagePlay;
                 }else
                 {
                     OnShortDailyAlarm();
@@ -702,7 +702,7 @@ public class MissionMgr : MonoBehaviour
 
     public void WriteAboutKickZombie(GameEnums zombieType)
     {
-        WriteMissionStageTemplte<StageMissionKickZombie>(GameEnums.eMissionRecvKickZombie, (mission) =>
+        WriteMissionStageTemplate<StageMissionKickZombie>(GameEnums.eMissionRecvKickZombie, (mission) =>
         {
             mission.OnWrite(zombieType);
         });
@@ -710,20 +710,20 @@ public class MissionMgr : MonoBehaviour
 
     public void WriteAboutKillZombie(GameEnums zombieType, GameEnums damageOwner1, GameEnums damageOwner2)
     {
-        WriteMissionStageTemplte<StageMissionKillZombie>(GameEnums.eMissionRecvKillZombie, (mission) =>
+        WriteMissionStageTemplate<StageMissionKillZombie>(GameEnums.eMissionRecvKillZombie, (mission) =>
         {
             mission.OnWrite(zombieType, damageOwner1, damageOwner2);
         });
 
-        WriteMissionDailyTemplte<DailyMissionKillZombie>(GameEnums.eMissionRecvKillZombie, (mission) =>
+        WriteMissionDailyTemplate<DailyMissionKillZombie>(GameEnums.eMissionRecvKillZombie, (mission) =>
         {
             mission.OnWrite(zombieType);
         });
     }
 
-    public void WirteAboutControl(GameEnums controlType)
+    public void WriteAboutControl(GameEnums controlType)
     {
-        WriteMissionStageTemplte<StageMissionControl>(GameEnums.eMissionRecvControl, (mission) =>
+        WriteMissionStageTemplate<StageMissionControl>(GameEnums.eMissionRecvControl, (mission) =>
         {
             mission.OnWrite(controlType);
         });
@@ -731,12 +731,12 @@ public class MissionMgr : MonoBehaviour
 
     public void WriteAboutUse(GameEnums useType)
     {
-        WriteMissionStageTemplte<StageMissionUse>(GameEnums.eMissionRecvUse, (mission) =>
+        WriteMissionStageTemplate<StageMissionUse>(GameEnums.eMissionRecvUse, (mission) =>
         {
             mission.OnWrite(useType);
         });
 
-        WriteMissionDailyTemplte<DailyMissionUseBoost>(GameEnums.eMissionRecvUse, (mission) =>
+        WriteMissionDailyTemplate<DailyMissionUseBoost>(GameEnums.eMissionRecvUse, (mission) =>
         {
             mission.OnWrite(useType);
         });
@@ -744,11 +744,11 @@ public class MissionMgr : MonoBehaviour
 
     public void WriteAboutStageClear(int stageID, float clearTime)
     {
-        WriteMissionStageTemplte<StageMissionClearTime>(GameEnums.eMissionRecvClearStage, (mission) =>
+        WriteMissionStageTemplate<StageMissionClearTime>(GameEnums.eMissionRecvClearStage, (mission) =>
         {
             mission.OnWrite(clearTime);
         });
-        WriteMissionDailyTemplte<DailyMissionClearStage>(GameEnums.eMissionRecvClearStage, (mission) =>
+        WriteMissionDailyTemplate<DailyMissionClearStage>(GameEnums.eMissionRecvClearStage, (mission) =>
         {
             mission.OnWrite(stageID, clearTime);
         });
@@ -768,7 +768,7 @@ public class MissionMgr : MonoBehaviour
 
     public void WriteAboutHeroDamage(int curHealth, int maxHealth)
     {
-        WriteMissionStageTemplte<StageMissionDamage>(GameEnums.eMissionRecvDamage, (mission) =>
+        WriteMissionStageTemplate<StageMissionDamage>(GameEnums.eMissionRecvDamage, (mission) =>
         {
             mission.OnWrite(curHealth, maxHealth);
         });
@@ -776,17 +776,17 @@ public class MissionMgr : MonoBehaviour
 
     public void WriteAboutUpgrade(GameEnums upgradeType)
     {
-        WriteMissionDailyTemplte<DailyMissionUpgradeWeapon>(GameEnums.eMissionRecvUpgrade, (mission) =>
+        WriteMissionDailyTemplate<DailyMissionUpgradeWeapon>(GameEnums.eMissionRecvUpgrade, (mission) =>
         {
             mission.OnWrite(upgradeType);
         });
 
-        WriteMissionDailyTemplte<DailyMissionUpgradeBoost>(GameEnums.eMissionRecvUpgrade, (mission) =>
+        WriteMissionDailyTemplate<DailyMissionUpgradeBoost>(GameEnums.eMissionRecvUpgrade, (mission) =>
         {
             mission.OnWrite(upgradeType);
         });
 
-        WriteMissionDailyTemplte<DailyMissionUpgradeDropItem>(GameEnums.eMissionRecvUpgrade, (mission) =>
+        WriteMissionDailyTemplate<DailyMissionUpgradeDropItem>(GameEnums.eMissionRecvUpgrade, (mission) =>
         {
             mission.OnWrite(upgradeType);
         });
@@ -794,7 +794,7 @@ public class MissionMgr : MonoBehaviour
 
     public void WriteAboutChangeSoftCurrency(long softCurrency, long changedValue)
     {
-        WriteMissionDailyTemplte<DailyMissionCollectSoftCurrency>(GameEnums.eMissionRecvChangedSoftCurrency, (mission) =>
+        WriteMissionDailyTemplate<DailyMissionCollectSoftCurrency>(GameEnums.eMissionRecvChangedSoftCurrency, (mission) =>
         {
             mission.OnWrite(softCurrency, changedValue);
         });
@@ -802,7 +802,7 @@ public class MissionMgr : MonoBehaviour
 
     public void WriteAboutCompleteDailyMission(int missionID)
     {
-        WriteMissionDailyTemplte<DailyMissionComplete>(GameEnums.eMissionRecvCompleteDailyMission, (mission) =>
+        WriteMissionDailyTemplate<DailyMissionComplete>(GameEnums.eMissionRecvCompleteDailyMission, (mission) =>
         {
             mission.OnWrite(missionID);
         });

@@ -460,7 +460,7 @@ public class UIResultPanel1 : MonoBehaviour
             mainRoot.notificationPanel.PushNotification("SHORT_ALARM_DAILY_ATTEND");
         }
 
-        if(0 < Singleton<GameMgr>.Instance.missionMgr.dialyNumDuringStagePlay)
+        if(0 < Singleton<GameMgr>.Instance.missionMgr.dailyNumDuringStagePlay)
         {
             mainRoot.notificationPanel.OnShortDailyMissionAlarm();
         }
