@@ -216,7 +216,7 @@ public class HeroBehaviour : MonoBehaviour {
 
 				TryFireRelease();
 
-				GameMgr.Instance.resultMgr.CountContorl(GameEnums.eControlThrow);
+				GameMgr.Instance.resultMgr.CountControl(GameEnums.eControlThrow);
 
 				_hpc.OnThrow();
 			}
@@ -322,7 +322,7 @@ public class HeroBehaviour : MonoBehaviour {
 				, 0);
 			
 			//mission
-			GameMgr.Instance.resultMgr.CountContorl(GameEnums.eControlRevive);
+			GameMgr.Instance.resultMgr.CountControl(GameEnums.eControlRevive);
 
 			_hpc.OnRevive();
 		}

@@ -26,7 +26,7 @@ public class ResultMgr : MonoBehaviour
     public Dictionary<GameEnums, int> killCounter = new Dictionary<GameEnums, int>();
     public Dictionary<GameEnums, int> controlCounter = new Dictionary<GameEnums, int>();
     public int stageFailureCount { get; private set; }
-    public int opendStageID { get; private set; }
+    public int openedStageID { get; private set; }
 
     // 재 시도 카운트
     public int retryCount { get; private set; }
@@ -73,7 +73,7 @@ public class ResultMgr : MonoBehaviour
     /// Calling this again for the same stageID counts as a retry, so stageFailureCount is kept; a
     /// different stage resets it to 0.
     /// </summary>
-    public void BeginToCollectRecord(StageProperty thatStagePty, int thatBeginTotalStart, bool thatIsAttendanceCompletion)
+    public void BeginToCollectRecord(StageProperty thatStagePty, int thatBeginTotalStar, bool thatIsAttendanceCompletion)
     {
         // StageProperty 가 같다면 = 재시도.
         if (null == stagePty || stagePty.stageID != thatStagePty.stageID)
@@ -91,14 +91,14 @@ public class ResultMgr : MonoBehaviour
         debugInfo = string.Empty;
         levelUpCount = 0;
         levelUpRewardSoftCurrency = 0;
-        opendStageID = 0;
+        openedStageID = 0;
 
         if (Singleton<GameMgr>.Instance.dataMgr.conf.advertisingInitialStage <= stagePty.stageID)
         {
             IncludeFlag(ResultFlags.eResultFlagHasAD);
         }
 
-        beginTotalStar = thatBeginTotalStart;
+        beginTotalStar = thatBeginTotalStar;
         isAttendanceCompletion = thatIsAttendanceCompletion;
 
         killCounter.Clear();
@@ -107,9 +107,9 @@ public class ResultMgr : MonoBehaviour
 
         rewardBuffItems.Clear();
     }
-    public void ResetOpendStageID()
+    public void ResetOpenedStageID()
     {
-        opendStageID = 0;
+        openedStageID = 0;
     }
     public void AddBuffRewardItem(ItemData buffRewardItem)
     {
@@ -233,7 +233,7 @@ public class ResultMgr : MonoBehaviour
         // 업적 : 좀비 처치.
         Singleton<GameMgr>.Instance.achieveKeeper.KilledZombie(zombieType, 1);
     }
-    public void CountContorl(GameEnums controlType)
+    public void CountControl(GameEnums controlType)
     {
         if (!(controlType > GameEnums.eControlBegin &&
             controlType < GameEnums.eControlEnd))
@@ -394,12 +394,12 @@ public class ResultMgr : MonoBehaviour
             }
 
             // 잠금 해제된 스테이지.
-            opendStageID = toOpenStagePty.stageID;
-            Singleton<GameMgr>.Instance.sgMgr.AddStageACL(opendStageID);
+            openedStageID = toOpenStagePty.stageID;
+            Singleton<GameMgr>.Instance.sgMgr.AddStageACL(openedStageID);
             // !warning : 숨겨진 스테이지 일 경우,
-            if (3000 > opendStageID)
+            if (3000 > openedStageID)
             {
-                Singleton<GameMgr>.Instance.sgMgr.SetCurrentStageID(opendStageID);
+                Singleton<GameMgr>.Instance.sgMgr.SetCurrentStageID(openedStageID);
             }
             break;
         }

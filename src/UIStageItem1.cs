@@ -48,11 +48,11 @@ public class UIStageItem1 : MonoBehaviour
             this.button.enabled = false;
             this.spriteLocked.gameObject.SetActive(true);
         }
-        else if (Singleton<GameMgr>.Instance.resultMgr.opendStageID == spty.stageID
+        else if (Singleton<GameMgr>.Instance.resultMgr.openedStageID == spty.stageID
             && (stageACL.failureCount <= 0 && stageACL.successCount <= 0 ))
         {
             // new 스테이지
-            Singleton<GameMgr>.Instance.resultMgr.ResetOpendStageID();
+            Singleton<GameMgr>.Instance.resultMgr.ResetOpenedStageID();
             this.spriteLocked.gameObject.SetActive(true);
             GHelper.BeginUITweener(this.spriteLocked.gameObject);
         }
