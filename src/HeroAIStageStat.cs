@@ -387,9 +387,9 @@ public class HeroAIStageStatSystem
 		rightItemStat.Reset();
 		float leftBound = autoPlay.stageMgr.leftWall.transform.position.x + autoPlay.wallDist;
 		float rightBound = autoPlay.stageMgr.rightWall.transform.position.x - autoPlay.wallDist;
-		for (int i = 0; i < autoPlay.stageMgr.activePropItmes.Count; i++)
+		for (int i = 0; i < autoPlay.stageMgr.activePropItems.Count; i++)
 		{
-			var item = autoPlay.stageMgr.activePropItmes[i];
+			var item = autoPlay.stageMgr.activePropItems[i];
 			if (false == item.isPickable)
 				continue;
 

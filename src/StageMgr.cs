@@ -40,7 +40,7 @@ public class StageMgr : MonoBehaviour
 	public bool isEnded { get; private set; }
 	private int _spawned;
 	public List<ZombiePropertyCache> activeZombies = new List<ZombiePropertyCache>();
-	public List<PropItem> activePropItmes = new List<PropItem>();
+	public List<PropItem> activePropItems = new List<PropItem>();
 
 	void Awake()
 	{
@@ -179,7 +179,7 @@ public class StageMgr : MonoBehaviour
 		PropItem item = reuseMgr.Use(prefabPropItem, position + Vector3.up, Quaternion.identity).GetComponent<PropItem>();
 		item.transform.SetParent(parentMgr.etcParent);
 		item.Ready(itemID, qty);
-		activePropItmes.Add(item);
+		activePropItems.Add(item);
 	}
 
 	/// <summary>
@@ -188,7 +188,7 @@ public class StageMgr : MonoBehaviour
 	public void PickUp(PropItem item, HeroPropertyCache hero)
 	{
 		var gameMgr = Singleton<GameMgr>.Instance;
-		activePropItmes.Remove(item);
+		activePropItems.Remove(item);
 		reuseMgr.Disuse(item.gameObject);
 		ItemData itemData = gameMgr.dataMgr.GetItemDataByID<ItemData>(item.itemID);
 		GameEnums abilType = itemData.GetPropertyByRange(GameEnums.eAbilUseItemBegin, GameEnums.eAbilUseItemEnd);

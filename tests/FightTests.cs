@@ -74,7 +74,7 @@ public class FightTests
 
         Assert.Empty(game.stageMgr.activeZombies);
         Assert.Equal(4, game.resultMgr.killCounter[GameEnums.eZombieWalker]);
-        Assert.True(game.stageMgr.activePropItmes.Count(p => p.itemID == 1) + game.resultMgr.earnedSoftCurrency.GetValue() / 10 >= 4);
+        Assert.True(game.stageMgr.activePropItems.Count(p => p.itemID == 1) + game.resultMgr.earnedSoftCurrency.GetValue() / 10 >= 4);
         Assert.Equal(new[] { 100102 }, game.missionMgr.GetCompletedMissionStage().Select(c => c.missionID));
     }
 
@@ -87,13 +87,13 @@ public class FightTests
         walker.ai.enabled = false;
         Player.Frame();
         walker.health.OnBeHit(new BeHitParams { dmgAmt = 10000 });
-        var money = game.stageMgr.activePropItmes.Single(p => p.itemID == 1);
+        var money = game.stageMgr.activePropItems.Single(p => p.itemID == 1);
         money.GetComponent<Rigidbody>().velocity = Vector3.zero;
         money.transform.position = hero.transform.position + Vector3.up * 0.3f;
         Player.Step(0.3f);
-        Assert.Contains(money, game.stageMgr.activePropItmes);
+        Assert.Contains(money, game.stageMgr.activePropItems);
         Player.Step(0.5f);
-        Assert.DoesNotContain(money, game.stageMgr.activePropItmes);
+        Assert.DoesNotContain(money, game.stageMgr.activePropItems);
         Assert.Equal(walker.pty.dropMoney, game.resultMgr.earnedSoftCurrency.GetValue());
     }
 
