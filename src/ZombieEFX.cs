@@ -9,7 +9,7 @@ public class ZombieEFX : MonoBehaviour
 {
 	private ZombiePropertyCache _zpc;
 
-	public GameObject _prefabNomalDamage;
+	public GameObject _prefabNormalDamage;
 	public GameObject _prefabWeakDamage;
 	public GameObject _prefabOverkill;
 	public GameObject _prefabDie;
@@ -18,7 +18,7 @@ public class ZombieEFX : MonoBehaviour
 	public GameObject _prefabEFCritical;
 	public GameObject _prefabEFPenetration;
 
-	public Material _beAttackCritial;
+	public Material _beAttackCritical;
 	public Material _beAttackNormal;
 	public float _tintTime = 0.0666f;
 
@@ -82,8 +82,8 @@ public class ZombieEFX : MonoBehaviour
 					GHelper.PlayByParticleSystem(goEF, transform);
 				}
 			} else {
-				if (null != _prefabNomalDamage) {
-					GameObject goEF = GameMgr.Instance.reuseMgr.Use(_prefabNomalDamage, transform.position, transform.rotation);
+				if (null != _prefabNormalDamage) {
+					GameObject goEF = GameMgr.Instance.reuseMgr.Use(_prefabNormalDamage, transform.position, transform.rotation);
 					GHelper.PlayByParticleSystem(goEF, transform);
 				}
 			}
@@ -99,8 +99,8 @@ public class ZombieEFX : MonoBehaviour
 				_materialTweener.Kill(false);
 			}
 
-			if (p.isCritical && null != _beAttackCritial ) {
-				_zpc.mr.material = _beAttackCritial;
+			if (p.isCritical && null != _beAttackCritical ) {
+				_zpc.mr.material = _beAttackCritical;
 			} else if( null != _beAttackNormal  ) {
 				_zpc.mr.material = _beAttackNormal;
 			}
