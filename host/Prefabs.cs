@@ -117,7 +117,7 @@ public static class Prefabs
         {
             var go = z.gameObject;
             go.layer = LayerMask.NameToLayer("Monster");
-            z.pty = new ZombieProperty { zombieType = type, velocity = velocity, kbMeleeRte = 1f, kbRangeRte = 0.2f, atk = atk };
+            z.pty = new ZombieProperty { zombieType = type, velocity = velocity, kbMeleeRate = 1f, kbRangeRate = 0.2f, atk = atk };
             go.AddComponent<ZombieBehaviour>();
             z.ai = go.AddComponent<TAI>();
             z.health = go.AddComponent<Health>();

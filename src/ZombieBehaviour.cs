@@ -61,7 +61,7 @@ public class ZombieBehaviour : MonoBehaviour
 
 		_zpc.ctrl.enabled = true;
 		_zpc.motor.enabled = true;
-		_zpc.motor.Ready(_zpc.pty.velocity, _zpc.pty.kbMeleeRte, _zpc.pty.kbRangeRte);
+		_zpc.motor.Ready(_zpc.pty.velocity, _zpc.pty.kbMeleeRate, _zpc.pty.kbRangeRate);
 
 		int initHP = InitialZombieHP(_zpc.pty.zombieType, stageID);
 		_zpc.health.Ready(initHP);

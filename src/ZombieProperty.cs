@@ -9,8 +9,8 @@ public class ZombieProperty
 {
 	public GameEnums zombieType;
 	public float velocity = 1f;
-	public float kbMeleeRte = 1f;
-	public float kbRangeRte = 1f;
+	public float kbMeleeRate = 1f;
+	public float kbRangeRate = 1f;
 	public int atk = 10;
 	public int dropMoney = 10;
 	public float dropItemRate = 0.2f;
