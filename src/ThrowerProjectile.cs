@@ -48,14 +48,14 @@ public class ThrowerProjectile : MonoBehaviour, IProjectile
     /// Resets a reused projectile. The body is made kinematic while it is moved, so the jump to
     /// beginPos carries no velocity.
     /// </summary>
-    public void Ready(SkillData witchSkillData, Vector3 beginPos, int monsterHP)
+    public void Ready(SkillData whichSkillData, Vector3 beginPos, int monsterHP)
     {
         goDangerZone = null;
         this.projectileStep = ProjectileStep.eProjectileHit;
         throwingDir = 0;
         tpa.gameObject.SetActive(true);
 
-        this.sd = witchSkillData;
+        this.sd = whichSkillData;
         // Damage to monsters is a share of the given HP, rounded up. 35 HP at 0.5 gives 18.
         this.monsterDamage = Mathf.CeilToInt(monsterHP * inverseAtkRate);
 
