@@ -65,8 +65,8 @@ public class ZombieCamera : MonoBehaviour
 		// The random pick is overwritten, so the first camera point is always used.
 		index = 0;
 
-		Transform spine3 = anim.GetBoneTransform(HumanBodyBones.Head);
-		myCamera.transform.SetParent(spine3);
+		Transform head = anim.GetBoneTransform(HumanBodyBones.Head);
+		myCamera.transform.SetParent(head);
 		myCamera.transform.localRotation = cameraPoints[index].localRotation;
 		myCamera.transform.localPosition = cameraPoints[index].localPosition;
 
