@@ -304,7 +304,7 @@ public class MissionMgr : MonoBehaviour
         {
             SavedAttendanceMission attMission = new SavedAttendanceMission();
             attMission.timeSection = localTimeSection;
-            attMission.status = 0;
+            attMission.status = MissionStatus.eNone;
             attMission.day = 1;
 
             if (null != cachedSAM)

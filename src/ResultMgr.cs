@@ -257,7 +257,7 @@ public class ResultMgr : MonoBehaviour
     public void GoToResult(bool thatHasResult, bool thatIsSuccess)
     {
         // Result Flag
-        IncludeFlag(thatHasResult ? ResultFlags.eResultFlagHas : 0);
+        IncludeFlag(thatHasResult ? ResultFlags.eResultFlagHas : ResultFlags.eResultFlagNone);
         IncludeFlag(thatIsSuccess ? ResultFlags.eResultFlagSuccess : ResultFlags.eResultFlagFailure);
         SettingResult();
 
