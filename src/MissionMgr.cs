@@ -334,8 +334,6 @@ public class MissionMgr : MonoBehaviour
 
         if(MSUtil.Has(cachedSAM.status, MissionStatus.eComplete))
         {
-            bool result = false;
-
             int dayIndex = Singleton<GameMgr>.Instance.dataMgr.DayToDailyAttendanceIndex(cachedSAM.day);
 
             var dailyAttendance = Singleton<GameMgr>.Instance.dataMgr.GetDailyAttendanceByIndex(dayIndex);
@@ -376,11 +374,9 @@ public class MissionMgr : MonoBehaviour
 
             Singleton<GameMgr>.Instance.sgMgr.SetSavedAttendanceMission(cachedSAM);
 
-            result = true;
-
             OnChangedAlarm();
 
-            return result;
+            return true;
         }
 
         return false;
@@ -416,7 +412,6 @@ public class MissionMgr : MonoBehaviour
         {
             return false;
         }
-        bool result = false;
 
         if (itemData.HasPropertyByRange(GameEnums.eBoostBegin, GameEnums.eBoostEnd))
         {
@@ -443,8 +438,6 @@ public class MissionMgr : MonoBehaviour
             return false;
         }
 
-        result = true;
-
         dailyMission.cachedSDM.status = MSUtil.Inc(dailyMission.cachedSDM.status, MissionStatus.ePaid);
         Singleton<GameMgr>.Instance.sgMgr.ChangedSavedDialyMission();
         Singleton<GameMgr>.Instance.missionMgr.OnChangedAlarm();
@@ -457,7 +450,7 @@ public class MissionMgr : MonoBehaviour
 
         dailyMission.OnPaid();        
 
-        return result;
+        return true;
     }
 
     public int CountCompletedMission()
