@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using UnityEngine;
+using Newtonsoft.Json;
 
 /// <summary>
 /// The screens' way to the sign-in service: sign-in, cloud save and achievements are handed on to the
@@ -82,7 +83,7 @@ public class GameSigner : MonoBehaviour
 	{
 		SessionData sessionData = new SessionData();
 		sessionData.sessionID = Singleton<GameMgr>.Instance.sgMgr.sessionID;
-		return MimicJson.SerializeObject(sessionData);
+		return JsonConvert.SerializeObject(sessionData);
 	}
 
 	/// <summary>
@@ -96,7 +97,7 @@ public class GameSigner : MonoBehaviour
 		{
 			var dic = Singleton<GameMgr>.Instance.sgMgr.LocaclToDictionary();
 			dic["LastSyncTime"] = lastSyncTime;
-			return AES256.Encrypt(Encoding.UTF8.GetBytes(MimicJson.SerializeObject(dic)));
+			return AES256.Encrypt(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dic)));
 		}
 		catch (Exception)
 		{

@@ -5,6 +5,7 @@ using UnityEngine.Events;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
+using Newtonsoft.Json;
 
 /// <summary>
 /// Bit flags, so several sync phases can be set at once. eSyncNone means no cloud operation is in
@@ -133,7 +134,7 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 				// session.
 				try {
 					string stringEncrypted = Encoding.UTF8.GetString(body.resData);
-					syncession = MimicJson.DeserializeObject<SessionData>(stringEncrypted);
+					syncession = JsonConvert.DeserializeObject<SessionData>(stringEncrypted);
 				} catch (Exception) {
 					Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionSessionData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body.resData.Length );
 					syncession = null;

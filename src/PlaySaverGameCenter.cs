@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using Newtonsoft.Json;
 
 /// <summary>
 /// iCloud variant. It keeps no status bits, so overlapping calls are not refused.
@@ -68,7 +69,7 @@ public class PlaySaverGameCenter : IPlaySaver
 				return;
 			}
 
-			var syncSession = MimicJson.DeserializeObject<SessionData>( body );
+			var syncSession = JsonConvert.DeserializeObject<SessionData>( body );
 
             // Another device's session returns the cloud save as Conflicted. It is base64-decoded
             // but still encrypted, and nothing is written.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Newtonsoft.Json;
 
 public class SaveGameMgr
 {
@@ -185,7 +186,7 @@ public class SaveGameMgr
 	public string LocalToJson()
 	{
 		Dictionary<string, object> dic = LocaclToDictionary();
-		return MimicJson.SerializeObject(dic);
+		return JsonConvert.SerializeObject(dic);
 	}
 
 	/// <summary>
@@ -203,13 +204,13 @@ public class SaveGameMgr
 		SecurityPlayerPrefs.SetInt("StaminaExtension", staminaEx);
 		SecurityPlayerPrefs.SetLong("StaminaUpdatedTime", staminaUpdatedTime);
 		SecurityPlayerPrefs.SetInt("CurrentStageID", currentStageID);
-		string passiveJson = MimicJson.SerializeObject(_passiveLvs);
+		string passiveJson = JsonConvert.SerializeObject(_passiveLvs);
 		if (false == string.IsNullOrEmpty(passiveJson))
 		{
 			SecurityPlayerPrefs.SetString("PassiveSkillLVs", passiveJson);
 		}
 
-		string stageACLJson = MimicJson.SerializeObject(_stageACL);
+		string stageACLJson = JsonConvert.SerializeObject(_stageACL);
 		if (false == string.IsNullOrEmpty(stageACLJson))
 		{
 			SecurityPlayerPrefs.SetString("StageACL", stageACLJson);
@@ -217,26 +218,26 @@ public class SaveGameMgr
 
 		SecurityPlayerPrefs.SetLong("SoftCurrency", softCurrency);
 		SecurityPlayerPrefs.SetLong("HardCurrency", hardCurrency);
-		string invenItemsJson = MimicJson.SerializeObject(_invs);
+		string invenItemsJson = JsonConvert.SerializeObject(_invs);
 		if (false == string.IsNullOrEmpty(invenItemsJson))
 		{
 			SecurityPlayerPrefs.SetString("InvenItems", invenItemsJson);
 		}
 
-		string eqJson = MimicJson.SerializeObject(_eqs);
+		string eqJson = JsonConvert.SerializeObject(_eqs);
 		if (false == string.IsNullOrEmpty(eqJson))
 		{
 			SecurityPlayerPrefs.SetString("EquipmentSlot", eqJson);
 		}
 
 		SecurityPlayerPrefs.SetInt("SavedFlags", _savedFlags);
-		string compMissonJson = MimicJson.SerializeObject(_cms);
+		string compMissonJson = JsonConvert.SerializeObject(_cms);
 		if (false == string.IsNullOrEmpty(compMissonJson))
 		{
 			SecurityPlayerPrefs.SetString("CompletionMissions", compMissonJson);
 		}
 
-		string savedDailyMissionJson = MimicJson.SerializeObject(_sdmList);
+		string savedDailyMissionJson = JsonConvert.SerializeObject(_sdmList);
 		if (false == string.IsNullOrEmpty(savedDailyMissionJson))
 		{
 			SecurityPlayerPrefs.SetString("SavedDailyMissions", savedDailyMissionJson);
@@ -245,7 +246,7 @@ public class SaveGameMgr
 		SecurityPlayerPrefs.SetLong("DailyMissionTimeSection", dailyMissionTimeSection);
 		if (null != _savedAttendanceMission)
 		{
-			string savedAttendanceMissionJson = MimicJson.SerializeObject(_savedAttendanceMission);
+			string savedAttendanceMissionJson = JsonConvert.SerializeObject(_savedAttendanceMission);
 			if (false == string.IsNullOrEmpty(savedAttendanceMissionJson))
 			{
 				SecurityPlayerPrefs.SetString("AttendanceMission", savedAttendanceMissionJson);
@@ -254,20 +255,20 @@ public class SaveGameMgr
 
 		if (null != _savedPromotionData)
 		{
-			string promotionDataJson = MimicJson.SerializeObject(_savedPromotionData);
+			string promotionDataJson = JsonConvert.SerializeObject(_savedPromotionData);
 			if (false == string.IsNullOrEmpty(promotionDataJson))
 			{
 				SecurityPlayerPrefs.SetString("PromotionData", promotionDataJson);
 			}
 		}
 
-		string achieverJson = MimicJson.SerializeObject(_achievers);
+		string achieverJson = JsonConvert.SerializeObject(_achievers);
 		if (false == string.IsNullOrEmpty(achieverJson))
 		{
 			SecurityPlayerPrefs.SetString("Achievement", achieverJson);
 		}
 
-		string clearTuturialJson = MimicJson.SerializeObject(_clearTutorials);
+		string clearTuturialJson = JsonConvert.SerializeObject(_clearTutorials);
 		if (false == string.IsNullOrEmpty(clearTuturialJson))
 		{
 			SecurityPlayerPrefs.SetString("ClearTutorials", clearTuturialJson);
@@ -309,7 +310,7 @@ public class SaveGameMgr
 		if (GHelper.DicToObject(dic, "PassiveSkillLVs", string.Empty, out passiveJson) &&
 		    false == string.IsNullOrEmpty(passiveJson))
 		{
-			_passiveLvs = MimicJson.DeserializeObject<Dictionary<GameEnums, int>>(passiveJson);
+			_passiveLvs = JsonConvert.DeserializeObject<Dictionary<GameEnums, int>>(passiveJson);
 		}
 
 		// localSaveStageACL JSON String TO Hashtable
@@ -318,7 +319,7 @@ public class SaveGameMgr
 		if (GHelper.DicToObject(dic, "StageACL", string.Empty, out stageACLJson) &&
 		    false == string.IsNullOrEmpty(stageACLJson))
 		{
-			_stageACL = MimicJson.DeserializeObject<Dictionary<int, StageACL>>(stageACLJson);
+			_stageACL = JsonConvert.DeserializeObject<Dictionary<int, StageACL>>(stageACLJson);
 		}
 
 		// An empty access list is seeded with every default stage, so a new player can always
@@ -365,7 +366,7 @@ public class SaveGameMgr
 		if (GHelper.DicToObject(dic, "InvenItems", string.Empty, out invenItemsJson) &&
 		    false == string.IsNullOrEmpty(invenItemsJson))
 		{
-			_invs = MimicJson.DeserializeObject<List<InvItem>>(invenItemsJson);
+			_invs = JsonConvert.DeserializeObject<List<InvItem>>(invenItemsJson);
 		}
 
 		// The three base weapons are re-added whenever they are missing. Every load therefore ends
@@ -383,7 +384,7 @@ public class SaveGameMgr
 		string eqJson = string.Empty;
 		if (GHelper.DicToObject(dic, "EquipmentSlot", string.Empty, out eqJson) && false == string.IsNullOrEmpty(eqJson))
 		{
-			_eqs = MimicJson.DeserializeObject<Dictionary<GameEnums, string>>(eqJson);
+			_eqs = JsonConvert.DeserializeObject<Dictionary<GameEnums, string>>(eqJson);
 		}
 
 		// Auto-equip runs only when no slot is saved at all. A partly filled equipment map is kept
@@ -412,7 +413,7 @@ public class SaveGameMgr
 		if (GHelper.DicToObject(dic, "CompletionMissions", string.Empty, out cmsJson) &&
 		    false == string.IsNullOrEmpty(cmsJson))
 		{
-			_cms = MimicJson.DeserializeObject<Dictionary<int, CompleteMission>>(cmsJson);
+			_cms = JsonConvert.DeserializeObject<Dictionary<int, CompleteMission>>(cmsJson);
 		}
 
 		// A SavedDailyMissions value that fails to parse leaves the list empty instead of aborting
@@ -425,7 +426,7 @@ public class SaveGameMgr
 			if (GHelper.DicToObject(dic, "SavedDailyMissions", string.Empty, out sdmJson) &&
 			    false == string.IsNullOrEmpty(sdmJson))
 			{
-				_sdmList = MimicJson.DeserializeObject<List<SavedDailyMission>>(sdmJson);
+				_sdmList = JsonConvert.DeserializeObject<List<SavedDailyMission>>(sdmJson);
 			}
 		}
 		catch (Exception)
@@ -442,7 +443,7 @@ public class SaveGameMgr
 		string attendanceMissionJson = GHelper.DicToObject(dic, "AttendanceMission", string.Empty);
 		if (false == string.IsNullOrEmpty(attendanceMissionJson))
 		{
-			_savedAttendanceMission = MimicJson.DeserializeObject<SavedAttendanceMission>(attendanceMissionJson);
+			_savedAttendanceMission = JsonConvert.DeserializeObject<SavedAttendanceMission>(attendanceMissionJson);
 		}
 
 		// PromotionData(202406)
@@ -450,7 +451,7 @@ public class SaveGameMgr
 		string promotionDataJson = GHelper.DicToObject(dic, "PromotionData", string.Empty);
 		if (false == string.IsNullOrEmpty(promotionDataJson))
 		{
-			_savedPromotionData = MimicJson.DeserializeObject<SavedPromotionData>(promotionDataJson);
+			_savedPromotionData = JsonConvert.DeserializeObject<SavedPromotionData>(promotionDataJson);
 		}
 
 		rateItDeniedCount = GHelper.DicToObject(dic, "RateItDeniedCount", 0);
@@ -459,7 +460,7 @@ public class SaveGameMgr
 		string achieverJson = string.Empty;
 		if (GHelper.DicToObject(dic, "Achievement", string.Empty, out achieverJson) && false == string.IsNullOrEmpty(achieverJson))
 		{
-			_achievers = MimicJson.DeserializeObject<Dictionary<string, AchieverData>>(achieverJson);
+			_achievers = JsonConvert.DeserializeObject<Dictionary<string, AchieverData>>(achieverJson);
 		}
 
 		// With no saved achievements, one zeroed entry is created for each row of achievemTable,
@@ -486,13 +487,13 @@ public class SaveGameMgr
 			// WARN : 배포된 상태에서 에러날수있음.
 			try
 			{
-				_clearTutorials = MimicJson.DeserializeObject<Dictionary<int, int>>(tutorialJson);
+				_clearTutorials = JsonConvert.DeserializeObject<Dictionary<int, int>>(tutorialJson);
 			}
 			catch (Exception)
 			{
 				// Older saves stored cleared tutorials as a plain list of ids. Each id is loaded
 				// with a count of 1, so it counts as tried once.
-				List<int> clearTutorials = MimicJson.DeserializeObject<List<int>>(tutorialJson);
+				List<int> clearTutorials = JsonConvert.DeserializeObject<List<int>>(tutorialJson);
 				for (int i = 0; i < clearTutorials.Count; i++)
 				{
 					_clearTutorials.Add(clearTutorials[i], 1);
@@ -535,7 +536,7 @@ public class SaveGameMgr
 			return;
 		}
 
-		Dictionary<string, object> dic = MimicJson.DeserializeObject<Dictionary<string, object>>(json);
+		Dictionary<string, object> dic = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
 		// The device's own SessionID always replaces the one in the incoming JSON. Importing
 		// another save therefore never takes over this device's session.
 		string localSessionID = SecurityPlayerPrefs.GetString("SessionID", GHelper.GetUniqueSerialKey());
@@ -601,7 +602,7 @@ public class SaveGameMgr
 	public void ClearMissions()
 	{
 		_cms.Clear();
-		SecurityPlayerPrefs.SetString("CompletionMissions", MimicJson.SerializeObject(_cms));
+		SecurityPlayerPrefs.SetString("CompletionMissions", JsonConvert.SerializeObject(_cms));
 		SecurityPlayerPrefs.Save();
 	}
 
@@ -631,7 +632,7 @@ public class SaveGameMgr
 
 		if (changed)
 		{
-			SecurityPlayerPrefs.SetString("CompletionMissions", MimicJson.SerializeObject(_cms));
+			SecurityPlayerPrefs.SetString("CompletionMissions", JsonConvert.SerializeObject(_cms));
 			SecurityPlayerPrefs.Save();
 		}
 	}
@@ -647,7 +648,7 @@ public class SaveGameMgr
 			_cms.Remove(compMission.missionID);
 		}
 
-		SecurityPlayerPrefs.SetString("CompletionMissions", MimicJson.SerializeObject(_cms));
+		SecurityPlayerPrefs.SetString("CompletionMissions", JsonConvert.SerializeObject(_cms));
 		SecurityPlayerPrefs.Save();
 	}
 
@@ -741,7 +742,7 @@ public class SaveGameMgr
 
 	private void SaveInvItems()
 	{
-		string invenItemsJson = MimicJson.SerializeObject(_invs);
+		string invenItemsJson = JsonConvert.SerializeObject(_invs);
 		if (false == string.IsNullOrEmpty(invenItemsJson))
 		{
 			SecurityPlayerPrefs.SetString("InvenItems", invenItemsJson);
@@ -799,7 +800,7 @@ public class SaveGameMgr
 
 		// A slot holds one serial key, so equipping replaces whatever was in that slot before.
 		_eqs[itemData.st] = invItem.sk;
-		SecurityPlayerPrefs.SetString("EquipmentSlot", MimicJson.SerializeObject(_eqs));
+		SecurityPlayerPrefs.SetString("EquipmentSlot", JsonConvert.SerializeObject(_eqs));
 		SecurityPlayerPrefs.Save();
 		return true;
 	}
@@ -1050,7 +1051,7 @@ public class SaveGameMgr
 	public void SetLvAtAbilUseItem(GameEnums eAbilUseItemType, int lv)
 	{
 		_passiveLvs[eAbilUseItemType] = lv;
-		string json = MimicJson.SerializeObject(_passiveLvs);
+		string json = JsonConvert.SerializeObject(_passiveLvs);
 		if (false == string.IsNullOrEmpty(json))
 		{
 			SecurityPlayerPrefs.SetString("PassiveSkillLVs", json);
@@ -1095,7 +1096,7 @@ public class SaveGameMgr
 		stageAcl.successCount += successCount;
 		stageAcl.failureCount += failureCount;
 
-		string stageACLJson = MimicJson.SerializeObject(_stageACL);
+		string stageACLJson = JsonConvert.SerializeObject(_stageACL);
 		if (false == string.IsNullOrEmpty(stageACLJson))
 		{
 			SecurityPlayerPrefs.SetString("StageACL", stageACLJson);
@@ -1128,7 +1129,7 @@ public class SaveGameMgr
 
 		if (changed)
 		{
-			string stageACLJson = MimicJson.SerializeObject(_stageACL);
+			string stageACLJson = JsonConvert.SerializeObject(_stageACL);
 			if (false == string.IsNullOrEmpty(stageACLJson))
 			{
 				SecurityPlayerPrefs.SetString("StageACL", stageACLJson);
@@ -1444,7 +1445,7 @@ public class SaveGameMgr
 
 	private void SaveAchievement()
 	{
-		string achieverJson = MimicJson.SerializeObject(_achievers);
+		string achieverJson = JsonConvert.SerializeObject(_achievers);
 		if (false == string.IsNullOrEmpty(achieverJson))
 		{
 			SecurityPlayerPrefs.SetString("Achievement", achieverJson);
@@ -1529,7 +1530,7 @@ public class SaveGameMgr
 
 		_clearTutorials[tutorialID]++;
 
-		string clearTutorialJson = MimicJson.SerializeObject(_clearTutorials);
+		string clearTutorialJson = JsonConvert.SerializeObject(_clearTutorials);
 		if (false == string.IsNullOrEmpty(clearTutorialJson))
 		{
 			SecurityPlayerPrefs.SetString("ClearTutorials", clearTutorialJson);
@@ -1575,7 +1576,7 @@ public class SaveGameMgr
 
 	public void ChangedSavedDialyMission()
 	{
-		string savedDailyMissionJson = MimicJson.SerializeObject(_sdmList);
+		string savedDailyMissionJson = JsonConvert.SerializeObject(_sdmList);
 		if (false == string.IsNullOrEmpty(savedDailyMissionJson))
 		{
 			SecurityPlayerPrefs.SetString("SavedDailyMissions", savedDailyMissionJson);
@@ -1601,7 +1602,7 @@ public class SaveGameMgr
 	public void SetSavedAttendanceMission(SavedAttendanceMission thatSavedAttendanceMission)
 	{
 		_savedAttendanceMission = thatSavedAttendanceMission;
-		string attendanceMissionJson = MimicJson.SerializeObject(_savedAttendanceMission);
+		string attendanceMissionJson = JsonConvert.SerializeObject(_savedAttendanceMission);
 		if (false == string.IsNullOrEmpty(attendanceMissionJson))
 		{
 			SecurityPlayerPrefs.SetString("AttendanceMission", attendanceMissionJson);
@@ -1620,7 +1621,7 @@ public class SaveGameMgr
 	public void SetSavedPromotionData(SavedPromotionData thatSavedPromotionData)
 	{
 		_savedPromotionData = thatSavedPromotionData;
-		string promotionPackJson = MimicJson.SerializeObject(_savedPromotionData);
+		string promotionPackJson = JsonConvert.SerializeObject(_savedPromotionData);
 		if (false == string.IsNullOrEmpty(promotionPackJson))
 		{
 			SecurityPlayerPrefs.SetString("PromotionData", promotionPackJson);

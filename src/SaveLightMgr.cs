@@ -1,4 +1,5 @@
 using UnityEngine;
+using Newtonsoft.Json;
 
 
 /// <summary> 소모 Save Data Manager class. </summary>
@@ -37,7 +38,7 @@ public class SaveLightMgr
             string serializedData = SecurityPlayerPrefs.GetString("ResolutionData", string.Empty);
             if (false == string.IsNullOrEmpty(serializedData))
             {
-                _savedResolution = MimicJson.DeserializeObject<SavedResolution>(serializedData);
+                _savedResolution = JsonConvert.DeserializeObject<SavedResolution>(serializedData);
             }
             else
             {
@@ -198,7 +199,7 @@ public class SaveLightMgr
     {
         _savedResolution.width = width;
         _savedResolution.height = height;
-        string serializedData = MimicJson.SerializeObject(_savedResolution);
+        string serializedData = JsonConvert.SerializeObject(_savedResolution);
         if (false == string.IsNullOrEmpty(serializedData))
         {
             SecurityPlayerPrefs.SetString("ResolutionData", serializedData);

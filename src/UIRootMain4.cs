@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 
 using DG.Tweening;
+using Newtonsoft.Json;
 
 //------------------------------------------------------------------------------
 /// <summary>
@@ -257,7 +258,7 @@ public class UIRootMain4 : MonoBehaviour
 
             byte[] decrypedData = AES256.Decrypt(body.resData);
             string jsonString = System.Text.Encoding.UTF8.GetString(decrypedData);
-            var resDt = MimicJson.DeserializeObject<System.Collections.Generic.Dictionary<string, object>>(jsonString);
+            var resDt = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, object>>(jsonString);
 
             // The stored sync time is Unix time, 0 when missing, and is shown to the player in
             // local time.

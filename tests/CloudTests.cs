@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using GooglePlayGames;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -37,9 +38,9 @@ public class CloudTests
         a.sgMgr.AddSoftCurrency(4321);
         string sessionA = a.sgMgr.sessionID;
         Assert.Equal(GameDataResponseStatus.SuccessLoadSave, Answer(a.gameSigner.TrySynchronizeWithCloud).status);
-        Assert.Equal(sessionA, MimicJson.DeserializeObject<SessionData>(File.ReadAllText(Path.Combine(cloud, "session.eci"))).sessionID);
+        Assert.Equal(sessionA, JsonConvert.DeserializeObject<SessionData>(File.ReadAllText(Path.Combine(cloud, "session.eci"))).sessionID);
         byte[] saveA = File.ReadAllBytes(Path.Combine(cloud, "gundead_save.eci"));
-        var cloudSave = MimicJson.DeserializeObject<Dictionary<string, object>>(Encoding.UTF8.GetString(AES256.Decrypt(saveA)));
+        var cloudSave = JsonConvert.DeserializeObject<Dictionary<string, object>>(Encoding.UTF8.GetString(AES256.Decrypt(saveA)));
         Assert.Equal(4321L, cloudSave["SoftCurrency"]);
         Assert.NotEqual(0L, a.sgMgr.lastSyncTime);
         Assert.Equal(a.sgMgr.lastSyncTime, cloudSave["LastSyncTime"]);
@@ -58,7 +59,7 @@ public class CloudTests
         Assert.Equal(GameDataResponseStatus.SuccessLoadSave, Answer(b.gameSigner.TryForceLoadCloudToLocal).status);
         Assert.Equal(4321, b.sgMgr.softCurrency);
         Assert.Equal(sessionB, b.sgMgr.sessionID);
-        Assert.Equal(sessionB, MimicJson.DeserializeObject<SessionData>(File.ReadAllText(Path.Combine(cloud, "session.eci"))).sessionID);
+        Assert.Equal(sessionB, JsonConvert.DeserializeObject<SessionData>(File.ReadAllText(Path.Combine(cloud, "session.eci"))).sessionID);
         Assert.Equal(4321, Boot.Start(folderB, cloud).sgMgr.softCurrency);
     }
 
