@@ -69,6 +69,6 @@ public abstract class DailyMission
 		{
 			cachedSDM.status = MSUtil.Inc(cachedSDM.status, MissionStatus.eComplete);
 		}
-		Singleton<GameMgr>.Instance.sgMgr.ChangedSavedDialyMission();
+		Singleton<GameMgr>.Instance.sgMgr.ChangedSavedDailyMission();
 	}
 }

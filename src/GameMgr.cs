@@ -54,7 +54,7 @@ public class GameMgr : Singleton<GameMgr>
 		dataMgr = new DataMgr();
 		dataMgr.Load();
 		sgMgr = new SaveGameMgr();
-		sgMgr.FromDictionary(sgMgr.LocaclToDictionary());
+		sgMgr.FromDictionary(sgMgr.LocalToDictionary());
 		sgMgr.SaveToLocal();
 		slMgr = new SaveLightMgr();
 		slMgr.Init();

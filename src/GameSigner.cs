@@ -95,7 +95,7 @@ public class GameSigner : MonoBehaviour
 		lastSyncTime = GHelper.GetUnixTimestampWithUtc();
 		try
 		{
-			var dic = Singleton<GameMgr>.Instance.sgMgr.LocaclToDictionary();
+			var dic = Singleton<GameMgr>.Instance.sgMgr.LocalToDictionary();
 			dic["LastSyncTime"] = lastSyncTime;
 			return AES256.Encrypt(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dic)));
 		}

@@ -446,7 +446,7 @@ public class MissionMgr : MonoBehaviour
         result = true;
 
         dailyMission.cachedSDM.status = MSUtil.Inc(dailyMission.cachedSDM.status, MissionStatus.ePaid);
-        Singleton<GameMgr>.Instance.sgMgr.ChangedSavedDialyMission();
+        Singleton<GameMgr>.Instance.sgMgr.ChangedSavedDailyMission();
         Singleton<GameMgr>.Instance.missionMgr.OnChangedAlarm();
 
         // The complete-daily-missions mission is not counted toward itself.

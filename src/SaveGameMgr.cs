@@ -141,7 +141,7 @@ public class SaveGameMgr
 		}
 	}
 
-	public Dictionary<string, object> LocaclToDictionary()
+	public Dictionary<string, object> LocalToDictionary()
 	{
 		// Reads every persisted key with its first-run default. Missing UserID and SessionID get
 		// freshly generated serial keys, and SavedFlags defaults to defaultFlags.
@@ -185,7 +185,7 @@ public class SaveGameMgr
 
 	public string LocalToJson()
 	{
-		Dictionary<string, object> dic = LocaclToDictionary();
+		Dictionary<string, object> dic = LocalToDictionary();
 		return JsonConvert.SerializeObject(dic);
 	}
 
@@ -405,7 +405,7 @@ public class SaveGameMgr
 		}
 
 		// A missing SavedFlags value falls back to defaultFlags, the same default
-		// LocaclToDictionary uses.
+		// LocalToDictionary uses.
 		GHelper.DicToObject(dic, "SavedFlags", defaultFlags, out _savedFlags);
 		// localCompletionMissions JSON String TO hashtable
 		_cms.Clear();
@@ -434,7 +434,7 @@ public class SaveGameMgr
 			// do nothing
 		}
 
-		// A missing time section loads as 1, while LocaclToDictionary defaults it to 0. Raw device
+		// A missing time section loads as 1, while LocalToDictionary defaults it to 0. Raw device
 		// values and round-tripped JSON can therefore differ.
 		dailyMissionTimeSection = GHelper.DicToObject(dic, "DailyMissionTimeSection", 1L);
 
@@ -760,7 +760,7 @@ public class SaveGameMgr
 		return equipSlotKey;
 	}
 
-	public bool IsEquiped(string sk)
+	public bool IsEquipped(string sk)
 	{
 		foreach (KeyValuePair<GameEnums, string> kv in _eqs)
 		{
@@ -846,7 +846,7 @@ public class SaveGameMgr
 		}
 	}
 
-	public void IncreseCharacterLevel(int incAmt)
+	public void IncreaseCharacterLevel(int incAmt)
 	{
 		// Any level gain refills stamina up to the new cap. ChargeStamina clamps it, so the refill
 		// never goes above the cap.
@@ -878,7 +878,7 @@ public class SaveGameMgr
 				break;
 			}
 
-			IncreseCharacterLevel(1);
+			IncreaseCharacterLevel(1);
 			levelUpCount++;
 		}
 
@@ -1571,10 +1571,10 @@ public class SaveGameMgr
 			_sdmList.Add(dailyMissions[i].cachedSDM);
 		}
 
-		ChangedSavedDialyMission();
+		ChangedSavedDailyMission();
 	}
 
-	public void ChangedSavedDialyMission()
+	public void ChangedSavedDailyMission()
 	{
 		string savedDailyMissionJson = JsonConvert.SerializeObject(_sdmList);
 		if (false == string.IsNullOrEmpty(savedDailyMissionJson))

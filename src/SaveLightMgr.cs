@@ -129,7 +129,7 @@ public class SaveLightMgr
     /// Spending from exactly full restarts the accrual clock, so the first new unit comes one full
     /// period after this moment and not from an old timestamp.
     /// </summary>
-    public bool TryConsomeRewardStamina()
+    public bool TryConsumeRewardStamina()
     {
         int rewardStaminaMax = Singleton<GameMgr>.Instance.dataMgr.conf.staminaRewardMax;
         long serverTimeByTimeStamp = GHelper.GetUnixTimestampWithUtc();

@@ -225,7 +225,7 @@ public class SavedData
 	/// 로컬에 저장된 데이터를 dictionary 컨테이너로 변환합니다.
 	/// </summary>
 	/// <returns></returns>
-	public Dictionary<string, object> LocaclToDictionary()
+	public Dictionary<string, object> LocalToDictionary()
 	{
 		Dictionary<string, object> dic				=	new Dictionary<string, object>();
 
@@ -280,7 +280,7 @@ public class SavedData
 	/// <returns></returns>
 	public string LocalToJson()
 	{
-		return fastJSON.JSON.ToJSON(LocaclToDictionary());
+		return fastJSON.JSON.ToJSON(LocalToDictionary());
 	}
 
 	/// <summary>
@@ -870,7 +870,7 @@ public class SavedData
 	/// </summary>
 	/// <param name="sk"></param>
 	/// <returns></returns>
-	public bool IsEquiped(string sk)
+	public bool IsEquipped(string sk)
 	{
 		foreach(var each in _eqs)
 		{
@@ -967,7 +967,7 @@ public class SavedData
 	/// 캐릭터 레벨을 incAmt의 값 만큼 증가 시킵니다.
 	/// </summary>
 	/// <param name="incAmt"></param>
-	public void IncreseCharacterLevel(int incAmt)
+	public void IncreaseCharacterLevel(int incAmt)
 	{
 		this._heroLv.SetValue(this.heroLv + incAmt);
         if (0 < incAmt)
@@ -1001,8 +1001,8 @@ public class SavedData
 				break;
 			}
 			// Each level gained also refills stamina to the new maximum through
-			// IncreseCharacterLevel.
-			IncreseCharacterLevel(1);
+			// IncreaseCharacterLevel.
+			IncreaseCharacterLevel(1);
             lvUpCnt++;
 		}
 		SecurityPlayerPrefs.SetLong("HeroEXP", this.heroEXP);

@@ -197,7 +197,7 @@ public class UIReadyPanel1 : MonoBehaviour {
 				recommendWeapon.stickerPurchasable.DOTweenSticker(au);
 				au++;
 			}
-			else if(ii != null && !Singleton<GameMgr>.Instance.sgMgr.IsEquiped(ii.sk)) {
+			else if(ii != null && !Singleton<GameMgr>.Instance.sgMgr.IsEquipped(ii.sk)) {
 				recommendWeapon.stickerEquippable.spriteSticker.gameObject.SetActive(true);
 				recommendWeapon.stickerEquippable.DOTweenSticker(au);
 				au++;

@@ -108,7 +108,7 @@ public class UIWeaponPanel : MonoBehaviour {
 			}
 			
 			// is Equip or Equiped.
-			var isEquiped = Singleton<GameMgr>.Instance.sgMgr.IsEquiped( invItem.sk); 
+			var isEquiped = Singleton<GameMgr>.Instance.sgMgr.IsEquipped( invItem.sk); 
 			this.uiUpgradeFrame.labelEquip.enabled = (isEquiped == false);
 			this.uiUpgradeFrame.labelEquiped.enabled = (isChange == isEquiped);
 		}

@@ -13,7 +13,7 @@ public class SaveTests
         {
             var owned = save.FindInvItemByID(id);
             Assert.NotNull(owned);
-            Assert.True(save.IsEquiped(owned.sk));
+            Assert.True(save.IsEquipped(owned.sk));
         }
         Assert.True(save.HasStageACL(conf.defaultStages[0]));
         Assert.Equal(conf.defaultStages[0], save.currentStageID);
