@@ -124,7 +124,7 @@ public class BoomerHead : MonoBehaviour, IProjectile
 		}
 		else if (goColliderSplash.activeSelf && c.CompareTag("MonsterDamage"))
 		{
-			GHelper.ColliderBoomerHead(this, c);
+			GHelper.CollideBoomerHead(this, c);
 		}
 	}
 	#endregion

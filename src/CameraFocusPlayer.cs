@@ -23,7 +23,7 @@ public class CameraFocusPlayer : CameraFocus
 						_isFollow = false;
 						pointXOfWall = c.transform.position.x;
 
-						int sign = -GHelper.CheckSing ((pointXOfWall - this.transform.position.x));
+						int sign = -GHelper.CheckSign ((pointXOfWall - this.transform.position.x));
 
 
 						Vector3 vector3 = this.transform.position;

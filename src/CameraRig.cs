@@ -31,7 +31,7 @@ public class CameraRig : MonoBehaviour
 		{
 				// Uses the quaternion's y component, not an Euler angle, to flip the side offset
 				// and the yaw.
-				int sign = GHelper.CheckSing (cameraFocus.transform.rotation.y);
+				int sign = GHelper.CheckSign (cameraFocus.transform.rotation.y);
 				Vector3 targetPos = cameraFocus.transform.position;
 				targetPos.x += _horizontal * sign;
 				// Height is fixed at 0.5 plus _vertical and ignores the focus's own y.

@@ -192,7 +192,7 @@ public static class GHelper
 	/// <summary>
 	/// -1 for a negative value, else 1.
 	/// </summary>
-	public static int CheckSing(float value)
+	public static int CheckSign(float value)
 	{
 		return (0f > value) ? -1 : 1;
 	}
@@ -353,7 +353,7 @@ public static class GHelper
 	/// <summary>
 	/// A kicked boomer head's splash: a share of the boomer's health to every zombie in it.
 	/// </summary>
-	public static void ColliderBoomerHead(BoomerHead head, Collider c)
+	public static void CollideBoomerHead(BoomerHead head, Collider c)
 	{
 		ZombiePropertyCache zpc = LiveZombie(c);
 		if (null == zpc)
@@ -387,7 +387,7 @@ public static class GHelper
 	/// <summary>
 	/// A thrower's projectile hurts the hero on its way; kicked back, it hurts a zombie. True when it hit.
 	/// </summary>
-	public static bool ColliderThrowerProjectile(ThrowerProjectile tp, Collider c)
+	public static bool CollideThrowerProjectile(ThrowerProjectile tp, Collider c)
 	{
 		Vector3 pos = tp.transform.position;
 		if (ProjectileStep.eProjectileHit == tp.ownerProjectileStep)

@@ -138,7 +138,7 @@ public class GameMgr : Singleton<GameMgr>
 		Application.OpenURL("market://details?id=" + Application.bundleIdentifier);
 	}
 
-	public static IEnumerator LoadResourceAync(string path, Action<GameObject> onLoaded)
+	public static IEnumerator LoadResourceAsync(string path, Action<GameObject> onLoaded)
 	{
 		yield return null;
 		onLoaded(Resources.Load<GameObject>(path));

@@ -375,7 +375,7 @@ public class HeroBehaviour : MonoBehaviour {
 			_hpc.motor.SetIgnoreKnockbackCnt(_hpc.motor.ignoreKnockbackCnt + 1);
 
 			//immediate arrangement
-			if(0 >= GHelper.CheckSing(zpc.transform.forward.x)) {
+			if(0 >= GHelper.CheckSign(zpc.transform.forward.x)) {
 				transform.rotation = Quaternion.Euler(0.0f, 90.0f, 0.0f);
 				_hpc.ctrl.Move(new Vector3(zpc.transform.position.x - transform.position.x - dist, 0.0f, 0.0f));
 			} else {

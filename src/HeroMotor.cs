@@ -99,7 +99,7 @@ public class HeroMotor : MonoBehaviour
 		}
 		TweenerStop();
 		float from = transform.position.x;
-		_tweener = DOTween.To((float x) => { _ctrl.Move(new Vector3(x - transform.position.x, 0f, 0f)); }, from, from + force * GHelper.CheckSing(dirX), time).SetEase(Ease.OutQuad);
+		_tweener = DOTween.To((float x) => { _ctrl.Move(new Vector3(x - transform.position.x, 0f, 0f)); }, from, from + force * GHelper.CheckSign(dirX), time).SetEase(Ease.OutQuad);
 	}
 
 	public void TweenerStop()

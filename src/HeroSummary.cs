@@ -62,7 +62,7 @@ public class HeroSummary : MonoBehaviour
         GameObject prefabRngWpn = null;
         // The prefab arrives through the callback, so prefabRngWpn stays null until the load
         // coroutine finishes; the instantiation below depends on that wait.
-        yield return StartCoroutine(GameMgr.LoadResourceAync(wpnRngData.prefabPathModel, (GameObject go) => { prefabRngWpn = go; }));
+        yield return StartCoroutine(GameMgr.LoadResourceAsync(wpnRngData.prefabPathModel, (GameObject go) => { prefabRngWpn = go; }));
 
         GameObject goRngWpn = Instantiate(prefabRngWpn, Vector3.zero, Quaternion.identity) as GameObject;
         // The old weapon is destroyed only after the new one exists, so the hero always has one

@@ -30,7 +30,7 @@ public class Holster : MonoBehaviour
 				continue;
 			}
 			GameObject prefab = null;
-			yield return StartCoroutine(GameMgr.LoadResourceAync(data.prefabPathModel, (GameObject go) => { prefab = go; }));
+			yield return StartCoroutine(GameMgr.LoadResourceAsync(data.prefabPathModel, (GameObject go) => { prefab = go; }));
 			GameObject goRngWpn = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 			goRngWpn.transform.SetParent(data.HasProperty(GameEnums.eGunSG) ? _hpc.beh.trSGWeaponPivot : _hpc.beh.trNomalWeaponPivot, false);
 			goRngWpn.transform.localPosition = goRngWpn.GetComponent<GunEFX>().trGrab.localPosition;

@@ -5,11 +5,11 @@ public class ThrowerProjectileAttack : MonoBehaviour
     public ThrowerProjectile tp;
 
     /// <summary>
-    /// Whether the contact counts is decided by GHelper.ColliderThrowerProjectile.
+    /// Whether the contact counts is decided by GHelper.CollideThrowerProjectile.
     /// </summary>
     void OnTriggerEnter(Collider c)
     {
-        if (GHelper.ColliderThrowerProjectile(this.tp, c))
+        if (GHelper.CollideThrowerProjectile(this.tp, c))
         {
             this.tp.Disuse();
         }

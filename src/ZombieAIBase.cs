@@ -58,7 +58,7 @@ public abstract class ZombieAIBase : MonoBehaviour
 		HeroPropertyCache hero = Singleton<GameMgr>.Instance.heroPropertyCache;
 		if (null != hero)
 		{
-			transform.rotation = Quaternion.Euler(0f, 90f * GHelper.CheckSing(hero.transform.position.x - transform.position.x), 0f);
+			transform.rotation = Quaternion.Euler(0f, 90f * GHelper.CheckSign(hero.transform.position.x - transform.position.x), 0f);
 		}
 	}
 
@@ -87,7 +87,7 @@ public abstract class ZombieAIBase : MonoBehaviour
 		if (null != hero)
 		{
 			float dx = hero.transform.position.x - transform.position.x;
-			_isFaceToHero = GHelper.CheckSing(dx) == GHelper.CheckSing(transform.forward.x);
+			_isFaceToHero = GHelper.CheckSign(dx) == GHelper.CheckSign(transform.forward.x);
 			_zpc.anim.SetBool(hashIsFaceToHero, _isFaceToHero);
 			_zpc.anim.SetFloat(hashDistanceToHero, Mathf.Abs(dx));
 		}

@@ -108,7 +108,7 @@ public class ZombieBehaviour : MonoBehaviour
 		if (p.dmgOwner1 == GameEnums.eDamageOwnerKick && p.dmgOwner2 != GameEnums.eDamageOwnerGrenade) {
 			// Turns the body to face along the kick's impact direction on x: ±90 degrees depending
 			// on its sign.
-			transform.rotation = Quaternion.Euler(0f, -90 * GHelper.CheckSing(p.impactDir.x), 0f);
+			transform.rotation = Quaternion.Euler(0f, -90 * GHelper.CheckSign(p.impactDir.x), 0f);
 
 			_zpc.skillCommander.CancleAll();
 		}

@@ -51,7 +51,7 @@ public class ZombieMotor : MonoBehaviour
 		}
 		StopWithTweener();
 		float from = transform.position.x;
-		_tweener = DOTween.To((float x) => { _ctrl.Move(new Vector3(x - transform.position.x, 0f, 0f)); }, from, from + dist * GHelper.CheckSing(dirX), 0.2f).SetEase(Ease.OutQuad);
+		_tweener = DOTween.To((float x) => { _ctrl.Move(new Vector3(x - transform.position.x, 0f, 0f)); }, from, from + dist * GHelper.CheckSign(dirX), 0.2f).SetEase(Ease.OutQuad);
 	}
 
 	public void StopWithTweener()
