@@ -4,6 +4,6 @@
 public enum CommonPopupState
 {
 	eNone,
-	eOpenning,
-	eQuiting
+	eOpening,
+	eQuitting
 }

@@ -373,7 +373,7 @@ public enum HeroSkill
 	eHeroSkillJump,
 	eHeroSkillKick,
 	eHeroSkillShot,
-	eHeroSkillRealod,
+	eHeroSkillReload,
 	eHeroSkillSwap,
 	eHeroSkillGrenade,
 	eHeroSkillDashLeft,
@@ -440,13 +440,13 @@ public enum ResultFlags
 }
 
 /// <summary>
-/// Bit flags; Ready, Activing and Done are separate bits.
+/// Bit flags; Ready, Active and Done are separate bits.
 /// </summary>
 public enum SCFlags
 {
 	eSCNone = 0,
 	eSCReady = 1,
-	eSCActiving = 2,
+	eSCActive = 2,
 	eSCDone = 4
 }
 
@@ -480,7 +480,7 @@ public enum StageState
 {
 	eNone,
 	eFail,
-	eSucess
+	eSuccess
 }
 
 /// <summary>
@@ -533,7 +533,7 @@ public enum VKState
 
 public enum WakeUpTags
 {
-	eWakeUpNomal,
+	eWakeUpNormal,
 	eWakeUpEnter,
 	eWakeUpExit
 }

@@ -140,7 +140,7 @@ public class KeyCommander : MonoBehaviour
 
         // 장전
         VKCommand vkCmdReload = new VKCommand();
-        vkCmdReload.regCommand = HeroSkill.eHeroSkillRealod;
+        vkCmdReload.regCommand = HeroSkill.eHeroSkillReload;
         vkCmdReload.allowTime = 0f;
         vkCmdReload.dellowHeroState = HeroStatus.eHeroStatusDamage | HeroStatus.eHeroStatusDeath;
         vkCmdReload.vks.Add(VKCode.eVKReload);
@@ -380,7 +380,7 @@ public class KeyCommander : MonoBehaviour
                 if (!_isTempFire) { success = _hpc.beh.TryFirePress(); _isTempFire = success; }
                 else { success = false; }
                 break;
-            case HeroSkill.eHeroSkillRealod:        success = _hpc.beh.TryReload(); break;
+            case HeroSkill.eHeroSkillReload:        success = _hpc.beh.TryReload(); break;
             case HeroSkill.eHeroSkillSwap:          success = _hpc.beh.TrySwap(); break;
             case HeroSkill.eHeroSkillGrenade:       success = _hpc.beh.TryThrow(); break;
             case HeroSkill.eHeroSkillDashLeft:      success = _hpc.beh.TryDash(-1); break;

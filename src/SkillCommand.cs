@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 
 /// <summary>
-/// Skill hitbox object, switched on and off per use. Flags move from Ready to Activing to Done.
+/// Skill hitbox object, switched on and off per use. Flags move from Ready to Active to Done.
 /// </summary>
 public class SkillCommand : MonoBehaviour {
 	/// <summary>
@@ -91,7 +91,7 @@ public class SkillCommand : MonoBehaviour {
 
 	public virtual void ActionSkill() {
 		this.RemoveFlag( SCFlags.eSCReady );
-		this.IncludeFlag( SCFlags.eSCActiving );
+		this.IncludeFlag( SCFlags.eSCActive );
 		this.gameObject.SetActive( true );
 
 		this.OnActiveCmd();
@@ -102,7 +102,7 @@ public class SkillCommand : MonoBehaviour {
 		// flags.
 		if( this.HasFlag( SCFlags.eSCDone ) ) return;
 		
-		this.RemoveFlag( SCFlags.eSCActiving );
+		this.RemoveFlag( SCFlags.eSCActive );
 		this.IncludeFlag( SCFlags.eSCDone );
 
 		// Hiding waits one frame. The activeSelf check matters because a coroutine cannot start on

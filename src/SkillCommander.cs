@@ -16,7 +16,7 @@ public class SkillCommander : MonoBehaviour
 		{
 			foreach (SkillCommand sc in skillPack.Values)
 			{
-				if (sc.HasFlag(SCFlags.eSCReady | SCFlags.eSCActiving) && sc.skillData.isHoldMove)
+				if (sc.HasFlag(SCFlags.eSCReady | SCFlags.eSCActive) && sc.skillData.isHoldMove)
 				{
 					return true;
 				}
@@ -59,7 +59,7 @@ public class SkillCommander : MonoBehaviour
 	{
 		releaseTime = 0f;
 		SkillCommand sc;
-		if (false == skillPack.TryGetValue(skillName, out sc) || 0f < sc.coolTime || sc.HasFlag(SCFlags.eSCReady | SCFlags.eSCActiving))
+		if (false == skillPack.TryGetValue(skillName, out sc) || 0f < sc.coolTime || sc.HasFlag(SCFlags.eSCReady | SCFlags.eSCActive))
 		{
 			return false;
 		}
@@ -73,7 +73,7 @@ public class SkillCommander : MonoBehaviour
 	{
 		foreach (SkillCommand sc in skillPack.Values)
 		{
-			if (false == sc.isIgnoreCancle && sc.HasFlag(SCFlags.eSCReady | SCFlags.eSCActiving))
+			if (false == sc.isIgnoreCancle && sc.HasFlag(SCFlags.eSCReady | SCFlags.eSCActive))
 			{
 				sc.Cancle();
 			}
@@ -91,7 +91,7 @@ public class SkillCommander : MonoBehaviour
 			// A done skill has ended, also one cancelled before it acted.
 			if (sc.HasFlag(SCFlags.eSCDone))
 			{
-				sc.RemoveFlag(SCFlags.eSCReady | SCFlags.eSCActiving);
+				sc.RemoveFlag(SCFlags.eSCReady | SCFlags.eSCActive);
 			}
 			else if (sc.HasFlag(SCFlags.eSCReady))
 			{
@@ -101,7 +101,7 @@ public class SkillCommander : MonoBehaviour
 					sc.ActionSkill();
 				}
 			}
-			else if (sc.HasFlag(SCFlags.eSCActiving))
+			else if (sc.HasFlag(SCFlags.eSCActive))
 			{
 				sc.lifeTime -= Time.deltaTime;
 				if (0f >= sc.lifeTime)

@@ -16,7 +16,7 @@ public class SkillThrowGrenade : SkillCommand
 	public float throwVelocity = 8f;
 
 	public int throwCount { get; private set; }
-	public bool canThrow { get { return 0 < throwCount && 0f >= coolTime && false == HasFlag(SCFlags.eSCReady | SCFlags.eSCActiving); } }
+	public bool canThrow { get { return 0 < throwCount && 0f >= coolTime && false == HasFlag(SCFlags.eSCReady | SCFlags.eSCActive); } }
 
 	private HeroPropertyCache _hpc;
 	private int _atk;

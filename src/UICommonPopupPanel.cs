@@ -56,7 +56,7 @@ public class UICommonPopupPanel : MonoBehaviour
 		{
 			return false;
 		}
-		popupState = CommonPopupState.eOpenning;
+		popupState = CommonPopupState.eOpening;
 		labelTitle.text = title;
 		labelContent.text = content;
 		goReward.SetActive(false);
@@ -86,7 +86,7 @@ public class UICommonPopupPanel : MonoBehaviour
 		{
 			labelContent.text = GHelper.TryStringFormat(content, left);
 			yield return new WaitForSecondsRealtime(1f);
-			if (CommonPopupState.eOpenning != popupState)
+			if (CommonPopupState.eOpening != popupState)
 			{
 				yield break;
 			}
@@ -106,11 +106,11 @@ public class UICommonPopupPanel : MonoBehaviour
 
 	private void Close(bool isConfirm, bool byButton)
 	{
-		if (CommonPopupState.eOpenning != popupState)
+		if (CommonPopupState.eOpening != popupState)
 		{
 			return;
 		}
-		popupState = CommonPopupState.eQuiting;
+		popupState = CommonPopupState.eQuitting;
 		if (byButton)
 		{
 			GetComponentInParent<NavigationRig>().OnIgnoreBack();

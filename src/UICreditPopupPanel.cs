@@ -34,7 +34,7 @@ public class UICreditPopupPanel : MonoBehaviour
         
         wallPanel.LockPanel();
         gameObject.SetActive(true);
-        popupState = CommonPopupState.eOpenning;
+        popupState = CommonPopupState.eOpening;
         btnOK.gameObject.SetActive(true);
         spriteFrame.transform.position = Vector3.zero;
 
@@ -64,15 +64,15 @@ public class UICreditPopupPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Ignored unless the popup is in eOpenning, so repeated OK or back presses start only one
+    /// Ignored unless the popup is in eOpening, so repeated OK or back presses start only one
     /// close.
     /// </summary>
     void QuitPopup(System.Action thatOnAfter, bool isBackKey)
     {
-        if (popupState != CommonPopupState.eOpenning)
+        if (popupState != CommonPopupState.eOpening)
             return;
 
-        popupState = CommonPopupState.eQuiting;
+        popupState = CommonPopupState.eQuitting;
 
 
         NavigationRig nav = GetComponentInParent<NavigationRig>();

@@ -54,7 +54,7 @@ public class FightTests
         walker.health.OnBeHit(new BeHitParams { dmgOwner1 = GameEnums.eDamageOwnerBullet, dmgAmt = 1000 });
         Player.Step(3f);
         Assert.Equal(hero.maxHealthAmt, hero.healthAmt);
-        Assert.False(attack.HasFlag(SCFlags.eSCReady | SCFlags.eSCActiving));
+        Assert.False(attack.HasFlag(SCFlags.eSCReady | SCFlags.eSCActive));
     }
 
     [Fact]
