@@ -128,23 +128,23 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 					return;
 				}
 
-				SessionData syncession = null;
+				SessionData syncSession = null;
 				// Session bytes are plain UTF-8 JSON, not AES-decrypted like the save file. A
 				// parse failure is logged with the byte count and treated like another device's
 				// session.
 				try {
 					string stringEncrypted = Encoding.UTF8.GetString(body.resData);
-					syncession = JsonConvert.DeserializeObject<SessionData>(stringEncrypted);
+					syncSession = JsonConvert.DeserializeObject<SessionData>(stringEncrypted);
 				} catch (Exception) {
 					Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionSessionData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body.resData.Length );
-					syncession = null;
+					syncSession = null;
 				}
 
 				// A missing or different session ID means another device wrote last. The cloud
 				// save is then loaded and reported as Conflicted for the caller to resolve, and
 				// nothing is uploaded. A matching ID means this device owns the cloud copy and
 				// uploads local data.
-				if( null == syncession || Singleton<GameMgr>.Instance.sgMgr.sessionID != syncession.sessionID )
+				if( null == syncSession || Singleton<GameMgr>.Instance.sgMgr.sessionID != syncSession.sessionID )
 				{
 					this.InStatus( CloudSyncStatus.eSyncLoad );
 

@@ -231,10 +231,10 @@ public class SaveGameMgr
 		}
 
 		SecurityPlayerPrefs.SetInt("SavedFlags", _savedFlags);
-		string compMissonJson = JsonConvert.SerializeObject(_cms);
-		if (false == string.IsNullOrEmpty(compMissonJson))
+		string compMissionJson = JsonConvert.SerializeObject(_cms);
+		if (false == string.IsNullOrEmpty(compMissionJson))
 		{
-			SecurityPlayerPrefs.SetString("CompletionMissions", compMissonJson);
+			SecurityPlayerPrefs.SetString("CompletionMissions", compMissionJson);
 		}
 
 		string savedDailyMissionJson = JsonConvert.SerializeObject(_sdmList);
@@ -268,10 +268,10 @@ public class SaveGameMgr
 			SecurityPlayerPrefs.SetString("Achievement", achieverJson);
 		}
 
-		string clearTuturialJson = JsonConvert.SerializeObject(_clearTutorials);
-		if (false == string.IsNullOrEmpty(clearTuturialJson))
+		string clearTutorialJson = JsonConvert.SerializeObject(_clearTutorials);
+		if (false == string.IsNullOrEmpty(clearTutorialJson))
 		{
-			SecurityPlayerPrefs.SetString("ClearTutorials", clearTuturialJson);
+			SecurityPlayerPrefs.SetString("ClearTutorials", clearTutorialJson);
 		}
 
 		SecurityPlayerPrefs.SetInt("RateItDeniedCount", rateItDeniedCount);
@@ -1148,15 +1148,15 @@ public class SaveGameMgr
 	/******************************************************************************/
 	/*                                        Item Action                         */
 	/******************************************************************************/
-	public bool ConsumeItem(InvItem invItem, Func<InvItem, bool> toComsume)
+	public bool ConsumeItem(InvItem invItem, Func<InvItem, bool> toConsume)
 	{
 		if (invItem == null || 0 >= invItem.num)
 		{
 			return false;
 		}
 
-		bool isComsume = toComsume.Invoke(invItem);
-		if (false == isComsume)
+		bool isConsumed = toConsume.Invoke(invItem);
+		if (false == isConsumed)
 		{
 			return false;
 		}
@@ -1490,9 +1490,9 @@ public class SaveGameMgr
 		// Adds the app running time since the last call, in whole seconds, to the total. The first
 		// call counts from app start, since the cached value starts at 0.
 		long currentAppRunningTime = Convert.ToInt64(Time.realtimeSinceStartup);
-		long increastPlayedTime = currentAppRunningTime - _cachedAppRunningTime;
+		long increasedPlayedTime = currentAppRunningTime - _cachedAppRunningTime;
 		_cachedAppRunningTime = currentAppRunningTime;
-		playedTime += increastPlayedTime;
+		playedTime += increasedPlayedTime;
 		SecurityPlayerPrefs.SetLong("PlayedTime", playedTime);
 		SecurityPlayerPrefs.Save();
 	}
