@@ -133,8 +133,8 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 				// parse failure is logged with the byte count and treated like another device's
 				// session.
 				try {
-					string stringEncrypted = Encoding.UTF8.GetString(body.resData);
-					syncSession = JsonConvert.DeserializeObject<SessionData>(stringEncrypted);
+					string jsonString = Encoding.UTF8.GetString(body.resData);
+					syncSession = JsonConvert.DeserializeObject<SessionData>(jsonString);
 				} catch (Exception) {
 					Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionSessionData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body.resData.Length );
 					syncSession = null;
@@ -211,18 +211,18 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 
 				// Setting
 				if( null != body2.resData && 0 < body2.resData.Length ) {
-		            string stringEncrypted = string.Empty;
+		            string stringDecrypted = string.Empty;
 		            try {
 		                byte[] byteDecrypted = AES256.Decrypt( body2.resData );
-		                stringEncrypted = Encoding.UTF8.GetString(byteDecrypted);
+		                stringDecrypted = Encoding.UTF8.GetString(byteDecrypted);
 		            } catch (Exception) {
 		                Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionPlayData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body2.resData.Length );
 		                if( null != callback ) callback( GameDataResponseBody.Body( GameDataResponseStatus.InternalError, null ) );
 		                return;
 		            }
 		
-					if( !string.IsNullOrEmpty(stringEncrypted) ) {
-						Singleton<GameMgr>.Instance.sgMgr.FromJson( stringEncrypted );
+					if( !string.IsNullOrEmpty(stringDecrypted) ) {
+						Singleton<GameMgr>.Instance.sgMgr.FromJson( stringDecrypted );
 						Singleton<GameMgr>.Instance.sgMgr.SaveToLocal();
 					}
 				}
@@ -338,10 +338,10 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
         this.InStatus( CloudSyncStatus.eSyncNewSession );
 
 		string jsonString = GameSigner.SessionToJsonString();
-        byte[] byteEncrypted = Encoding.UTF8.GetBytes(jsonString);
+        byte[] byteSession = Encoding.UTF8.GetBytes(jsonString);
 
 		// For the session record, the current Unix timestamp is passed in the played-time slot.
-		this.ToTaskQueue<string, byte[], long, Action<GameDataResponseBody>>( this.SaveGameData, "session.eci", byteEncrypted, GHelper.GetUnixTimestampWithUtc(), this.BindTaskAction<GameDataResponseBody>(delegate(GameDataResponseBody gdrb) {
+		this.ToTaskQueue<string, byte[], long, Action<GameDataResponseBody>>( this.SaveGameData, "session.eci", byteSession, GHelper.GetUnixTimestampWithUtc(), this.BindTaskAction<GameDataResponseBody>(delegate(GameDataResponseBody gdrb) {
         	this.RmStatus( CloudSyncStatus.eSyncNewSession );
         	callback(gdrb);
         }));

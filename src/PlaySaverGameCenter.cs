@@ -111,24 +111,24 @@ public class PlaySaverGameCenter : IPlaySaver
 			if( string.IsNullOrEmpty(body) ) { if( null != callback ) callback( GameDataResponseBody.ErrorTimeOut() ); return; }
 
 			// Setting
-            string stringEncrypted = string.Empty;
+            string stringDecrypted = string.Empty;
             // The save is stored as base64 text of AES-encrypted bytes. Any decode or decrypt
             // error is logged and leaves the string empty.
             try {
                 var byteEncrypted = Convert.FromBase64String(body);
                 byte[] byteDecrypted = AES256.Decrypt(byteEncrypted);
-                stringEncrypted = Encoding.UTF8.GetString(byteDecrypted);
+                stringDecrypted = Encoding.UTF8.GetString(byteDecrypted);
             } catch (Exception) {
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionPlayData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body.Length );
             }
 
-            if( string.IsNullOrEmpty(stringEncrypted) ) {
+            if( string.IsNullOrEmpty(stringDecrypted) ) {
                 Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionPlayData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body.Length );
                 if( null != callback ) callback( GameDataResponseBody.Body( GameDataResponseStatus.InternalError, null ) );
                 return;
             }
             
-            Singleton<GameMgr>.Instance.sgMgr.FromJson( stringEncrypted );
+            Singleton<GameMgr>.Instance.sgMgr.FromJson( stringDecrypted );
             Singleton<GameMgr>.Instance.sgMgr.SaveToLocal();
 			
 			// Writing this device's session after loading makes the next sync see a matching ID.
@@ -150,8 +150,8 @@ public class PlaySaverGameCenter : IPlaySaver
 		byte[] byteEncrypted = GameSigner.LocalGameDataToEncryptedByte( out lastSyncTime );
 		if( null == byteEncrypted ) { if( null != callback ) callback( GameDataResponseBody.ErrorToJson() ); return; }
 
-		var stringSplitted = Convert.ToBase64String(byteEncrypted);
-		Singleton<IOSPiMgr>.Instance.icloudMgr.SetString( "gundead_save.eci", stringSplitted );
+		var stringBase64 = Convert.ToBase64String(byteEncrypted);
+		Singleton<IOSPiMgr>.Instance.icloudMgr.SetString( "gundead_save.eci", stringBase64 );
 		Singleton<IOSPiMgr>.Instance.icloudMgr.Synchronize();
 
 		// Set right after Synchronize without waiting for a result, unlike the GPGS path, which
