@@ -113,7 +113,7 @@ public class SaveGameMgr
 			var dataMgr = Singleton<GameMgr>.Instance.dataMgr;
 			HeroLv heroLv = dataMgr.GetHeroLv(this.heroLv);
 			int stamina_Ext = heroLv.stamina + staminaEx;
-			onChangedStamina((long) stamina, stamina_Ext);
+			onChangedStamina(stamina, stamina_Ext);
 		}
 	}
 
