@@ -793,7 +793,7 @@ public class SaveGameMgr
 		}
 
 		// 장착 가능슬롯 확인
-		if (23 >= (int) itemData.st || (int) itemData.st >= 28)
+		if (GameEnums.eInvSlotBegin >= itemData.st || itemData.st >= GameEnums.eInvSlotEnd)
 		{
 			return false;
 		}
