@@ -103,7 +103,7 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 		this.InStatus( CloudSyncStatus.eSyncSessionCheck );
 
 		// CheckSyncSystemSession returned
-		Action<GameDataResponseBody> successedCheckSyncSystemSession = delegate(GameDataResponseBody body) {
+		Action<GameDataResponseBody> onCheckedSyncSystemSession = delegate(GameDataResponseBody body) {
 			{
 				this.RmStatus( CloudSyncStatus.eSyncSessionCheck );
 
@@ -165,7 +165,7 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 		};
 
 		// 1. CheckSyncSystemSession
-		this.ToTaskQueue<string, Action<GameDataResponseBody>>( LoadGameData, "session.eci", successedCheckSyncSystemSession );
+		this.ToTaskQueue<string, Action<GameDataResponseBody>>( LoadGameData, "session.eci", onCheckedSyncSystemSession );
 	}
 
 	/// <summary>
