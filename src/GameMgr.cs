@@ -54,7 +54,7 @@ public class GameMgr : Singleton<GameMgr>
 		dataMgr = new DataMgr();
 		dataMgr.Load();
 		sgMgr = new SaveGameMgr();
-		sgMgr.FromDictionary(sgMgr.LocaclToDictionary());
+		sgMgr.FromDictionary(sgMgr.LocalToDictionary());
 		sgMgr.SaveToLocal();
 		slMgr = new SaveLightMgr();
 		slMgr.Init();
@@ -138,7 +138,7 @@ public class GameMgr : Singleton<GameMgr>
 		Application.OpenURL("market://details?id=" + Application.bundleIdentifier);
 	}
 
-	public static IEnumerator LoadResourceAync(string path, Action<GameObject> onLoaded)
+	public static IEnumerator LoadResourceAsync(string path, Action<GameObject> onLoaded)
 	{
 		yield return null;
 		onLoaded(Resources.Load<GameObject>(path));

@@ -5,6 +5,7 @@ using UnityEngine.Events;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
+using Newtonsoft.Json;
 
 /// <summary>
 /// Bit flags, so several sync phases can be set at once. eSyncNone means no cloud operation is in
@@ -102,7 +103,7 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 		this.InStatus( CloudSyncStatus.eSyncSessionCheck );
 
 		// CheckSyncSystemSession returned
-		Action<GameDataResponseBody> successedCheckSyncSystemSession = delegate(GameDataResponseBody body) {
+		Action<GameDataResponseBody> onCheckedSyncSystemSession = delegate(GameDataResponseBody body) {
 			{
 				this.RmStatus( CloudSyncStatus.eSyncSessionCheck );
 
@@ -127,23 +128,23 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 					return;
 				}
 
-				SessionData syncession = null;
+				SessionData syncSession = null;
 				// Session bytes are plain UTF-8 JSON, not AES-decrypted like the save file. A
 				// parse failure is logged with the byte count and treated like another device's
 				// session.
 				try {
-					string stringEncrypted = Encoding.UTF8.GetString(body.resData);
-					syncession = MimicJson.DeserializeObject<SessionData>(stringEncrypted);
+					string jsonString = Encoding.UTF8.GetString(body.resData);
+					syncSession = JsonConvert.DeserializeObject<SessionData>(jsonString);
 				} catch (Exception) {
 					Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionSessionData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body.resData.Length );
-					syncession = null;
+					syncSession = null;
 				}
 
 				// A missing or different session ID means another device wrote last. The cloud
 				// save is then loaded and reported as Conflicted for the caller to resolve, and
 				// nothing is uploaded. A matching ID means this device owns the cloud copy and
 				// uploads local data.
-				if( null == syncession || Singleton<GameMgr>.Instance.sgMgr.sessionID != syncession.sessionID )
+				if( null == syncSession || Singleton<GameMgr>.Instance.sgMgr.sessionID != syncSession.sessionID )
 				{
 					this.InStatus( CloudSyncStatus.eSyncLoad );
 
@@ -164,7 +165,7 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 		};
 
 		// 1. CheckSyncSystemSession
-		this.ToTaskQueue<string, Action<GameDataResponseBody>>( LoadGameData, "session.eci", successedCheckSyncSystemSession );
+		this.ToTaskQueue<string, Action<GameDataResponseBody>>( LoadGameData, "session.eci", onCheckedSyncSystemSession );
 	}
 
 	/// <summary>
@@ -210,18 +211,18 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
 
 				// Setting
 				if( null != body2.resData && 0 < body2.resData.Length ) {
-		            string stringEncrypted = string.Empty;
+		            string stringDecrypted = string.Empty;
 		            try {
 		                byte[] byteDecrypted = AES256.Decrypt( body2.resData );
-		                stringEncrypted = Encoding.UTF8.GetString(byteDecrypted);
+		                stringDecrypted = Encoding.UTF8.GetString(byteDecrypted);
 		            } catch (Exception) {
 		                Singleton<GameMgr>.Instance.gaMgr.LogEvent( "UserStats", "ExceptionPlayData", Singleton<GameMgr>.Instance.sgMgr.GetShortUserID(), body2.resData.Length );
 		                if( null != callback ) callback( GameDataResponseBody.Body( GameDataResponseStatus.InternalError, null ) );
 		                return;
 		            }
 		
-					if( !string.IsNullOrEmpty(stringEncrypted) ) {
-						Singleton<GameMgr>.Instance.sgMgr.FromJson( stringEncrypted );
+					if( !string.IsNullOrEmpty(stringDecrypted) ) {
+						Singleton<GameMgr>.Instance.sgMgr.FromJson( stringDecrypted );
 						Singleton<GameMgr>.Instance.sgMgr.SaveToLocal();
 					}
 				}
@@ -337,10 +338,10 @@ public class PlaySaverGPGS : TaskDispatcher, IPlaySaver
         this.InStatus( CloudSyncStatus.eSyncNewSession );
 
 		string jsonString = GameSigner.SessionToJsonString();
-        byte[] byteEncrypted = Encoding.UTF8.GetBytes(jsonString);
+        byte[] byteSession = Encoding.UTF8.GetBytes(jsonString);
 
 		// For the session record, the current Unix timestamp is passed in the played-time slot.
-		this.ToTaskQueue<string, byte[], long, Action<GameDataResponseBody>>( this.SaveGameData, "session.eci", byteEncrypted, GHelper.GetUnixTimestampWithUtc(), this.BindTaskAction<GameDataResponseBody>(delegate(GameDataResponseBody gdrb) {
+		this.ToTaskQueue<string, byte[], long, Action<GameDataResponseBody>>( this.SaveGameData, "session.eci", byteSession, GHelper.GetUnixTimestampWithUtc(), this.BindTaskAction<GameDataResponseBody>(delegate(GameDataResponseBody gdrb) {
         	this.RmStatus( CloudSyncStatus.eSyncNewSession );
         	callback(gdrb);
         }));
