@@ -48,7 +48,7 @@ public class SceneLoader
 		GameMgr gameMgr = Singleton<GameMgr>.Instance;
 		gameMgr.bootCanvas.gameObject.SetActive(true);
 		gameMgr.bootCanvas.Ready();
-		gameMgr.soundMgr.FadeInBGM(0.3f);
+		gameMgr.soundMgr.FadeOutBGM(0.3f);
 
 		AsyncOperation operation = SceneManager.LoadSceneAsync(sceneName);
 		if (null != operation)

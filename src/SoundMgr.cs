@@ -185,10 +185,10 @@ public class SoundMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Fades to silence despite the name; FadeOutBGM below is the one that raises volume from 0 to
-    /// 1. Running tweens are killed first so two fades never fight over volume.
+    /// Fades to silence; FadeInBGM below is the one that raises volume from 0 to 1. Running tweens
+    /// are killed first so two fades never fight over volume.
     /// </summary>
-    public void FadeInBGM(float fadeTime)
+    public void FadeOutBGM(float fadeTime)
     {
         if (null != _bgm)
         {
@@ -200,7 +200,7 @@ public class SoundMgr : MonoBehaviour
         }
     }
 
-    public void FadeOutBGM(float fadeTime)
+    public void FadeInBGM(float fadeTime)
     {
         if (null != _bgm)
         {
