@@ -106,7 +106,7 @@ public class AdMgr : MonoBehaviour {
 			bottomBannerView.Hide();
 	}
 
-	public void DestoryBottomBanner() {
+	public void DestroyBottomBanner() {
 		if(bottomBannerView != null) {
 			bottomBannerView.Destroy();
 			bottomBannerView = null;
@@ -145,7 +145,7 @@ public class AdMgr : MonoBehaviour {
 			mediumBannerView.Hide();
 	}
 
-	public void DestoryMediumBanner() {
+	public void DestroyMediumBanner() {
 		if(mediumBannerView != null) {
 			mediumBannerView.Destroy();
 			mediumBannerView = null;

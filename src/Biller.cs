@@ -9,7 +9,7 @@ using OnePF;
 public class Biller
 {
 	public event Action<bool, Purchase> onPurchaseResult = (success, purchase) => { };
-	public event Action<bool, Purchase> onComsumeResultEvent = (success, purchase) => { };
+	public event Action<bool, Purchase> onConsumeResultEvent = (success, purchase) => { };
 	public event Action<bool> onRestorePurchasesResult = (success) => { };
 
 	private BillerStatus _status;
@@ -82,7 +82,7 @@ public class Biller
 	private void OnPurchaseFailed(int errorCode, string message)
 	{
 		_status &= ~BillerStatus.eNeedToConfirmByPurchase;
-		onComsumeResultEvent(false, null);
+		onConsumeResultEvent(false, null);
 		onPurchaseResult(false, null);
 	}
 
@@ -93,7 +93,7 @@ public class Biller
 	{
 		_status &= ~BillerStatus.eNeedToConsumeByPurchase;
 		bool granted = GConsumer.ConsumeByOnePFSKU(purchase);
-		onComsumeResultEvent(granted, purchase);
+		onConsumeResultEvent(granted, purchase);
 		onPurchaseResult(granted, purchase);
 	}
 }

@@ -14,7 +14,7 @@ public class NotificationMgr : MonoBehaviour
         _impl = new LocalNotifierAndroid();
         _impl.CancelNotification(GCVs.NOTIID_WHEN_STAMINA_IS_FULL);
 
-        Singleton<GameMgr>.Instance.sgMgr.onChangedStamina += OnStamilaFullNotification;
+        Singleton<GameMgr>.Instance.sgMgr.onChangedStamina += OnStaminaFullNotification;
         Singleton<GameMgr>.Instance.sgMgr.OnChangedStamina();
     }
 
@@ -35,7 +35,7 @@ public class NotificationMgr : MonoBehaviour
         _impl.CancelNotification(notiID);
     }
 
-    void OnStamilaFullNotification(long stamina, long maxStamina)
+    void OnStaminaFullNotification(long stamina, long maxStamina)
     {
         if (null == Singleton<GameMgr>.Instance)
         {

@@ -61,10 +61,10 @@ public class SoundMgr : MonoBehaviour
         return FindSource(audioClip.name);
     }
 
-    public SoundMarker FindSource(string objecjtName)
+    public SoundMarker FindSource(string objectName)
     {
-        if (true == soundPack.ContainsKey(objecjtName))
-            return soundPack[objecjtName];
+        if (true == soundPack.ContainsKey(objectName))
+            return soundPack[objectName];
 
         return null;
     }

@@ -27,12 +27,12 @@ public class UIRevivePanel1 : MonoBehaviour
         GameMgr.Instance.adMgr.ShowBottomBanner();
         // Subscribed only while enabled; OnDisable removes it so a hidden panel never reacts to a
         // purchase.
-        GameMgr.Instance.biller.onComsumeResultEvent += this.BillingEventConsume;
+        GameMgr.Instance.biller.onConsumeResultEvent += this.BillingEventConsume;
     }
     public void OnDisable()
     {
         GameMgr.Instance.adMgr.HideBottomBanner();
-        GameMgr.Instance.biller.onComsumeResultEvent -= this.BillingEventConsume;
+        GameMgr.Instance.biller.onConsumeResultEvent -= this.BillingEventConsume;
     }
     public void BillingEventConsume(bool success, Purchase purchase)
     {
