@@ -20,11 +20,11 @@ public class SoundMgr : MonoBehaviour
     {
         _savedData = savedData;
         SearchRecursive(transform, soundPack);
-        foreach (KeyValuePair<string,SoundMarker> call in soundPack)
+        foreach (KeyValuePair<string,SoundMarker> each in soundPack)
         {
-            GameObject instantiate = new GameObject(call.Key);
-            instantiate.transform.SetParent(transform);
-            call.Value.transform.SetParent(instantiate.transform);
+            GameObject container = new GameObject(each.Key);
+            container.transform.SetParent(transform);
+            each.Value.transform.SetParent(container.transform);
         }
     }
 
