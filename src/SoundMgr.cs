@@ -95,7 +95,7 @@ public class SoundMgr : MonoBehaviour
                 return node.GetComponent<SoundMarker>();
             }            
             
-            GameObject goInstantiate = Instantiate(soundMarker.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject goInstantiate = Instantiate(soundMarker.gameObject, Vector3.zero, Quaternion.identity);
             goInstantiate.transform.SetParent(soundMarker.transform.parent);
 
             // Renames the container to show the sound name and how many instances it now holds.

@@ -388,7 +388,7 @@ namespace UnityEngine
 
         static void Send(Collider self, Collider other, string message, bool trigger)
         {
-            object arg = trigger ? (object)other : new Collision(other);
+            object arg = trigger ? other : new Collision(other);
             var body = self.attachedRigidbody;
             self.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
             if (body != null && body.gameObject != self.gameObject) body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
