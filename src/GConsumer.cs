@@ -41,8 +41,7 @@ public class GConsumer
         // A new key is made on every call, so calling twice for one purchase logs two separate
         // transactions.
         string transactionId = GHelper.GetUniqueSerialKey();
-        string serialKey = string.Empty;
-        serialKey = cProduct.skuData.skuForGooglePlay;
+        string serialKey = cProduct.skuData.skuForGooglePlay;
 
         // Branch order decides the reward. An item that matches several properties gets only the
         // first one, and hard currency is checked first.

@@ -64,10 +64,7 @@ public class IOSPiCloudMgr : TaskDispatcher
 						thatManager.transform.SetParent (parent);
 				}
 
-				IOSPiCloudMgr thatIOSPiCloudMgr =
-					thatManager.AddComponent<IOSPiCloudMgr> ();
-
-				return thatIOSPiCloudMgr;
+				return thatManager.AddComponent<IOSPiCloudMgr> ();
 
 		}
 
@@ -196,9 +193,7 @@ public class IOSPiCloudMgr : TaskDispatcher
 
 				ToTaskQueue (delegate {
 
-						Action<string> callback = delegate(string t) {						
-								return;
-						};
+						Action<string> callback = null;
 
 
 						// Unknown or already answered ids are ignored. The entry is removed before

@@ -41,10 +41,7 @@ public class IOSPiGameCenterMgr: TaskDispatcher
 						thatManager.transform.SetParent (parent);
 				}
 
-				IOSPiGameCenterMgr thatIOSPiGameCenterMgr =
-					thatManager.AddComponent<IOSPiGameCenterMgr> ();
-
-				return thatIOSPiGameCenterMgr;
+				return thatManager.AddComponent<IOSPiGameCenterMgr> ();
 
 		}
 
@@ -80,8 +77,6 @@ public class IOSPiGameCenterMgr: TaskDispatcher
 								return;
 						}
 						
-						Action<bool> action = callback;
-
 						callbacks.Remove (callbackID);
 
 						if (null != callback) {
@@ -119,8 +114,6 @@ public class IOSPiGameCenterMgr: TaskDispatcher
 						if (!callbacks.TryGetValue (callbackID, out callback)) {
 								return;
 						}
-										
-						Action<bool> action = callback;
 										
 						callbacks.Remove (callbackID);
 										

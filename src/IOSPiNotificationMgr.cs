@@ -37,10 +37,7 @@ public class IOSPiNotificationMgr : MonoBehaviour
 						thatManager.transform.SetParent (parent);
 				}
 				
-				IOSPiNotificationMgr thatIOSPiNotificationMgr =
-					thatManager.AddComponent<IOSPiNotificationMgr> ();
-				
-				return thatIOSPiNotificationMgr;
+				return thatManager.AddComponent<IOSPiNotificationMgr> ();
 				
 		}
 

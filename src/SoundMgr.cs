@@ -225,9 +225,7 @@ public class SoundMgr : MonoBehaviour
             {
                 return null;
             }
-            SoundMarker soundMarker = Singleton<GameMgr>.Instance.soundMgr.FindSourceCopy(audioClip[idx]);
-
-            return soundMarker;            
+            return Singleton<GameMgr>.Instance.soundMgr.FindSourceCopy(audioClip[idx]);
         }
         return null;
     }
