@@ -70,7 +70,7 @@ public class IOSPiCloudMgr : TaskDispatcher
 
 		public bool HasStatus (IOSPiCloudStatus thatStatus)
 		{
-				return 0 != (status & thatStatus);
+				return IOSPiCloudStatus.eOCloudNone != (status & thatStatus);
 		}
 
 		public void InStatus (IOSPiCloudStatus thatStatus)
