@@ -119,8 +119,7 @@ public static class Menu
             {
                 c.btnOK = Button(c, "btnCreditOK", c.OnOK);
                 Text(c.gameObject, "LABEL_CREDITS");
-                c.gameObject.AddComponent<UIScrollView>();
-                c.scrollView = c.GetComponent<UIScrollView>();
+                c.scrollView = c.gameObject.AddComponent<UIScrollView>();
             });
 
             root.uiTopMenu = Screen<UITopMenu>("TopMenu", camera, t =>
