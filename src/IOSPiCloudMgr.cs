@@ -64,16 +64,13 @@ public class IOSPiCloudMgr : TaskDispatcher
 						thatManager.transform.SetParent (parent);
 				}
 
-				IOSPiCloudMgr thatIOSPiCloudMgr =
-					thatManager.AddComponent<IOSPiCloudMgr> ();
-
-				return thatIOSPiCloudMgr;
+				return thatManager.AddComponent<IOSPiCloudMgr> ();
 
 		}
 
 		public bool HasStatus (IOSPiCloudStatus thatStatus)
 		{
-				return 0 != (status & thatStatus);
+				return IOSPiCloudStatus.eOCloudNone != (status & thatStatus);
 		}
 
 		public void InStatus (IOSPiCloudStatus thatStatus)
@@ -196,9 +193,7 @@ public class IOSPiCloudMgr : TaskDispatcher
 
 				ToTaskQueue (delegate {
 
-						Action<string> callback = delegate(string t) {						
-								return;
-						};
+						Action<string> callback = null;
 
 
 						// Unknown or already answered ids are ignored. The entry is removed before

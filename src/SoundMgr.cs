@@ -20,11 +20,11 @@ public class SoundMgr : MonoBehaviour
     {
         _savedData = savedData;
         SearchRecursive(transform, soundPack);
-        foreach (KeyValuePair<string,SoundMarker> call in soundPack)
+        foreach (KeyValuePair<string,SoundMarker> each in soundPack)
         {
-            GameObject instantiate = new GameObject(call.Key);
-            instantiate.transform.SetParent(transform);
-            call.Value.transform.SetParent(instantiate.transform);
+            GameObject container = new GameObject(each.Key);
+            container.transform.SetParent(transform);
+            each.Value.transform.SetParent(container.transform);
         }
     }
 
@@ -61,10 +61,10 @@ public class SoundMgr : MonoBehaviour
         return FindSource(audioClip.name);
     }
 
-    public SoundMarker FindSource(string objecjtName)
+    public SoundMarker FindSource(string objectName)
     {
-        if (true == soundPack.ContainsKey(objecjtName))
-            return soundPack[objecjtName];
+        if (true == soundPack.ContainsKey(objectName))
+            return soundPack[objectName];
 
         return null;
     }
@@ -95,7 +95,7 @@ public class SoundMgr : MonoBehaviour
                 return node.GetComponent<SoundMarker>();
             }            
             
-            GameObject goInstantiate = Instantiate(soundMarker.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject goInstantiate = Instantiate(soundMarker.gameObject, Vector3.zero, Quaternion.identity);
             goInstantiate.transform.SetParent(soundMarker.transform.parent);
 
             // Renames the container to show the sound name and how many instances it now holds.
@@ -185,10 +185,10 @@ public class SoundMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Fades to silence despite the name; FadeOutBGM below is the one that raises volume from 0 to
-    /// 1. Running tweens are killed first so two fades never fight over volume.
+    /// Fades to silence; FadeInBGM below is the one that raises volume from 0 to 1. Running tweens
+    /// are killed first so two fades never fight over volume.
     /// </summary>
-    public void FadeInBGM(float fadeTime)
+    public void FadeOutBGM(float fadeTime)
     {
         if (null != _bgm)
         {
@@ -200,7 +200,7 @@ public class SoundMgr : MonoBehaviour
         }
     }
 
-    public void FadeOutBGM(float fadeTime)
+    public void FadeInBGM(float fadeTime)
     {
         if (null != _bgm)
         {
@@ -225,9 +225,7 @@ public class SoundMgr : MonoBehaviour
             {
                 return null;
             }
-            SoundMarker soundMarker = Singleton<GameMgr>.Instance.soundMgr.FindSourceCopy(audioClip[idx]);
-
-            return soundMarker;            
+            return Singleton<GameMgr>.Instance.soundMgr.FindSourceCopy(audioClip[idx]);
         }
         return null;
     }
