@@ -199,7 +199,7 @@ public static class Menu
         var equip = Button(upgrade.transform, "btnWeaponEquip", weapon.OnClickEquip).gameObject;
         weapon.uiUpgradeFrame = new UIWeaponUpgradeFrame { goRoot = upgrade, spriteHardCurrency = Sprite(upgrade, "spriteHardCurrency"),
             spriteSoftCurrency = Sprite(upgrade, "spriteSoftCurrency"), labelPrice = Label(upgrade, "labelPrice"),
-            labelEquip = Text(equip, "LABEL_EQUIP"), labelEquiped = Text(equip, "LABEL_EQUIPPED") };
+            labelEquip = Text(equip, "LABEL_EQUIP"), labelEquipped = Text(equip, "LABEL_EQUIPPED") };
         Button(upgrade.transform, "btnWeaponUpgrade", weapon.OnClickUpgrade);
         var status = Child(weapon, "Status");
         weapon.weaponStatusForUI = new WeaponStatusForUI { barROF = Bar(status, "barROF"), barMagazineSize = Bar(status, "barMagazineSize"),

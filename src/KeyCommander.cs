@@ -209,7 +209,7 @@ public class KeyCommander : MonoBehaviour
     /// </summary>
     public void Polling(VKCode vk, VKState vks)
     {
-        // Codes on or outside the None..End bounds are rejected, which keeps every later array
+        // Codes on or outside the None..Count bounds are rejected, which keeps every later array
         // index inside _curVKInfo.
         if (VKCode.eVKNone >= vk || VKCode.eVKCount <= vk) { return; }
 

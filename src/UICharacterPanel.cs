@@ -27,7 +27,7 @@ public class UICharacterPanel : MonoBehaviour {
     });
 
     // Starts the sticker action count at zero each time the panel opens.
-    SettingEquipedWeapons(weaponElements, 0);
+    SettingEquippedWeapons(weaponElements, 0);
     SettingStatus();
   }
   void OnDisable() {
@@ -40,7 +40,7 @@ public class UICharacterPanel : MonoBehaviour {
   /// Fills each slot element and returns the running action count, advanced once per sticker tween
   /// started, so callers can chain several element arrays.
   /// </summary>
-  public static int SettingEquipedWeapons(UIWeaponPanelElement[] weaponElements, int thatActionCount) {
+  public static int SettingEquippedWeapons(UIWeaponPanelElement[] weaponElements, int thatActionCount) {
     int actionCount = thatActionCount;
     if (Singleton<GameMgr>.Instance.sgMgr == null) {
       return actionCount;
@@ -157,6 +157,6 @@ public class UICharacterPanel : MonoBehaviour {
   }
   public void OnChangedLang() {
     // Re-fills slot labels so item names use the new language.
-    SettingEquipedWeapons(weaponElements, 0);
+    SettingEquippedWeapons(weaponElements, 0);
   }
 }

@@ -56,7 +56,7 @@ public class UIReadyPanel : MonoBehaviour {
 		// The action count passes from the recommend sticker to the equipped weapon stickers. Each
 		// shown sticker takes the next index for DOTweenSticker.
 		int thatActionCount = SettingRecommendWeapon(0);
-		thatActionCount = UICharacterPanel.SettingEquipedWeapons(weaponElements, thatActionCount);
+		thatActionCount = UICharacterPanel.SettingEquippedWeapons(weaponElements, thatActionCount);
 	}
 	void OnDisable() {
 		if(weaponElements != null) {
@@ -280,7 +280,7 @@ public class UIReadyPanel : MonoBehaviour {
 	public void OnChangedLang() {
 		// Starts the sticker count from 0 here, unlike OnEnable, where it continues from the
 		// recommended weapon.
-		UICharacterPanel.SettingEquipedWeapons(weaponElements, 0);
+		UICharacterPanel.SettingEquippedWeapons(weaponElements, 0);
 
 		StageProperty spty = Singleton<GameMgr>.Instance.dataMgr.GetStagePropertyByID(Singleton<GameMgr>.Instance.sgMgr.currentStageID);
 		SettingMissionFields(missionFields, spty);

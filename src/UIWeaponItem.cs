@@ -13,13 +13,13 @@ public class UIWeaponItem : MonoBehaviour
     public UISprite spriteLocked;
     public UISprite spriteStar;
     public UILabel labelStarQty;
-    public UISprite spriteEquiped;
+    public UISprite spriteEquipped;
 
     /// <summary>
     /// Both events start with empty handlers, so raising them never throws.
     /// </summary>
     public event System.Action<UIWeaponItem, bool> onSelected = (a,b) => { };
-    public event System.Action<UIWeaponItem, bool> onEquiped = (a, b) => { };
+    public event System.Action<UIWeaponItem, bool> onEquipped = (a, b) => { };
 
     public ProductItem productItem { get; private set; }
 
@@ -56,7 +56,7 @@ public class UIWeaponItem : MonoBehaviour
         if (null == invItem) {
             labelLevelQty.enabled = false;
             labelLevelText.enabled = false;
-            spriteEquiped.gameObject.SetActive (false);
+            spriteEquipped.gameObject.SetActive (false);
 
             int starCount = 0;
             WeaponRangeData wrData = itemData as WeaponRangeData;
@@ -75,7 +75,7 @@ public class UIWeaponItem : MonoBehaviour
             labelLevelText.enabled = true;
             spriteLocked.enabled = false;
             spriteLocked.gameObject.SetActive (false);
-            spriteEquiped.gameObject.SetActive (false);
+            spriteEquipped.gameObject.SetActive (false);
 
 			int lv = 1;
 			if (invItem != null) {
@@ -85,13 +85,13 @@ public class UIWeaponItem : MonoBehaviour
 			labelLevelQty.text = GHelper.TryStringFormat ("{0} / {1}", lv, weaponMaxLv);
             // The weapon is marked equipped only when its equipment slot holds this exact
             // inventory serial key.
-            var equipedSerial =  Singleton<GameMgr>.Instance.sgMgr.GetEquipmentSlot(itemData.st);
-            if(!string.IsNullOrEmpty(equipedSerial))
+            var equippedSerial =  Singleton<GameMgr>.Instance.sgMgr.GetEquipmentSlot(itemData.st);
+            if(!string.IsNullOrEmpty(equippedSerial))
             {
-                if(equipedSerial==invItem.sk)
+                if(equippedSerial==invItem.sk)
                 {
-                    spriteEquiped.gameObject.SetActive(true);
-                    onEquiped(this, true);
+                    spriteEquipped.gameObject.SetActive(true);
+                    onEquipped(this, true);
                 }
             }
         }

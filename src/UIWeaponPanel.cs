@@ -3,12 +3,12 @@ using System.Collections;
 
 /// <summary>
 /// Weapon screen: keeps the item shown in the buy/upgrade frames (_selectedItem) apart from the one
-/// last reported as equipped (_equipedItem).
+/// last reported as equipped (_equippedItem).
 /// </summary>
 public class UIWeaponPanel : MonoBehaviour {
 
 	private UIWeaponItem _selectedItem = null;
-	private UIWeaponItem _equipedItem = null;
+	private UIWeaponItem _equippedItem = null;
 	/// <summary>
 	/// Item to select when the category list is next built; -1 means none, and it is consumed by
 	/// OnClickWeaponCategory.
@@ -31,7 +31,7 @@ public class UIWeaponPanel : MonoBehaviour {
 	/// </summary>
 	void OnEnable() {
 		_selectedItem = null;
-		_equipedItem = null;
+		_equippedItem = null;
 		// Set Active Of BottomMenu.
 		UIRootMain root = GetComponentInParent<UIRootMain>();
 		root.uiBottomMenu.MenuDown();
@@ -75,7 +75,7 @@ public class UIWeaponPanel : MonoBehaviour {
 	/// refreshes the stat bars.
 	/// </summary>
 	public void OnSelectedWeaponItem(UIWeaponItem weaponItem, bool isBeginTween) {
-		// isChange is always true, so labelEquiped below simply follows isEquiped.
+		// isChange is always true, so labelEquipped below simply follows isEquipped.
 		bool isChange = true;
 
 		_selectedItem = weaponItem;
@@ -107,10 +107,10 @@ public class UIWeaponPanel : MonoBehaviour {
 				this.uiUpgradeFrame.labelPrice.text = GHelper.TryStringFormat("{0}", weaponLv.upgradePrice.GetValue());
 			}
 			
-			// is Equip or Equiped.
-			var isEquiped = Singleton<GameMgr>.Instance.sgMgr.IsEquipped( invItem.sk); 
-			this.uiUpgradeFrame.labelEquip.enabled = (isEquiped == false);
-			this.uiUpgradeFrame.labelEquiped.enabled = (isChange == isEquiped);
+			// is Equip or Equipped.
+			var isEquipped = Singleton<GameMgr>.Instance.sgMgr.IsEquipped( invItem.sk); 
+			this.uiUpgradeFrame.labelEquip.enabled = (isEquipped == false);
+			this.uiUpgradeFrame.labelEquipped.enabled = (isChange == isEquipped);
 		}
 
 		if ( isBeginTween == true) {
@@ -119,12 +119,12 @@ public class UIWeaponPanel : MonoBehaviour {
 		SettingWeaponStatus();
 	}
 
-	public void OnEquipedWeaponItem(UIWeaponItem equipedItem, bool isBeginTween) {
+	public void OnEquippedWeaponItem(UIWeaponItem equippedItem, bool isBeginTween) {
 		// A repeated report for the same item instance is ignored.
-		if (null != _equipedItem && _equipedItem.GetInstanceID() == equipedItem.GetInstanceID()) {
+		if (null != _equippedItem && _equippedItem.GetInstanceID() == equippedItem.GetInstanceID()) {
 			return;
 		}
-		_equipedItem = equipedItem;
+		_equippedItem = equippedItem;
 	}
 
     public void OnClickEquip() {
@@ -132,7 +132,7 @@ public class UIWeaponPanel : MonoBehaviour {
             return;
 
 		// Nothing to do when the selected item is already the equipped one.
-		if (null != this._equipedItem && this._equipedItem.GetInstanceID() == this._selectedItem.GetInstanceID()) {
+		if (null != this._equippedItem && this._equippedItem.GetInstanceID() == this._selectedItem.GetInstanceID()) {
 			return;
 		}
 		
@@ -144,11 +144,11 @@ public class UIWeaponPanel : MonoBehaviour {
 
 		// Set Status.
 		this.uiUpgradeFrame.labelEquip.enabled = false;
-		this.uiUpgradeFrame.labelEquiped.enabled = true;
+		this.uiUpgradeFrame.labelEquipped.enabled = true;
 
 		// Update *UIWeaponItem*'s Info.
-		if ( this._equipedItem != null) {
-			this._equipedItem.UpdateInfo();
+		if ( this._equippedItem != null) {
+			this._equippedItem.UpdateInfo();
 		}
 		this._selectedItem.UpdateInfo();
 

@@ -42,7 +42,7 @@ public class UIWeaponScrollView : MonoBehaviour {
 			
 			UIWeaponItem script = uiWeaponItem.GetComponent<UIWeaponItem>();
 			script.onSelected += uiWeaponPanel.OnSelectedWeaponItem;
-			script.onEquiped += uiWeaponPanel.OnEquipedWeaponItem;
+			script.onEquipped += uiWeaponPanel.OnEquippedWeaponItem;
 			script.Ready( pitem);
 		}
 		this.grid.Reposition();
@@ -73,7 +73,7 @@ public class UIWeaponScrollView : MonoBehaviour {
             UIWeaponItem[] uiWeaponItems = this.grid.GetComponentsInChildren<UIWeaponItem>(true);
             foreach (UIWeaponItem weaponItem in uiWeaponItems)
             {
-                if (weaponItem.spriteEquiped.gameObject.activeSelf == true)
+                if (weaponItem.spriteEquipped.gameObject.activeSelf == true)
                 {
                     weaponItem.gameObject.SendMessage("OnClick");
                     yield break;

@@ -11,5 +11,5 @@ public class UIWeaponUpgradeFrame
     public UISprite spriteSoftCurrency;
     public UILabel labelPrice; //  업그레이드 비용
     public UILabel labelEquip;
-    public UILabel labelEquiped;
+    public UILabel labelEquipped;
 }

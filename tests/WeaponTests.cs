@@ -29,7 +29,7 @@ public class WeaponTests
         var shotgun = save.FindInvItemByID(111);
         Assert.Equal(shotgun.sk, save.GetEquipmentSlot(GameEnums.eSlotRangeSecondary));
         Assert.True(weapon.uiUpgradeFrame.goRoot.activeSelf);
-        Assert.True(weapon.uiUpgradeFrame.labelEquiped.enabled);
+        Assert.True(weapon.uiUpgradeFrame.labelEquipped.enabled);
 
         Assert.Equal("500", weapon.uiUpgradeFrame.labelPrice.text);
         MenuTests.Click("btnWeaponUpgrade");
